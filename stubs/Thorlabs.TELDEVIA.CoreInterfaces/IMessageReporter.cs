@@ -1,0 +1,63 @@
+// Replaces IMessageReporter and MessageTypeHint of the camera maker's
+// Thorlabs.TELDEVIA.CoreInterfaces library. The program hands in the implementation.
+namespace Thorlabs.TELDEVIA.CoreInterfaces
+{
+    public interface IMessageReporter
+    {
+        void ReportMessage(string message);
+
+        void ReportMessage(string message, string details);
+
+        void ReportMessage(string message, string details, MessageTypeHint hint);
+    }
+
+    /// <summary>
+    /// How serious a reported message is. The callers name each kind in several ways; the names
+    /// of one kind share its value.
+    /// </summary>
+    public enum MessageTypeHint
+    {
+        None = 0,
+        Other = None,
+
+        Information = 1,
+        MTH_INFO = Information,
+        MTH_INFORMATION = Information,
+        UserInformation = Information,
+        General = Information,
+
+        Debug = 2,
+        Function = Debug,
+        DetailsInLogFile = Debug,
+        AdviseAdminAndDeveloper = Debug,
+
+        Warning = 3,
+        WARNING = Warning,
+        WarningMessage = Warning,
+        ExclamationMsg = Warning,
+        ExclamationCircle = Warning,
+        UnsupportedOperation = Warning,
+        whatHappenedToAndNextSteps = Warning,
+
+        Error = 4,
+        ERROR = Error,
+        MTH_ERROR = Error,
+        ErrorMessage = Error,
+        msgErr = Error,
+        actualError = Error,
+        Failure = Error,
+        OperationalFailure = Error,
+        ApplicationLevelIssue = Error,
+        ImproperUseOfSDKOrHardwareProblem = Error,
+        CombinationBugSDKMisusePrerequisiteProblem = Error,
+
+        Exception = 5,
+        MTH_EXCEPTION = Exception,
+        ExceptionCaught = Exception,
+        ExceptionError = Exception,
+
+        Critical = 6,
+        CRITICAL = Critical,
+        Fatal = Critical,
+    }
+}

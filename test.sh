@@ -1,0 +1,8 @@
+#!/usr/bin/env bash
+# Builds everything and runs the tests under Mono and Xvfb.
+set -eo pipefail
+cd "$(dirname "$0")"
+dotnet build SolneNo.sln -nologo -v q
+export MONO_IOMAP=all
+xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
+  tests/SolneNo.Tests/bin/Debug/net48/SolneNo.Tests.dll -noshadow "$@"
