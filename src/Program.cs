@@ -11,7 +11,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
     /// The start: shows the splash screen while it opens the program's windows, then runs until
     /// the last window closes.
     /// </summary>
-    public static class Program
+    public static partial class Program
     {
         [STAThread]
         public static void Main(string[] args)
@@ -64,6 +64,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         public static List<Form> OpenWindows(string[] args, IMessageReporter messageReporter)
         {
             var windows = new List<Form>();
+            // Each part of the program adds its windows here (see the Program.*.cs files).
             return windows;
         }
 
