@@ -409,12 +409,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // subscribe SB and SM
             if (idsTimedSeries != null)
             {
-                saveConfigurationWindow.ImageSavePathPreviewChangedEvent += idsTimedSeries.HandleSavePathPreviewChangedEvent;
+                saveConfigurationWindow.RecordingSavePathPreviewChangedEvent += idsTimedSeries.HandleSavePathPreviewChangedEvent;
             }
 
             if (idsSaveMovieDialog != null)
             {
-                saveConfigurationWindow.ImageSavePathPreviewChangedEvent += idsSaveMovieDialog.HandleSavePathPreviewChangedEvent;
+                saveConfigurationWindow.RecordingSavePathPreviewChangedEvent += idsSaveMovieDialog.HandleSavePathPreviewChangedEvent;
             }
         }
 

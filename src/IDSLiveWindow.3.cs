@@ -296,14 +296,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
 		internal void SetCameraColorMode ( ColorMode Mode , int relevantBitsParam )
 		{
-			// Acquisition is stopped first by unchecking the button and running its click handler,
-			// so no frames arrive in the old format during the switch.
+			// Acquisition is stopped first by running the checked button's click handler, which
+			// unchecks it, so no frames arrive in the old format during the switch.
 			if ( tsbVideo.Checked ) {
-				tsbVideo.Checked = false;
 				tsbVideo_Click(null, null);
 			}
 			else if ( tsbContinuousTrigger.Checked ) {
-				tsbContinuousTrigger.Checked = false;
 				tsbContinuousTrigger_Click(null, null);
 			}
 
@@ -436,10 +434,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
 			triggerTimeOutMS = TimeoutMS;
 			trigMode = TrigMode;
 
-			// A running continuous trigger is stopped by toggling it off, so new timeout and mode
-			// values are used on the next start.
+			// A running continuous trigger is stopped through its click handler, so new timeout
+			// and mode values are used on the next start.
 			if ( tsbContinuousTrigger.Checked ) {
-				tsbContinuousTrigger.Checked = false;
 				tsbContinuousTrigger_Click(null, null);
 			}
 		}

@@ -472,7 +472,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
           int pixelCount = imageWidth_volatile * imageHeight_volatile;
           if (LockableSharedData.rawData.Length == pixelCount)
           {
-            configuration.RawSingleChannelData1D = LockableSharedData.rawData;
+            configuration.RawSingleChannelData1D = new ushort[pixelCount];
             for (int index = 0; index < LockableSharedData.rawData.Length; index++)
             {
               configuration.RawSingleChannelData1D[index] = intensityLut[LockableSharedData.rawData[index]];

@@ -37,6 +37,99 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// </summary>
         private static readonly Random rand = new Random();
 
+        private const string standardSnapshotSaveFilter = "8-bit TIFF with Annotations (*.tif)|*.tif|8-bit TIFF without Annotations using LZW compression (*.tif)|*.tif|8-bit PNG with Annotations (*.png)|*.png|8-bit JPEG with Annotations (*.jpg)|*.jpg|8-bit BMP with Annotations (*.bmp)|*.bmp";
+        private const string standardRecordingSaveFilter = "8-bit TIFF (*.tif)|*.tif|8-bit TIFF using LZW compression (*.tif)|*.tif|8-bit Motion JPEG AVI (*.avi)|*.avi";
+        private const string mono12SnapshotSaveFilter = "16-bit TIFF without Annotations (*.tif)|*.tif|16-bit TIFF without Annotations using LZW compression (*.tif)|*.tif|8-bit TIFF with Annotations (*.tif)|*.tif|8-bit TIFF without Annotations using LZW compression (*.tif)|*.tif|8-bit PNG with Annotations (*.png)|*.png|8-bit JPEG with Annotations (*.jpg)|*.jpg|8-bit BMP with Annotations (*.bmp)|*.bmp";
+        private const string mono12RecordingSaveFilter = "8-bit TIFF (*.tif)|*.tif|8-bit TIFF using LZW compression (*.tif)|*.tif|8-bit Motion JPEG AVI (*.avi)|*.avi|16-bit TIFF (*.tif)|*.tif|16-bit TIFF using LZW compression (*.tif)|*.tif";
+
+        public event AutoScaleIntensityCompleteHandler AutoScaleIntensityCompleteEvent;
+
+        /// <summary>
+        /// Raised after a reset of the camera settings; the start closes this window and opens a new
+        /// one on the same camera.
+        /// </summary>
+        public event Action<IDSLiveWindow> OnCloseAndReopenLiveWindowRequested;
+
+        public IMessageReporter MessageReporter { get; }
+
+        private readonly IDSLiveWindowLockableSharedData LockableSharedData = new IDSLiveWindowLockableSharedData();
+        private readonly List<PluginWithParameters> pluginsWithParameters;
+        private readonly List<AnnotationObject> annotationObjects = new List<AnnotationObject>();
+        private readonly List<Point> clickPts = new List<Point>();
+        private readonly ClickCounterDialog clickCounterDialog = new ClickCounterDialog();
+        private IImageWriter tiffImageWriter;
+        private int camHandle;
+        private string cameraName;
+        private bool colorCamera;
+        private ColorMode colorMode;
+        private int relevantBits = 12;
+        private uint imageBitsPerChannel = 8;
+        private uint oldImageBitsPerChannel;
+        private TriggerMode trigMode = TriggerMode.Software;
+        private int triggerTimeOutMS = 1000;
+        private Color wndColor;
+        private AnnotationMode AnnotateMode = AnnotationMode.NONE;
+        private Color annotationColor = Color.Red;
+        private bool drawAnnotation;
+        private bool displayImageIsAnnotatedAlready;
+        private bool IsDraggingROI;
+        private bool IsDraggingLineProfile;
+        private bool dragZoom;
+        private bool doingSnap;
+        private bool invalidationRequested;
+        private bool updateDisplaySizeRequested;
+        private bool updateDisplaySizeOnNextNewImage;
+        private bool showHorizontalLine;
+        private bool showVerticalLine;
+        private bool isSavingAVITimedSeries;
+        private volatile int imageWidth_volatile;
+        private volatile int imageHeight_volatile;
+        private volatile int imageStride_volatile;
+        private int originalImageWidth = -1;
+        private int originalImageHeight = -1;
+        private ushort[] rawDataCopy;
+        private double displayMinimumIntensity;
+        private double displayMaximumIntensity = 255;
+        private double oldDisplayMinimumIntensity = -1;
+        private double oldDisplayMaximumIntensity = -1;
+        private double rootDegreesForContrastMethod = 1.0;
+        private byte[] intensityLUT;
+        private byte[,] pseudocolorLUT;
+        private PseudocolorMethod pseudocolorMethod = new PseudocolorMethod("None", false);
+        private PseudocolorMethod oldPseudocolorMethod = new PseudocolorMethod("None", false);
+        private FrameGroupData frameGroupData;
+        private RectangleF viewRect = new RectangleF(0, 0, 1, 1);
+        private RectangleF fullRect = new RectangleF(0, 0, 1, 1);
+        private RectangleF roiRectangleF = new RectangleF(-2, -2, 1, 1);
+        private PointF roiStartPointF;
+        private Point ptGrab;
+        private Point mousePoint;
+        private Point imagePoint;
+        private Point lineProfilePt;
+        private Pen yellowPenWidth3 = new Pen(Color.Yellow, 3);
+        private Cursor panCursor;
+        private Cursor annotateCursor;
+        private ReusableBitmaps reusableBitmapsDisplay = new ReusableBitmaps(2);
+        private System.Windows.Forms.Timer refreshTimer = new System.Windows.Forms.Timer();
+        private IMAGE_COMPRESSION_ALG tiffCompressionAlg = IMAGE_COMPRESSION_ALG.NONE;
+        private short tiffRecordingBitDepth = 8;
+        private uint recordingImageQualityPercentage = 70;
+        private uint recordingMaxFrameCount = 100;
+        private decimal recordingMaxMegabytes = 1000;
+        private uint timedSeriesFrameCount = 10;
+        private uint timedSeriesTimeDelay = 1;
+        private string imageSavePathPreview = string.Empty;
+        private string movieAndTimedSeriesSavePathPreview;
+        private DisplaySettings displaySettings;
+        private SaveConfigurationDialog saveConfigurationWindow;
+        private PixelPeekDialog pixelPeekDialog;
+        private ThorCamHistogram thorCamHistogram;
+        private LineProfileWindow lineProfileWindowHorizontal;
+        private LineProfileWindow lineProfileWindowVertical;
+        private IDSSettingsDialog idsSettingsDialog;
+        private IDSSaveMovieDialog idsSaveMovieDialog;
+        private IDSTimedSeries idsTimedSeries;
+
         /// <summary>
         /// Delegate that AcquisitionTargetMachine calls to indicate intensity autoscaling has completed.
         /// </summary>
@@ -529,8 +622,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         }
 
         /// <summary>
-        /// Fills only rawData. It reads three consecutive 16-bit values per pixel, reverses their
-        /// order, and places them at stride-based positions.
+        /// Fills only rawData, one 16-bit value a pixel.
         /// </summary>
         private unsafe void IDS_UpdateDisplayBitmapSub_DecimateRawUploadDataToDisplay(ref IDS_UpdateDisplayBitmapSubdata subdata,
             ref IDS_UpdateDisplayBitmapSub_iData iData,
@@ -542,11 +634,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 for (var x = 0; x < subdata.imageWidth; x++)
                 {
-                    // Pointer arithmetic here is in ushort units, so 3 * x steps over three 16-bit
-                    // values.
-                    subdata.lockableSharedData.rawData[iData.rawDataRowOffset + 3 * x] = (dataInfo.imgDataPtr + iData.rawDataRowOffset + 3 * x)[2];
-                    subdata.lockableSharedData.rawData[iData.rawDataRowOffset + 3 * x + 1] = (dataInfo.imgDataPtr + iData.rawDataRowOffset + 3 * x)[1];
-                    subdata.lockableSharedData.rawData[iData.rawDataRowOffset + 3 * x + 2] = (dataInfo.imgDataPtr + iData.rawDataRowOffset)[3 * x];
+                    // One 16-bit value a pixel, packed, shifted like the 10-bit display path.
+                    subdata.lockableSharedData.rawData[dataInfo.index++] = (ushort)((dataInfo.imgDataPtr + iData.rawDataRowOffset)[x] >> (relevantBits == 10 ? 2 : 0));
                 }
             }
             return;
@@ -609,8 +698,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         }
 
         /// <summary>
-        /// Fills only rawData. It reads three bytes per pixel from an 8-bit buffer, reverses their
-        /// order, and stores them at stride-based positions.
+        /// Fills only rawData, one 8-bit value a pixel.
         /// </summary>
         private unsafe void IDS_UpdateDisplayBitmapSub_DecimateBgrUploadDataToDisplay(ref IDS_UpdateDisplayBitmapSubdata subdata, ref IDS_UpdateDisplayBitmapSub_iData iData, ref IDS_UpdateDisplayBitmapSub_DataForUploadedBgrElements dataInfo)
         {
@@ -620,11 +708,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 for (var x = 0; x < subdata.imageWidth; x++)
                 {
-                    // The read and the write both use stride-based offsets, so each source row
-                    // needs 3 * width bytes and rawData at least height * imageStride entries.
-                    subdata.lockableSharedData.rawData[iData.rawDataRowOffset + 3 * x] = (dataInfo.imgDataPtr + iData.rawDataRowOffset + 3 * x)[2];
-                    subdata.lockableSharedData.rawData[iData.rawDataRowOffset + 3 * x + 1] = (dataInfo.imgDataPtr + iData.rawDataRowOffset + 3 * x)[1];
-                    subdata.lockableSharedData.rawData[iData.rawDataRowOffset + 3 * x + 2] = (dataInfo.imgDataPtr + iData.rawDataRowOffset)[3 * x];
+                    // One byte a pixel, packed like the Mono8 display path.
+                    subdata.lockableSharedData.rawData[dataInfo.index++] = (dataInfo.imgDataPtr + iData.rawDataRowOffset)[x];
                 }
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
@@ -26,6 +27,254 @@ namespace Thorlabs.TELDEVIA.SolneNo
         public event ImageBitDepthChangedHandler ImageBitDepthChangedEvent;
 
         public event ImageCompressionMethodChangedHandler ImageCompressionMethodChangedEvent;
+
+        public IDSLiveWindow(int cameraId, string cameraName, string cameraSerialNumber,
+            List<PluginWithParameters> pluginsWithParameters, IMessageReporter messageReporter)
+        {
+            InitializeComponent();
+            Verify.IsNotNull(pluginsWithParameters, nameof(pluginsWithParameters));
+            Verify.IsNotNull(messageReporter, nameof(messageReporter));
+
+            MessageReporter = messageReporter;
+            IDSIndexOrNegativeOne = camHandle = cameraId;
+            CameraName = this.cameraName = cameraName;
+            CameraSerialNumber = cameraSerialNumber;
+            this.pluginsWithParameters = pluginsWithParameters;
+            LockableSharedData.camera = new uc480.Camera();
+            tiffImageWriter = LibTiffUtilities.TiffWriterFactory.CreateTiffFileWriter();
+            Text = "Live Window" + (string.IsNullOrWhiteSpace(cameraName) ? string.Empty : " - " + cameraName);
+
+            wndColor = (Color) new HSLColor(Color.FromArgb(rand.Next(256), rand.Next(256), rand.Next(256))) { Luminosity = 60 };
+            BackColor = wndColor;
+
+            Load += IDSLiveWindow_Load;
+            MouseWheel += idsLiveWindow_MouseWheel;
+            pbDisplay.MouseWheel += pbDisplay_MouseWheel;
+            PluginEvents.Host_HostEnabledEvent += PluginEvents_Host_HostEnabledEvent;
+            PluginEvents.Host_OverlayFromPluginEvent += PluginEvents_Host_OverlayFromPluginEvent;
+            PluginEvents.Host_PluginClosingEvent += PluginEvents_Host_PluginClosingEvent;
+            PluginEvents.Host_RepaintDisplayEvent += PluginEvents_Host_RepaintDisplayEvent;
+            PluginEvents.Host_ResetClickCounterPointsEvent += PluginEvents_Host_ResetClickCounterPointsEvent;
+            FormClosed += (sender, args) =>
+            {
+                PluginEvents.Host_HostEnabledEvent -= PluginEvents_Host_HostEnabledEvent;
+                PluginEvents.Host_OverlayFromPluginEvent -= PluginEvents_Host_OverlayFromPluginEvent;
+                PluginEvents.Host_PluginClosingEvent -= PluginEvents_Host_PluginClosingEvent;
+                PluginEvents.Host_RepaintDisplayEvent -= PluginEvents_Host_RepaintDisplayEvent;
+                PluginEvents.Host_ResetClickCounterPointsEvent -= PluginEvents_Host_ResetClickCounterPointsEvent;
+            };
+            foreach (PluginWithParameters pluginWithParameters in pluginsWithParameters)
+            {
+                tsbPlugins.DropDownItems.Add(new ToolStripMenuItem(pluginWithParameters.plugin.PluginName()) { Tag = pluginWithParameters.plugin });
+            }
+            tsbPlugins.DropDownItemClicked += PluginDropDown_ItemClicked;
+
+            ImageBitDepthChangedEvent += HandleImageBitDepthChanged;
+            ImageCompressionMethodChangedEvent += HandleImageCompressionMethodChangedEvent;
+            SaveBitDepthChangedEvent += HandleSaveBitDepthChangedEvent;
+
+            InitCamera();
+            if (colorMode != Defines.ColorMode.Mono12)
+            {
+                relevantBits = 8;
+            }
+
+            InitializeDisplayDialog(!colorCamera || colorMode == Defines.ColorMode.Mono12);
+            InitializeQuickSaveConfigurationTool();
+            movieAndTimedSeriesSavePathPreview = Path.Combine(saveConfigurationWindow.FOLDERPATH ?? string.Empty,
+                (saveConfigurationWindow.FILENAME ?? "image") + ".tif");
+
+            LineProfileWindow.DataStructure pixelPeekDim = colorMode == Defines.ColorMode.Mono12
+                ? LineProfileWindow.DataStructure.GRAY_12bit
+                : colorCamera ? LineProfileWindow.DataStructure.RGB_24Bit : LineProfileWindow.DataStructure.RGB_GRAY_24Bit;
+            pixelPeekDialog = new PixelPeekDialog(wndColor, pixelPeekDim, MessageReporter) { Owner = this, TopLevel = true, IsActive = false };
+            pixelPeekDialog.VisibleChanged += PixelPeekDialog_OnVisibleChanged;
+
+            thorCamHistogram = new ThorCamHistogram(colorCamera && colorMode != Defines.ColorMode.Mono12, MessageReporter)
+                { Owner = this, TopLevel = true, BackColor = wndColor };
+            thorCamHistogram.Load += ThorCamHistogram_OnLoad;
+
+            lineProfileWindowHorizontal = new LineProfileWindow(colorCamera, MessageReporter)
+                { Text = "Horizontal Line Profile", BackColor = wndColor, Owner = this, TopLevel = true };
+            lineProfileWindowHorizontal.Load += (sender, args) => PositionForm(lineProfileWindowHorizontal);
+            lineProfileWindowVertical = new LineProfileWindow(colorCamera, MessageReporter)
+                { Text = "Vertical Line Profile", BackColor = wndColor, Owner = this, TopLevel = true };
+            lineProfileWindowVertical.Load += (sender, args) => PositionForm(lineProfileWindowVertical);
+
+            clickCounterDialog.Owner = this;
+            clickCounterDialog.TopLevel = true;
+            clickCounterDialog.BackColor = wndColor;
+            clickCounterDialog.Load += (sender, args) => PositionForm(clickCounterDialog);
+
+            idsSettingsDialog = new IDSSettingsDialog(this, LockableSharedData, MessageReporter) { Owner = this, BackColor = wndColor };
+            idsSettingsDialog.FormClosing += idsSettingsDialog_Closing;
+
+            tsslAnnotationNotification.Text = string.Empty;
+            tsslSaveConfigurationChanged.Text = string.Empty;
+            UpdateStatusBar();
+            UpdateFrameGroup();
+
+            refreshTimer.Interval = 20;
+            refreshTimer.Tick += RefreshTimerOnTick;
+            refreshTimer.Start();
+            m_postFormConstructionTimer.Interval = 100;
+            m_postFormConstructionTimer.Start();
+        }
+
+        /// <summary>
+        /// Copies the active camera buffer into rawData and the display bitmap, and hands the frame
+        /// to a running recording or AVI timed series. The caller holds the shared-data lock.
+        /// </summary>
+        private static unsafe void AccessImageMemory__shared_data_locked(IDSLiveWindow window, uc480.Camera camera)
+        {
+            Status status = camera.Memory.GetActive(out int memoryId);
+            if (status != Status.Success)
+            {
+                throw new GeneralException("Error getting active memory: " + IDSReturnCodes.GetPublicMessage(status),
+                    IDSReturnCodes.GetPrivateMessage(status));
+            }
+
+            status = camera.Memory.Lock(memoryId);
+            if (status != Status.Success)
+            {
+                throw new GeneralException("Error locking memory: " + IDSReturnCodes.GetPublicMessage(status),
+                    IDSReturnCodes.GetPrivateMessage(status));
+            }
+
+            try
+            {
+                camera.Memory.ToIntPtr(memoryId, out IntPtr intPtr);
+                camera.Memory.GetWidth(memoryId, out int width);
+                camera.Memory.GetHeight(memoryId, out int height);
+                camera.Memory.GetPitch(memoryId, out int pitch);
+                camera.PixelFormat.Get(out Defines.ColorMode frameColorMode);
+
+                IDSLiveWindowLockableSharedData sharedData = window.LockableSharedData;
+                uint channels = (uint) (frameColorMode == Defines.ColorMode.BGR8Packed ? 3 : 1);
+                if (sharedData.rawData == null || sharedData.rawData.Length != width * height * channels)
+                {
+                    sharedData.rawData = new ushort[width * height * channels];
+                }
+
+                sharedData.NumberOfColorChannelsForCurrentImage = channels;
+                sharedData.ImageDataFormatForCurrentImage = channels == 3 ? ImageDataFormat.Rgb24 : ImageDataFormat.Monochrome;
+                window.imageWidth_volatile = width;
+                window.imageHeight_volatile = height;
+                window.imageStride_volatile = pitch;
+
+                if (sharedData.displayBitmap == null || sharedData.displayBitmap.Width != width || sharedData.displayBitmap.Height != height)
+                {
+                    sharedData.displayBitmap?.Dispose();
+                    sharedData.displayBitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+                }
+
+                window.UpdateBitmapLUTS((uint) (window.colorMode == Defines.ColorMode.Mono12 ? window.relevantBits : 8));
+
+                bool recording = window.idsSaveMovieDialog?.RecordingStatus == true;
+                bool viewDisabled = recording && window.saveConfigurationWindow.ISVIEWDISABLED;
+                var subdata = new IDS_UpdateDisplayBitmapSubdata
+                {
+                    colorModeForCurrentImage = frameColorMode,
+                    intPtr = intPtr,
+                    imageStride = frameColorMode == Defines.ColorMode.Mono12 ? pitch / 2 : pitch,
+                    lockableSharedData = sharedData,
+                    imageWidth = width,
+                    imageHeight = height
+                };
+                var bitmap = new IDS_UpdateDisplayBitmapSub_Bitmap();
+                if (!viewDisabled)
+                {
+                    bitmap.bmpData = sharedData.displayBitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+                    bitmap.bmpDataPtr = (byte*) bitmap.bmpData.Scan0;
+                }
+
+                try
+                {
+                    window.IDS_UpdateDisplayBitmapSub(ref subdata, ref bitmap);
+                }
+                finally
+                {
+                    if (!viewDisabled)
+                    {
+                        sharedData.displayBitmap.UnlockBits(bitmap.bmpData);
+                    }
+                }
+
+                if (recording)
+                {
+                    if (window.idsSaveMovieDialog.VIDTYPE == VideoType.AVI)
+                    {
+                        window.idsSaveMovieDialog.AddAVISeriesImageForSave(GetBmpData(sharedData.displayBitmap));
+                    }
+                    else
+                    {
+                        window.idsSaveMovieDialog.AddTifSeriesImageForSave(sharedData.rawData, width, height, (short) channels,
+                            window.tiffRecordingBitDepth, (short) window.relevantBits);
+                    }
+                }
+
+                if (window.isSavingAVITimedSeries)
+                {
+                    window.RequestAddImageToAviTimedSeriesEvent?.Invoke(GetBmpData(sharedData.displayBitmap));
+                }
+            }
+            finally
+            {
+                camera.Memory.Unlock(memoryId);
+            }
+        }
+
+        private void AnnounceSaveInformation(string saveNotificationHeader, string finalSavePath, bool warnAboutAnnotations)
+        {
+            Action announce = () =>
+            {
+                tsslLastSavedPath.Text = saveNotificationHeader + finalSavePath;
+                tsslLastSavedPath.BackColor = Color.Lime;
+                // A TIFF written from the raw data carries no annotations.
+                tsslAnnotationNotification.Text = warnAboutAnnotations && annotationObjects.Count > 0 ? "Annotations not included" : string.Empty;
+                tsslAnnotationNotification.ForeColor = Color.Red;
+                m_timerSaveNotificationFlash.Stop();
+                m_timerSaveNotificationFlash.Start();
+            };
+
+            if (InvokeRequired)
+            {
+                BeginInvoke(announce);
+                return;
+            }
+
+            announce();
+        }
+
+        private void SetManualContrastRange(double minimumIntensity, double maximumIntensity)
+        {
+            lock (LockableSharedData)
+            {
+                displayMinimumIntensity = minimumIntensity;
+                displayMaximumIntensity = maximumIntensity;
+                UpdateBitmapLUTS((uint) (colorMode == Defines.ColorMode.Mono12 ? relevantBits : 8));
+                UpdateDisplayBitmap_caller_must_lock_shared_data(LockableSharedData, imageWidth_volatile, imageHeight_volatile,
+                    imageStride_volatile, colorMode);
+            }
+        }
+
+        private void copyToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                lock (LockableSharedData)
+                {
+                    if (LockableSharedData.displayBitmap != null)
+                    {
+                        Clipboard.SetImage(LockableSharedData.displayBitmap);
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                MessageReporter.ReportMessage(exception.Message, exception.ToString(), MessageTypeHint.Error);
+            }
+        }
 
         private void DoDrawing(Graphics graphics)
         {
@@ -89,7 +338,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             if (null == lockableSharedData.rawData || lockableSharedData.rawData.Length !=
                 imageHeight * imageStride)
             {
-                lockableSharedData.rawData = new ushort[imageHeight * imageStride_volatile];
+                lockableSharedData.rawData = new ushort[imageHeight * imageStride];
                 lockableSharedData.NumberOfColorChannelsForCurrentImage =
                     (uint) (colorModeForCurrentImage == Defines.ColorMode.Mono12 ? 1 : 3);
                 // Default to RGB24, in case we somehow get a color mode that we don't support.

@@ -348,10 +348,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             recordingSavePath = previewFilePath;
 
-            if (!previewFilePath.Contains(".avi"))
+            if (!previewFilePath.Contains(".avi") && previewFilePath.Length >= 3)
             {
                 // Any path without ".avi" has its last three characters replaced, e.g. "frame.png"
-                // becomes "frame.tif". The path must therefore have at least three characters.
+                // becomes "frame.tif".
                 recordingSavePath = previewFilePath.Substring(0, previewFilePath.Length - 3) + "tif";
             }
             tbPathPreview.Text = "Save Path Preview: " + recordingSavePath;
@@ -399,7 +399,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     break;
 
                 case IMAGE_COMPRESSION_ALGORITHM.JPEG:
-                    mPegWriter.Close();
+                    mPegWriter?.Close();
+                    mPegWriter = null;
                     break;
 
                 default:

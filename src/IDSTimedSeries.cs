@@ -566,7 +566,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     throw new GeneralException("Error unlocking memory: " + IDSReturnCodes.GetPublicMessage(returnStatus), IDSReturnCodes.GetPrivateMessage(returnStatus));
                 }
-                s32MemID = -1;
+                m_s32CameraMemoryID = -1;
             }
         }
 
