@@ -426,7 +426,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // Write access is checked by creating and deleting a probe file in the target
                 // directory. A failure of either step is reported as disk full or access denied.
-                string pathToTest = Path.GetDirectoryName(savePath)+ "\\" + "zaq12wsxzaq12wsxzaq12wsx.pathTester";
+                string pathToTest = Path.GetDirectoryName(savePath)+ Path.DirectorySeparatorChar + "zaq12wsxzaq12wsxzaq12wsx.pathTester";
                 FileStream fsTester = File.Create(pathToTest);
                 fsTester.Close();
 

@@ -529,7 +529,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         // The extension entry is expected to end with a closing character after the extension, so
         // the text after the last '.' loses its final character. For example, "TIFF (*.tif)"
         // splits to a last part of "tif)", which gives "FOLDERPATH\FILENAME.tif".
-        return saveConfigurationWindow.FOLDERPATH + "\\" + saveConfigurationWindow.FILENAME + "." + lastPart.Substring(0, lastPart.Length - 1);
+        return saveConfigurationWindow.FOLDERPATH + Path.DirectorySeparatorChar + saveConfigurationWindow.FILENAME + "." + lastPart.Substring(0, lastPart.Length - 1);
       }
 
       void PerformImageSave(string savePath, IMAGE_COMPRESSION_ALG compressionAlgorithm, short bitdepth, bool saveAnnotations, bool allowOverwrite)
@@ -542,7 +542,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         // file name there.
         string finalSavePath = allowOverwrite
           ? savePath
-          : GenerateFinalSavePath(folderPath + "\\" + Path.GetFileNameWithoutExtension(savePath), fileExtension);
+          : GenerateFinalSavePath(folderPath + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(savePath), fileExtension);
 
         // The format is matched with Contains rather than equality. This means ".tiff" is caught
         // by ".tif", and ".jpeg" is matched alongside ".jpg".

@@ -739,7 +739,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             // With quick save the path comes from the configured folder and file name, and
             // GenerateFinalSavePath adds the extension.
-            string recordingSavePath = this.saveConfigurationWindow.FOLDERPATH + "\\" + this.saveConfigurationWindow.FILENAME;
+            string recordingSavePath = this.saveConfigurationWindow.FOLDERPATH + System.IO.Path.DirectorySeparatorChar + this.saveConfigurationWindow.FILENAME;
 
             finalAviSavePath = GenerateFinalSavePath(recordingSavePath, aviFormat);
          }
