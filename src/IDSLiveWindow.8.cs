@@ -52,6 +52,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
         public IMessageReporter MessageReporter { get; }
 
+        internal int RelevantBits => relevantBits;
+
         private readonly IDSLiveWindowLockableSharedData LockableSharedData = new IDSLiveWindowLockableSharedData();
         private readonly List<PluginWithParameters> pluginsWithParameters;
         private readonly List<AnnotationObject> annotationObjects = new List<AnnotationObject>();
