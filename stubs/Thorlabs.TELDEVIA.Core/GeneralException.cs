@@ -16,6 +16,8 @@ namespace Thorlabs.TELDEVIA.Core
 
     public class GeneralException : ExceptionBase
     {
+        public GeneralException(string message) : base(message, null) { }
+
         public GeneralException(string message, string details) : base(message, details) { }
 
         public GeneralException(string message, string details, Exception inner) : base(message, details, inner) { }
