@@ -9,16 +9,25 @@ namespace Thorlabs.TELDEVIA.Core
 {
     /// <summary>
     /// Runs each step given to Clean, keeping its exception. On Dispose the kept exceptions are
-    /// reported (with a reporter) or the first one is thrown.
+    /// reported (with a reporter) or the first one is thrown, headed by the added messages.
     /// </summary>
     public sealed class Cleaner : IDisposable
     {
         private readonly IMessageReporter messageReporter;
         private readonly List<Exception> exceptions = new List<Exception>();
+        private readonly List<string> messages = new List<string>();
 
         public Cleaner(IMessageReporter messageReporter = null)
         {
             this.messageReporter = messageReporter;
+        }
+
+        /// <summary>
+        /// A text that heads what is reported or thrown when a step fails.
+        /// </summary>
+        public void AddMessage(string message)
+        {
+            messages.Add(message);
         }
 
         public void Clean(Action step)
@@ -39,21 +48,22 @@ namespace Thorlabs.TELDEVIA.Core
             {
                 return;
             }
+            string heading = messages.Count > 0 ? string.Join(" ", messages) + " " : string.Empty;
             if (messageReporter != null)
             {
                 foreach (var e in exceptions)
                 {
-                    messageReporter.ReportMessage("Clean-up step failed: " + e.Message, e.ToString(), MessageTypeHint.Error);
+                    messageReporter.ReportMessage(heading + "Clean-up step failed: " + e.Message, e.ToString(), MessageTypeHint.Error);
                 }
                 exceptions.Clear();
                 return;
             }
             var first = exceptions[0];
-            if (exceptions.Count > 1)
+            if (exceptions.Count > 1 || heading.Length > 0)
             {
                 var details = string.Join(Environment.NewLine, exceptions.ConvertAll(e => e.ToString()));
                 exceptions.Clear();
-                throw new GeneralException(first.Message, details, first);
+                throw new GeneralException(heading + first.Message, details, first);
             }
             exceptions.Clear();
             ExceptionDispatchInfo.Capture(first).Throw();

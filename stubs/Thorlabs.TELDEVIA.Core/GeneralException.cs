@@ -12,6 +12,8 @@ namespace Thorlabs.TELDEVIA.Core
         }
 
         public string Details { get; }
+
+        public string PrivateMessageOrNull => Details;
     }
 
     public class GeneralException : ExceptionBase
