@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using uc480.Defines;
 
-// Messages for the status codes that uc480 camera calls return: a short text for the user and a
+// Messages for the status codes that the second camera family's calls return: a short text for the user and a
 // longer one with the code for the log. Codes without their own text get one made from the name.
 namespace Thorlabs.TELDEVIA.ThorCamCore
 {
