@@ -12,10 +12,14 @@ namespace Thorlabs.TELDEVIA.Core
         }
 
         public string Details { get; }
+
+        public string PrivateMessageOrNull => Details;
     }
 
     public class GeneralException : ExceptionBase
     {
+        public GeneralException(string message) : base(message, null) { }
+
         public GeneralException(string message, string details) : base(message, details) { }
 
         public GeneralException(string message, string details, Exception inner) : base(message, details, inner) { }
