@@ -15,10 +15,6 @@ using uc480.Types;
 
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ThorCamCore;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 

@@ -9,7 +9,6 @@ using uc480.Defines;
 using Defines = uc480.Defines;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.ThorCamCore;
-using Thorlabs.TELDEVIA.ColorProcessor;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

@@ -7,7 +7,6 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Fenrir;
@@ -16,6 +15,7 @@ using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using uc480;
 using uc480.Defines;
 using uc480.Types;
+using ColorMode = uc480.Defines.ColorMode;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

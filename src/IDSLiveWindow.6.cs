@@ -1,6 +1,5 @@
 #region Using Directives
 
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
@@ -10,18 +9,9 @@ using System.Threading;
 using System.Security.Permissions;
 
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
 using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.ImageData;
-using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
-using Thorlabs.TELDEVIA.Settings.Serializer;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.TLCameraSettings;
 
 #endregion // Using Directives
 

@@ -9,6 +9,7 @@ using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using uc480;
 using uc480.Defines;
+using ColorMode = uc480.Defines.ColorMode;
 using static Thorlabs.TELDEVIA.ThorCamCore.IDSReturnCodes;
 
 namespace Thorlabs.TELDEVIA.SolneNo

@@ -1,29 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using uc480.Defines;
 using uc480.Types;
 using uc480;
+using ColorMode = uc480.Defines.ColorMode;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.TLCamera;
-using Thorlabs.TELDEVIA.Legacy.TELDEVIAToolsCpp.CSharpConversions;
-using Thorlabs.TELDEVIA.Controls;
-using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
-using Thorlabs.TELDEVIA.ThorCamCore.AviInterface;
-using Thorlabs.TELDEVIA.ThorCamCore.TiffInterface;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.ThorCamSettings;
-using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Microsoft.WindowsAPICodePack.Shell;
 using Thorlabs.TELDEVIA.SolneNo.Properties;
-using Thorlabs.TELDEVIA.ColorProcessorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

@@ -9,16 +9,14 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using SharpAvi.Codecs;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Demosaicker;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using uc480;
 using uc480.Defines;
+using Defines = uc480.Defines;
 using Thorlabs.TELDEVIA.ThorCamCore;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {
@@ -150,6 +148,17 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 camera.PixelFormat.Get(out Defines.ColorMode frameColorMode);
 
                 IDSLiveWindowLockableSharedData sharedData = window.LockableSharedData;
+                if (frameColorMode != Defines.ColorMode.BGR8Packed && frameColorMode != Defines.ColorMode.Mono12 &&
+                    frameColorMode != Defines.ColorMode.Mono8)
+                {
+                    // Other formats (raw Bayer from a loaded profile, for one) take the demosaic path.
+                    window.imageWidth_volatile = width;
+                    window.imageHeight_volatile = height;
+                    window.imageStride_volatile = pitch;
+                    window.ExtractRawDataAndImage__shared_data_locked(sharedData, memoryId, height, width, pitch, frameColorMode);
+                    return;
+                }
+
                 uint channels = (uint) (frameColorMode == Defines.ColorMode.BGR8Packed ? 3 : 1);
                 if (sharedData.rawData == null || sharedData.rawData.Length != width * height * channels)
                 {

@@ -8,7 +8,6 @@ using thorlabs_teldevia_core_cli;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
-using Thorlabs.TELDEVIA.JallaTroCore;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {
