@@ -400,7 +400,7 @@ namespace uc480
                     int green = spot ? 255 : sx * 255 / maxSize.Width;
                     int blue = spot ? 255 : sy * 255 / maxSize.Height;
                     int luma = (red + 2 * green + blue) / 4;
-                    bool hot = hotpixels && (sx * 7919 + sy * 104729) % 9973 == 0;
+                    bool hot = hotpixels && (uint)(sx * 73856093 ^ sy * 19349663) % 9973 == 0;
                     switch (colorMode)
                     {
                         case ColorMode.BGR8Packed:
