@@ -44,7 +44,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
 
             LockableSharedData.camera.Trigger.Set(TriggerMode.Off);
-            Range<double> exposureRange;
+            uc480.Types.Range<double> exposureRange;
             status = LockableSharedData.camera.Timing.Exposure.GetRange(out exposureRange);
             // The range is stored before the status check. That status is the result of GetRange,
             // not of the trigger change.
@@ -76,7 +76,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
 
             LockableSharedData.camera.Trigger.Set(TriggerMode.Off);
-            Range<double> exposureRange;
+            uc480.Types.Range<double> exposureRange;
             LockableSharedData.camera.Timing.Exposure.GetRange(out exposureRange);
             LockableSharedData.freeRunRangeEXP = exposureRange;
             // The exposure range is read again after trigMode is applied. The triggered range is
@@ -230,7 +230,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
               IDSReturnCodes.GetPrivateMessage(status));
           }
 
-          Range<double> exposureRange;
+          uc480.Types.Range<double> exposureRange;
           LockableSharedData.camera.Timing.Exposure.GetRange(out exposureRange);
           LockableSharedData.freeRunRangeEXP = exposureRange;
 

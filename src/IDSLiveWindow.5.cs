@@ -572,27 +572,27 @@ namespace Thorlabs.TELDEVIA.SolneNo
                if (this.lineProfileWindowHorizontal != null && horizontalLineProfileData != null)
                {
                   this.lineProfileWindowHorizontal.SetData(
-                     yArray: horizontalLineProfileData,
-                     maxVal: 255,
-                     type: this.colorCamera ? LineProfileWindow.DataStructure.RGB_24Bit : LineProfileWindow.DataStructure.RGB_GRAY_24Bit,
-                     bgVal: 0,
-                     rangeOfData: rangeOfData,
-                     imageBitDepth: (int)this.imageBitsPerChannel,
-                     lblXAxis: System.String.Empty,
-                     lblYAxis: System.String.Empty);
+                     dataParam: horizontalLineProfileData,
+                     maxValParam: 255,
+                     styleParam: this.colorCamera ? LineProfileWindow.DataStructure.RGB_24Bit : LineProfileWindow.DataStructure.RGB_GRAY_24Bit,
+                     minScaleValue: 0,
+                     maxScaleValue: rangeOfData,
+                     bitDepth: (int)this.imageBitsPerChannel,
+                     label: System.String.Empty,
+                     imageType: System.String.Empty);
                }
 
                if (this.lineProfileWindowVertical != null && verticalLineProfileData != null)
                {
                   this.lineProfileWindowVertical.SetData(
-                     yArray: verticalLineProfileData,
-                     maxVal: 255,
-                     type: this.colorCamera ? LineProfileWindow.DataStructure.RGB_24Bit : LineProfileWindow.DataStructure.RGB_GRAY_24Bit,
-                     bgVal: 0,
-                     rangeOfData: rangeOfData,
-                     imageBitDepth: (int)this.imageBitsPerChannel,
-                     lblXAxis: System.String.Empty,
-                     lblYAxis: System.String.Empty);
+                     dataParam: verticalLineProfileData,
+                     maxValParam: 255,
+                     styleParam: this.colorCamera ? LineProfileWindow.DataStructure.RGB_24Bit : LineProfileWindow.DataStructure.RGB_GRAY_24Bit,
+                     minScaleValue: 0,
+                     maxScaleValue: rangeOfData,
+                     bitDepth: (int)this.imageBitsPerChannel,
+                     label: System.String.Empty,
+                     imageType: System.String.Empty);
                }
             }
             else
@@ -600,27 +600,27 @@ namespace Thorlabs.TELDEVIA.SolneNo
                if (this.lineProfileWindowHorizontal != null && horizontalLineProfileData != null)
                {
                   this.lineProfileWindowHorizontal.SetData(
-                     yArray: horizontalLineProfileData,
-                     maxVal: (ushort)(System.Math.Pow(2.0, this.relevantBits) - 1),
-                     type: LineProfileWindow.DataStructure.GRAY_12bit,
-                     bgVal: 0,
-                     rangeOfData: rangeOfData,
-                     imageBitDepth: (int)this.imageBitsPerChannel,
-                     lblXAxis: System.String.Empty,
-                     lblYAxis: System.String.Empty);
+                     dataParam: horizontalLineProfileData,
+                     maxValParam: (ushort)(System.Math.Pow(2.0, this.relevantBits) - 1),
+                     styleParam: LineProfileWindow.DataStructure.GRAY_12bit,
+                     minScaleValue: 0,
+                     maxScaleValue: rangeOfData,
+                     bitDepth: (int)this.imageBitsPerChannel,
+                     label: System.String.Empty,
+                     imageType: System.String.Empty);
                }
 
                if (this.lineProfileWindowVertical != null && verticalLineProfileData != null)
                {
                   this.lineProfileWindowVertical.SetData(
-                     yArray: verticalLineProfileData,
-                     maxVal: (ushort)(System.Math.Pow(2.0, this.relevantBits) - 1),
-                     type: LineProfileWindow.DataStructure.GRAY_12bit,
-                     bgVal: 0,
-                     rangeOfData: rangeOfData,
-                     imageBitDepth: (int)this.imageBitsPerChannel,
-                     lblXAxis: System.String.Empty,
-                     lblYAxis: System.String.Empty);
+                     dataParam: verticalLineProfileData,
+                     maxValParam: (ushort)(System.Math.Pow(2.0, this.relevantBits) - 1),
+                     styleParam: LineProfileWindow.DataStructure.GRAY_12bit,
+                     minScaleValue: 0,
+                     maxScaleValue: rangeOfData,
+                     bitDepth: (int)this.imageBitsPerChannel,
+                     label: System.String.Empty,
+                     imageType: System.String.Empty);
                }
             }
 

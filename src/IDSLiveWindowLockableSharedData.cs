@@ -30,7 +30,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// </summary>
         public Bitmap pluginOverlayBitmap;
 
-        public Range<double> freeRunRangeEXP;
+        public uc480.Types.Range<double> freeRunRangeEXP;
         public uint[] HistogramData;
         public ImageDataFormat ImageDataFormatForCurrentImage;
         /// <summary>
@@ -50,7 +50,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// </summary>
         public ushort[] rawData;
 
-        public Range<double> triggerRangeEXP;
+        public uc480.Types.Range<double> triggerRangeEXP;
         public bool UIRefreshRequested;
     }
 }

@@ -8,6 +8,7 @@ using thorlabs_teldevia_core_cli;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
+using Thorlabs.TELDEVIA.ThorCamCore;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

@@ -5,7 +5,6 @@ using System.Threading;
 using System.IO;
 using uc480.Types;
 using uc480.Defines;
-using uc480.Structures;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
