@@ -2,7 +2,6 @@
 // library: colour processors (matrices and output lookup tables) and demosaickers.
 using System;
 using System.Collections.Generic;
-using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
 namespace Thorlabs.TELDEVIA.ColorInterfaces
 {
@@ -11,6 +10,17 @@ namespace Thorlabs.TELDEVIA.ColorInterfaces
     {
         BGR = 0,
         RGB = 1,
+    }
+
+    /// <summary>
+    /// Colour of the sensor pixel at (0, 0) of a red-green-green-blue Bayer mosaic.
+    /// </summary>
+    public enum ColorFilterArrayPhase
+    {
+        BayerRed = 0,
+        GreenLeftOfRed = 1,
+        GreenLeftOfBlue = 2,
+        BayerBlue = 3,
     }
 
     public enum ColorSensorType

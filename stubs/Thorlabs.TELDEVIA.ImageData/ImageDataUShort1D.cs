@@ -27,5 +27,8 @@ namespace Thorlabs.TELDEVIA.ImageData
         public ImageDataFormat ImageDataFormat { get; }
 
         public int NumberOfChannels => ImageDataFormat == ImageDataFormat.RGB ? 3 : 1;
+
+        /// <summary>The sample of a channel (B, G, R = 0, 1, 2 for colour) at a row and column.</summary>
+        public ushort this[int row, int column, int channel] => ImageData_monoOrBGR[(row * Width_pixels + column) * NumberOfChannels + channel];
     }
 }

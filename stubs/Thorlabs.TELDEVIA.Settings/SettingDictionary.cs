@@ -1,4 +1,4 @@
-// Replaces ISetting, ISettingDictionary and SettingDictionary of the camera maker's
+// Replaces SettingDictionary of the camera maker's
 // Thorlabs.TELDEVIA.Settings library: named settings (text, true/false, numbers, enums by name)
 // kept in a JSON file.
 using System;
@@ -7,41 +7,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using Thorlabs.TELDEVIA.CoreInterfaces;
 
 namespace Thorlabs.TELDEVIA.Settings
 {
-    public interface ISetting
-    {
-        /// <summary>A string, a bool or a decimal.</summary>
-        object Value { get; }
-    }
-
-    public interface ISettingDictionary : IEnumerable<KeyValuePair<string, ISetting>>
-    {
-        bool ContainsKey(string key);
-
-        string GetAsString(string key, string defaultValue);
-
-        bool GetAsBool(string key, bool defaultValue);
-
-        decimal GetAsDecimal(string key, decimal defaultValue);
-
-        T GetAsEnum<T>(string key, T defaultValue) where T : struct;
-
-        void SetAsString(string key, string value);
-
-        void SetAsBool(string key, bool value);
-
-        void SetAsDecimal(string key, decimal value);
-
-        void SetAsEnum<T>(string key, T value) where T : struct;
-
-        string ToJSONString();
-
-        /// <summary>Writes the settings to the file they were read from.</summary>
-        void Save();
-    }
-
     public class SettingDictionary : ISettingDictionary
     {
         private readonly Dictionary<string, ISetting> settings = new Dictionary<string, ISetting>();

@@ -15,7 +15,7 @@ namespace Thorlabs.TELDEVIA.TLCamera
                 serialNumber, sensorType, sensorType == CameraSensorType.MonochromePolarized ? 1224 : 1440, sensorType == CameraSensorType.MonochromePolarized ? 1024 : 1080,
                 12, CommunicationInterface.USB3)
         {
-            ColorFilterArrayPhase = ColorFilterArrayPhase.BayerBlue;
+            ColorFilterArrayPhase = ColorInterfaces.ColorFilterArrayPhase.BayerBlue;
             PolarPhase = PolarPhase.Polar0;
         }
 

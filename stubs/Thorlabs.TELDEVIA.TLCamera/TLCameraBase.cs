@@ -9,6 +9,7 @@ using System.Threading;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
+using Thorlabs.TELDEVIA.ColorInterfaces;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
 namespace Thorlabs.TELDEVIA.TLCamera

@@ -64,17 +64,6 @@ namespace Thorlabs.TELDEVIA.TLCameraInterfaces
     }
 
     /// <summary>
-    /// Colour of the sensor pixel at (0, 0) of a red-green-green-blue Bayer mosaic.
-    /// </summary>
-    public enum ColorFilterArrayPhase
-    {
-        BayerRed = 0,
-        GreenLeftOfRed = 1,
-        GreenLeftOfBlue = 2,
-        BayerBlue = 3,
-    }
-
-    /// <summary>
     /// Polarizer angle of the sensor pixel at (0, 0) of the 2 x 2 polarizer mosaic
     /// (0 45 / 135 90 degrees, shifted so that this angle is top left).
     /// </summary>

@@ -1,6 +1,7 @@
 // Replaces ITLCamera and ITLCameraInternal of the camera maker's
 // Thorlabs.TELDEVIA.TLCameraInterfaces library: an opened scientific camera.
 using System;
+using Thorlabs.TELDEVIA.ColorInterfaces;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
 

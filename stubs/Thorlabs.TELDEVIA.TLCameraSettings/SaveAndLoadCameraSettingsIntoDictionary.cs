@@ -2,6 +2,7 @@
 // Thorlabs.TELDEVIA.TLCameraSettings library: a camera's parameters to and from a setting
 // dictionary, only those the camera supports.
 using System;
+using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
