@@ -541,18 +541,23 @@ namespace Thorlabs.TELDEVIA.TLCamera
                 sx[x] = (int)r.ROIOriginX_pixels + (mosaic ? (x >> 1) * 2 * (int)r.BinX + (x & 1) : x * (int)r.BinX);
                 bars[x] = 0.5 + 0.5 * Math.Sin(2 * Math.PI * (4.0 * sx[x] / sensorWidth - 0.25 * t));
             }
-            double discX = sensorWidth * (0.5 + 0.3 * Math.Cos(t)), discY = sensorHeight * (0.5 + 0.3 * Math.Sin(t)), radius2 = Math.Pow(sensorHeight / 10.0, 2);
-            double azimuth = 0.5 * t;
+            double discX = sensorWidth * (0.5 + 0.3 * Math.Cos(t)), discY = sensorHeight * (0.5 + 0.3 * Math.Sin(t)), radius = sensorHeight / 10.0;
             var data = new ushort[w * h];
-            var random = new Random((int)(t * 1000));
-            for (int y = 0; y < h; ++y)
+            System.Threading.Tasks.Parallel.For(0, h, y =>
             {
+                var rowLevels = new double[4];
+                uint seed = (uint)(t * 1e6) ^ (uint)(y * 2654435761u) | 1;
                 int sy = (int)r.ROIOriginY_pixels + (mosaic ? (y >> 1) * 2 * (int)r.BinY + (y & 1) : y * (int)r.BinY);
-                double v = (double)sy / sensorHeight, rows = 0.5 + 0.5 * Math.Cos(2 * Math.PI * 3 * v);
+                double v = (double)sy / sensorHeight, rows = 0.5 + 0.5 * Math.Cos(2 * Math.PI * 3 * v), dy = sy - discY;
+                double halfChord = dy * dy < radius * radius ? Math.Sqrt(radius * radius - dy * dy) : -1;
+                for (int k = 0; k < 4; ++k)
+                {
+                    // Polarized sensor: the azimuth turns with time and height, per polarizer angle.
+                    rowLevels[k] = Math.Cos(2 * (k * Math.PI / 4 - 0.5 * t - Math.PI * v));
+                }
                 for (int x = 0; x < w; ++x)
                 {
-                    double dx = sx[x] - discX, dy = sy - discY;
-                    bool inDisc = dx * dx + dy * dy < radius2;
+                    bool inDisc = Math.Abs(sx[x] - discX) < halfChord;
                     double level = inDisc ? 1 : 0.1 + 0.9 * (0.6 * bars[x] + 0.4 * rows);
                     if (CameraSensorType == CameraSensorType.Bayer)
                     {
@@ -562,14 +567,16 @@ namespace Thorlabs.TELDEVIA.TLCamera
                     }
                     else if (CameraSensorType == CameraSensorType.MonochromePolarized)
                     {
-                        // Degree of linear polarization grows from left to right; the azimuth turns with time.
-                        double angle = PolarAngle(sx[x], sy) * Math.PI / 180, dolp = (double)sx[x] / sensorWidth;
-                        level *= 0.5 * (1 + dolp * Math.Cos(2 * (angle - azimuth - Math.PI * v)));
+                        // The degree of linear polarization grows from left to right.
+                        level *= 0.5 * (1 + (double)sx[x] / sensorWidth * rowLevels[PolarAngle(sx[x], sy) / 45]);
                     }
-                    double value = blackLevel + level * scale + noise * (random.NextDouble() - 0.5) + (x >= w / 2 ? tapOffset : 0);
+                    seed ^= seed << 13;
+                    seed ^= seed >> 17;
+                    seed ^= seed << 5;
+                    double value = blackLevel + level * scale + noise * (seed / 4294967296.0 - 0.5) + (x >= w / 2 ? tapOffset : 0);
                     data[y * w + x] = (ushort)Math.Max(0, Math.Min(max, value));
                 }
-            }
+            });
             AddHotPixels(data, r, w, h, mosaic ? 2 : 1);
             return new ImageDataUShort1D(data, w, h, BitDepth, ImageDataFormat.Monochrome);
         }

@@ -2,6 +2,7 @@
 // Thorlabs.TELDEVIA.TLCameraSettings library: a camera's parameters to and from a setting
 // dictionary, only those the camera supports.
 using System;
+using System.Linq;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
@@ -38,12 +39,9 @@ namespace Thorlabs.TELDEVIA.TLCameraSettings
                 d.SetAsEnum("Taps", camera.Taps);
                 d.SetAsBool("IsTapBalanceEnabled", camera.IsTapBalanceEnabled);
             }
-            foreach (DataRate dataRate in Enum.GetValues(typeof(DataRate)))
+            if (Enum.GetValues(typeof(DataRate)).Cast<DataRate>().Any(camera.GetIsDataRateSupported))
             {
-                if (camera.GetIsDataRateSupported(dataRate))
-                {
-                    d.SetAsEnum("DataRate", camera.DataRate);
-                }
+                d.SetAsEnum("DataRate", camera.DataRate);
             }
             if (camera.FrameRateControlValueRange_fps.Maximum > 0)
             {
