@@ -1,8 +1,6 @@
 // Replaces Demosaicker of the camera maker's Thorlabs.TELDEVIA.Demosaicker library: bilinear
 // demosaicking of a red-green-green-blue Bayer mosaic.
 using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
 namespace Thorlabs.TELDEVIA.Demosaicker
 {
