@@ -1,4 +1,4 @@
-using Thorlabs.TELDEVIA.Settings;
+using Thorlabs.TELDEVIA.CoreInterfaces;
 
 // The save configuration kept in the settings file: snapshot and recording formats, folder, file
 // name and the save options.
