@@ -92,12 +92,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 { Owner = this, TopLevel = true, BackColor = wndColor };
             thorCamHistogram.Load += ThorCamHistogram_OnLoad;
 
+            // A line profile window has its handle already; made owned now, it would show with this window.
             lineProfileWindowHorizontal = new LineProfileWindow(colorCamera, MessageReporter)
-                { Text = "Horizontal Line Profile", BackColor = wndColor, Owner = this, TopLevel = true };
-            lineProfileWindowHorizontal.Load += (sender, args) => PositionForm(lineProfileWindowHorizontal);
+                { Text = "Horizontal Line Profile", BackColor = wndColor, TopLevel = true };
+            lineProfileWindowHorizontal.Load += (sender, args) => { lineProfileWindowHorizontal.Owner = this; PositionForm(lineProfileWindowHorizontal); };
             lineProfileWindowVertical = new LineProfileWindow(colorCamera, MessageReporter)
-                { Text = "Vertical Line Profile", BackColor = wndColor, Owner = this, TopLevel = true };
-            lineProfileWindowVertical.Load += (sender, args) => PositionForm(lineProfileWindowVertical);
+                { Text = "Vertical Line Profile", BackColor = wndColor, TopLevel = true };
+            lineProfileWindowVertical.Load += (sender, args) => { lineProfileWindowVertical.Owner = this; PositionForm(lineProfileWindowVertical); };
 
             clickCounterDialog.Owner = this;
             clickCounterDialog.TopLevel = true;
