@@ -68,7 +68,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private bool doingSnap;
         private bool invalidationRequested;
         private bool updateDisplaySizeRequested;
-        private bool updateDisplaySizeOnNextNewImage;
+        private bool updateDisplaySizeOnNextNewImage = true;
         private bool showHorizontalLine;
         private bool showVerticalLine;
         private bool isSavingAVITimedSeries;

@@ -92,12 +92,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 { Owner = this, TopLevel = true, BackColor = wndColor };
             thorCamHistogram.Load += ThorCamHistogram_OnLoad;
 
-            // A line profile window has its handle already; made owned now, it would show with this window.
+            // A line profile window has its handle already: made owned or top-level now, it would show.
             lineProfileWindowHorizontal = new LineProfileWindow(colorCamera, MessageReporter)
-                { Text = "Horizontal Line Profile", BackColor = wndColor, TopLevel = true };
+                { Text = "Horizontal Line Profile", BackColor = wndColor };
             lineProfileWindowHorizontal.Load += (sender, args) => { lineProfileWindowHorizontal.Owner = this; PositionForm(lineProfileWindowHorizontal); };
             lineProfileWindowVertical = new LineProfileWindow(colorCamera, MessageReporter)
-                { Text = "Vertical Line Profile", BackColor = wndColor, TopLevel = true };
+                { Text = "Vertical Line Profile", BackColor = wndColor };
             lineProfileWindowVertical.Load += (sender, args) => { lineProfileWindowVertical.Owner = this; PositionForm(lineProfileWindowVertical); };
 
             clickCounterDialog.Owner = this;
@@ -110,6 +110,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             tsslAnnotationNotification.Text = string.Empty;
             tsslSaveConfigurationChanged.Text = string.Empty;
+            SetStatusbarLabelWidth("X = 5000  Y = 5000 ", tsslMousePosition);
             UpdateStatusBar();
             UpdateFrameGroup();
 
