@@ -21,7 +21,7 @@ namespace SolneNo.Examples
             this.host = host;
             Name = "FrameInfoForm";
             Text = "Frame info - " + host.HostName();
-            ClientSize = new Size(360, 90);
+            ClientSize = new Size(340, 64);
             var panel = new FlowLayoutPanel { Dock = DockStyle.Fill };
             panel.Controls.Add(frameLabel);
             panel.Controls.Add(sizeLabel);
@@ -47,6 +47,16 @@ namespace SolneNo.Examples
                 g.DrawRectangle(pen, width / 2, width / 2, imageSize.Width - width, imageSize.Height - width);
             }
             return overlay;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            // The hosts own their plugin windows; this one closes with its host.
+            if (Owner != null)
+            {
+                Owner.FormClosed += (sender, args) => Close();
+            }
         }
 
         protected override void OnHandleCreated(EventArgs e)

@@ -40,12 +40,14 @@ namespace SolneNo.Tests
         }
 
         [Fact]
-        public void ExampleWindowShowsTheHostsFramesAndItsButtonsReachTheHost()
+        public void ExampleWindowShowsTheHostsFramesSendsItsRequestsAndClosesWithItsHost()
         {
             var host = new Host();
             IThorCamPlugin_v1 plugin = Program.CreatePlugins(new RecordingReporter(), NewPluginFolder()).Single().plugin;
             plugin.Initialize(host, Color.Red);
+            var hostWindow = new Form();
             Form form = plugin.CreateGUI();
+            form.Owner = hostWindow;
             var requests = new List<string>();
             Bitmap overlay = null;
             Action<IPluginHost_v1> snapshot = h => requests.Add("snapshot"), start = h => requests.Add("start"), stop = h => requests.Add("stop");
@@ -56,6 +58,7 @@ namespace SolneNo.Tests
             PluginEvents.Host_OverlayFromPluginEvent += overlayRequest;
             try
             {
+                hostWindow.Show();
                 form.Show();
                 PluginEvents.Host_UpdateData(host, new ImageData(new ushort[200 * 100], 200, 100, 1, 12));
                 PluginEvents.Host_UpdateBitmap(host, null, 42);
@@ -73,7 +76,8 @@ namespace SolneNo.Tests
                 Assert.Equal(Color.Lime.ToArgb(), overlay.GetPixel(1, 50).ToArgb());
                 Assert.Equal(0, overlay.GetPixel(100, 50).A);
 
-                form.Close();
+                hostWindow.Close();
+                Assert.True(form.IsDisposed);
                 PluginEvents.Host_UpdateBitmap(host, null, 43);
                 Assert.False(PluginEvents.Host_PluginsListeningToUpdateData());
             }
@@ -84,6 +88,7 @@ namespace SolneNo.Tests
                 PluginEvents.Host_StopVideoEvent -= stop;
                 PluginEvents.Host_OverlayFromPluginEvent -= overlayRequest;
                 form.Dispose();
+                hostWindow.Dispose();
             }
         }
 
