@@ -366,7 +366,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             var lut = new int[256][];
             if (!LUTName.Equals("None"))
             {
-                var lutData = File.ReadAllLines(Environment.CurrentDirectory + "/LUTs/" + LUTName +
+                var lutData = File.ReadAllLines(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/LUTs/" + LUTName +
                                                 ".lut");
                 // The file must have at least 257 lines.
                 if (lutData.Length <= 256)

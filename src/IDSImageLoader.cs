@@ -61,6 +61,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private int m_imageWidth = 1;
         private double m_oldDisplayMax;
         private double m_oldDisplayMin;
+        private int[][] m_oldLut;
         private byte[,] m_pseudoColorLUT;
         private readonly PseudocolorMethod pseudocolorMethod = new PseudocolorMethod("None", false);
         private ThorCamHistogram m_thorCamHistogram;
@@ -104,15 +105,15 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     bool tryingTIFF = false;
                     try {
                         // The file is copied into an independent bitmap and the file-backed one is
-                        // disposed at once. GDI+ keeps the source file locked for the life of a
-                        // bitmap created from it.
+                        // disposed once its page count is read (the copy has one page). GDI+ keeps
+                        // the source file locked for the life of a bitmap created from it.
                         Bitmap tmp = new Bitmap(filename);
                         displayBitmap = new Bitmap(tmp);
-                        tmp.Dispose();
                         ExtractRawData(displayBitmap);
-                        numPages = displayBitmap.GetFrameCount(
+                        numPages = tmp.GetFrameCount(
                             FrameDimension.Page
                         );
+                        tmp.Dispose();
                         isColor = DetectColorImage();
                         if (numPages == 1) {
                             currentPage = 0;
@@ -153,6 +154,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             );
                             numPages = teldeviaTiffDotNet.NumPages();
                             currentPage = 0;
+                            isColor = DetectColorImage();
                             displayBitmap = teldeviaTiffDotNet.Get_Bitmap(
                                 m_imageHeight, m_imageWidth, rawData
                             );
@@ -459,17 +461,17 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// or to change to pseudocolor/greyscale
         /// </summary>
         private void ChangePseudoColoring(PseudocolorMethod pseudocolorMethodParam) {
-            // Only the display range is compared, so a LUT is built only when min or max has
-            // changed since the last build. m_oldDisplayMax starts at 0 and m_displayMax at 255,
-            // so the first call always builds one.
+            // A LUT is built only when min, max or the pseudocolour LUT has changed since the last
+            // build. m_oldDisplayMax starts at 0 and m_displayMax at 255, so the first call always
+            // builds one.
             void IfNecessaryGenerateLut() {
                 if (Utilities.IsAlmostEqualTo(m_oldDisplayMin, m_displayMin) &&
-                    Utilities.IsAlmostEqualTo(m_oldDisplayMax, m_displayMax))
+                    Utilities.IsAlmostEqualTo(m_oldDisplayMax, m_displayMax) && m_oldLut == pseudocolorMethodParam.lut)
                     return;
 
                 if (pseudocolorMethodParam.isUsingPseudocolor) {
                     m_pseudoColorLUT = BitmapUtilities.GeneratePseudoColor8BitLUT(
-                        pseudocolorMethod.lut, (uint)m_displayMin, (uint)m_displayMax, 8
+                        pseudocolorMethodParam.lut, (uint)m_displayMin, (uint)m_displayMax, 8
                     );
                 } else {
                     m_intensityLUT = BitmapUtilities.GenerateIntensityLUT(
@@ -479,6 +481,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 m_oldDisplayMin = m_displayMin;
                 m_oldDisplayMax = m_displayMax;
+                m_oldLut = pseudocolorMethodParam.lut;
             }
 
             // Returns a copy with the first and third sample of each triple swapped, e.g. 10, 20,
@@ -1101,7 +1104,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             peek?.SetData(
                 rawData, m_imageWidth, m_imageHeight, isColor
                                                        ? LineProfileWindow.DataStructure.RGB_24Bit
-                                                       : LineProfileWindow.DataStructure.GRAYSCALE_8Bit, 0, 255,
+                                                       : LineProfileWindow.DataStructure.RGB_GRAY_24Bit, 0, 255,
                 8, string.Empty
             );
         }
@@ -1132,7 +1135,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     m_horizontalLineWindow.SetData(
                         line, 255, isColor
                                     ? LineProfileWindow.DataStructure.RGB_24Bit
-                                    : LineProfileWindow.DataStructure.GRAYSCALE_8Bit, 0, 255,
+                                    : LineProfileWindow.DataStructure.RGB_GRAY_24Bit, 0, 255,
                         8, string.Empty, string.Empty
                     );
                 }
@@ -1149,7 +1152,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     m_verticalLineWindow.SetData(
                         line, 255, isColor
                                     ? LineProfileWindow.DataStructure.RGB_24Bit
-                                    : LineProfileWindow.DataStructure.GRAYSCALE_8Bit, 0, 255,
+                                    : LineProfileWindow.DataStructure.RGB_GRAY_24Bit, 0, 255,
                         8, string.Empty, string.Empty
                     );
                 }

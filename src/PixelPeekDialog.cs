@@ -125,11 +125,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
         }
 
         /// <summary>
-        /// 2D overload. It clears data and leaves DataFormat and the grid size unchanged. data2D is
-        /// read only in the GRAY_16bit_2D branch.
+        /// 2D overload for monochrome data. It clears data, sets the gray format and leaves the grid
+        /// size unchanged.
         /// </summary>
         public void SetData(ushort[,] Data, int ImgWidth, int ImgHeight, int minScaleValue, int maxScaleValue, int bitDepth, string label)
         {
+            DataFormat = LineProfileWindow.DataStructure.GRAY_8bit;
             data = null;
             imgWidth = ImgWidth;
             imgHeight = ImgHeight;
@@ -202,7 +203,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                     g.DrawString(G.ToString(), font, Brushes.Green, new RectangleF(r.X + rectWidth / 3, r.Y, rectWidth / 3, rectHeight), sf);
                                     g.DrawString(R.ToString(), font, Brushes.Blue, new RectangleF(r.X + 2 * rectWidth / 3, r.Y, rectWidth / 3, rectHeight), sf);
                                 }
-                                else if (DataFormat == LineProfileWindow.DataStructure.GRAY_16bit_2D)
+                                else if (DataFormat == LineProfileWindow.DataStructure.GRAY_8bit)
                                 {
                                     string text = string.Empty;
 

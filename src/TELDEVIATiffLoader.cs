@@ -765,6 +765,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     ROIOriginY = tiffLoader.GetTagValueInt(TELDEVIA_TIFF_TAG.TELDEVIA_TIFF_TAG_IMAGE_ACQUISITION_ROI_ORIGIN_Y)[0],
                     ROIPixelsX = tiffLoader.GetTagValueInt(TELDEVIA_TIFF_TAG.TELDEVIA_TIFF_TAG_IMAGE_ACQUISITION_ROI_PIXELS_X)[0],
                     ROIPixelsY = tiffLoader.GetTagValueInt(TELDEVIA_TIFF_TAG.TELDEVIA_TIFF_TAG_IMAGE_ACQUISITION_ROI_PIXELS_Y)[0],
+                    FrameNumber = tiffLoader.GetTagValueInt(TELDEVIA_TIFF_TAG.TELDEVIA_TIFF_TAG_IMAGE_ACQUISITION_FRAME_NUMBER)[0],
+                    ImageVersion = tiffLoader.GetTagValueInt(TELDEVIA_TIFF_TAG.TELDEVIA_TIFF_TAG_IMAGE_ACQUISITION_VERSION)[0],
                 };
                 relevantBitsPerChannel =
                     tiffLoader.GetTagValueInt(TELDEVIA_TIFF_TAG.TELDEVIA_TIFF_TAG_IMAGE_ACQUISITION_BIT_DEPTH)[0];

@@ -1762,6 +1762,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private System.Windows.Forms.CheckBox checkBoxDrawColorChannel1;
         private System.Windows.Forms.CheckBox checkBoxDrawColorChannel2;
         private System.Windows.Forms.CheckBox checkBoxDrawColorChannel3;
+        private System.Windows.Forms.Button btnRedChannelDisplayColor;
+        private System.Windows.Forms.Button btnGreenChannelDisplayColor;
+        private System.Windows.Forms.Button btnBlueChannelDisplayColor;
 
         // controls specific to the histogram
         private System.Windows.Forms.Button btnResetHistogramBinRange;
@@ -1815,6 +1818,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
             btnSaveHistogramData = new System.Windows.Forms.Button();
             btnResetHistogramBinRange = new System.Windows.Forms.Button();
             checkBoxDrawColorChannel3 = new System.Windows.Forms.CheckBox();
+            btnRedChannelDisplayColor = new System.Windows.Forms.Button();
+            btnGreenChannelDisplayColor = new System.Windows.Forms.Button();
+            btnBlueChannelDisplayColor = new System.Windows.Forms.Button();
             checkBoxDrawColorChannel1 = new System.Windows.Forms.CheckBox();
             checkBoxDrawColorChannel2 = new System.Windows.Forms.CheckBox();
             gbColorSelection = new System.Windows.Forms.GroupBox();
@@ -2014,6 +2020,17 @@ namespace Thorlabs.TELDEVIA.SolneNo
             btnResetHistogramBinRange.UseVisualStyleBackColor = true;
             btnResetHistogramBinRange.Click += btnResetHistogramBinRange_Click;
             // 
+            // btnRedChannelDisplayColor, btnGreenChannelDisplayColor, btnBlueChannelDisplayColor
+            // 
+            btnRedChannelDisplayColor.Location = new System.Drawing.Point(66, 15);
+            btnGreenChannelDisplayColor.Location = new System.Drawing.Point(66, 33);
+            btnBlueChannelDisplayColor.Location = new System.Drawing.Point(66, 51);
+            btnRedChannelDisplayColor.Size = btnGreenChannelDisplayColor.Size = btnBlueChannelDisplayColor.Size = new System.Drawing.Size(25, 17);
+            btnRedChannelDisplayColor.Text = btnGreenChannelDisplayColor.Text = btnBlueChannelDisplayColor.Text = "...";
+            btnRedChannelDisplayColor.Click += btnRedChannelDisplayColor_Click;
+            btnGreenChannelDisplayColor.Click += btnGreenChannelDisplayColor_Click;
+            btnBlueChannelDisplayColor.Click += btnBlueChannelDisplayColor_Click;
+            // 
             // checkBoxDrawColorChannel3
             // 
             checkBoxDrawColorChannel3.AutoSize = true;
@@ -2053,6 +2070,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
             gbColorSelection.Controls.Add(checkBoxDrawColorChannel3);
             gbColorSelection.Controls.Add(checkBoxDrawColorChannel1);
             gbColorSelection.Controls.Add(checkBoxDrawColorChannel2);
+            gbColorSelection.Controls.Add(btnRedChannelDisplayColor);
+            gbColorSelection.Controls.Add(btnGreenChannelDisplayColor);
+            gbColorSelection.Controls.Add(btnBlueChannelDisplayColor);
             gbColorSelection.Location = new System.Drawing.Point(543, 254);
             gbColorSelection.Name = "gbColorSelection";
             gbColorSelection.Size = new System.Drawing.Size(97, 72);
