@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.ThorCamInterfaces;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {
@@ -50,7 +49,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             IDSLiveWindow window;
             try
             {
-                window = new IDSLiveWindow(cameraId, cameraName, serialNumber, new List<PluginWithParameters>(), messageReporter);
+                window = new IDSLiveWindow(cameraId, cameraName, serialNumber, CreatePlugins(messageReporter), messageReporter);
             }
             catch (Exception ex)
             {

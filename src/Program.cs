@@ -66,6 +66,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             var windows = new List<Form>();
             // Each part of the program adds its windows here (see the Program.*.cs files).
             windows.AddRange(OpenImageViewers(args, messageReporter));
+            windows.AddRange(OpenIdsWindows(args, messageReporter));
             return windows;
         }
 
