@@ -845,6 +845,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         tmpPixelPeekDialog.Dispose();
                     }
 
+                    // A running recording or timed series is stopped while this window can still
+                    // take their calls.
+                    idsSaveMovieDialog?.Close();
+                    idsTimedSeries?.Close();
+
                     // The camera is stopped before the bitmaps are disposed, so no further frame
                     // writes into them.
                     StopCameraWithWait();
