@@ -483,6 +483,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
+                // The window follows a pixel format that the profile changed.
+                LockableSharedData.camera.PixelFormat.Get(out uc480.Defines.ColorMode loadedColorMode);
+                SetCameraColorMode(loadedColorMode, loadedColorMode == uc480.Defines.ColorMode.Mono12 ? 12 : 8);
             }
             catch (Exception errorDetails)
             {
