@@ -232,11 +232,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
                   {
                      for (int x = 0; x < imageWidth; x++)
                      {
-                        // This loop uses the imageStride passed in by the caller, but the mono
-                        // loops use bmpData.Stride. For a 24bpp bitmap GDI+ pads each row to a
-                        // multiple of 4 bytes. For example, a width of 10 gives 30 bytes of pixels
-                        // and a stride of 32.
-                        bmpDataPtrMathOffset = bmpDataPtr + (y * imageStride) + (3 * x);
+                        // Rows step by the bitmap's own stride, as in the mono loops. For a 24bpp
+                        // bitmap GDI+ pads each row to a multiple of 4 bytes. For example, a width
+                        // of 10 gives 30 bytes of pixels and a stride of 32.
+                        bmpDataPtrMathOffset = bmpDataPtr + (y * bmpData.Stride) + (3 * x);
 
                         *(bmpDataPtrMathOffset + 2) = intPtr[rawPtr[rawIter++]];
                         *(bmpDataPtrMathOffset + 1) = intPtr[rawPtr[rawIter++]];
@@ -267,7 +266,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         {
                            for (int x = 0; x < imageWidth; x++)
                            {
-                              bmpDataPtrMathOffset = bmpDataPtr + (y * imageStride) + (3 * x);
+                              bmpDataPtrMathOffset = bmpDataPtr + (y * bmpData.Stride) + (3 * x);
 
                               *(bmpDataPtrMathOffset + 2) = redPtr[rawPtr[rawIter++]];
                               *(bmpDataPtrMathOffset + 1) = greenPtr[rawPtr[rawIter++]];

@@ -873,6 +873,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     // Closing is never cancelled here. An exception is caught and reported, and
                     // the closing message is logged in every case.
                     e.Cancel = false;
+                    // Frames queued before the camera stopped find the window exiting.
+                    LockableSharedData.IsExiting = true;
                     LockableSharedData.camera = null;
                     LockableSharedData.HistogramData = null;
                     LockableSharedData.rawData = null;
