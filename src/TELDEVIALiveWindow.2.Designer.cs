@@ -84,6 +84,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             this.copyToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_timerSaveNotificationFlash = new System.Windows.Forms.Timer(this.components);
             this.m_postFormConstructionTimer = new System.Windows.Forms.Timer(this.components);
+            this.refreshTimer = new System.Windows.Forms.Timer(this.components);
             this.m_connectionNotificationTimer = new System.Windows.Forms.Timer(this.components);
             this.pbDisplay = new System.Windows.Forms.PictureBox();
             this.statusStrip.SuspendLayout();
@@ -803,6 +804,81 @@ namespace Thorlabs.TELDEVIA.SolneNo
             this.ResumeLayout(false);
             this.PerformLayout();
         }
+
+        #endregion
+
+        #region Designer fields
+
+        private System.ComponentModel.IContainer components;
+        private Timer refreshTimer;
+        private ToolStrip tsMain;
+        private ToolStripButton tsbLiveCapture;
+        private ToolStripButton tsbSaveImage;
+        private ToolStripButton tsbSettings;
+        private ToolStripSeparator toolStripSeparator4;
+        private ToolStripButton tsbCreateMovie;
+        private ToolStripButton tsbHistogram;
+        private ToolStripSeparator toolStripSeparator7;
+        private ToolStripButton tspFitWindow;
+        private ToolStripButton tspFit1to1;
+        private ToolStripButton tspFit1to2;
+        private PictureBox pbDisplay;
+        private Timer timerFPS;
+        private ToolStripSeparator toolStripSeparator5;
+        private ToolStripButton tsbLineHoriz;
+        private ToolStripButton tsbLineVert;
+        private ToolStripButton tsbTimedSeries;
+        private ToolStrip tsAnnotations;
+        private ToolStripButton tsbDrawFreehandLine;
+        private ToolStripButton tsbDrawLine;
+        private ToolStripButton tsbDrawRectangle;
+        private ToolStripButton tsbDrawCircle;
+        private ToolStripButton tsbDrawText;
+        private ToolStripButton tsbChooseColor;
+        private ToolStripButton tsbClearAnnotations;
+        private ToolStripButton tsbClickerCounter;
+        private ToolStripButton tsbDrawMeasureLine;
+        private ToolStripButton tsbAnalysisROI;
+        private ToolStripDropDownButton tsbPlugins;
+        private ToolStripButton tsbPixelPeek;
+        private ToolStripButton tsbReticle;
+        private MenuStrip menuStrip1;
+        private ToolStripMenuItem shorcutsToolStripMenuItem;
+        private ToolStripMenuItem copyToolStripMenuItem;
+        private ToolStripButton tsbViewResults;
+        private ToolStripButton tsbSnapshot;
+        private ToolStripStatusLabel tsslHelpText;
+        private ToolStripButton tsbQuickSaveSetup;
+        private ToolStripButton tsbBrowseQuickSaveImages;
+        private ToolStripSeparator toolStripSeparator1;
+        private Timer m_timerSaveNotificationFlash;
+        private ToolStripButton tsbRotate90Clockwise;
+        private ToolStripButton tsbRotate90CounterClockwise;
+        private ToolStripButton tsbDisplaySettings;
+        private Timer m_postFormConstructionTimer;
+        private ToolStripStatusLabel tsslLastSavedPath;
+        private ToolStripStatusLabel tsslConnectionNotification;
+        private ToolStripStatusLabel tsslSpacer;
+        private Timer m_connectionNotificationTimer;
+        private ToolStripSeparator toolStripSeparator3;
+        private ToolStripStatusLabel tsslAnnotationNotification;
+        private ToolStripButton tsbFlipHorizontal;
+        private ToolStripButton tsbFlipVertical;
+        private ToolStripStatusLabel tsslImageRotation;
+        private ToolStripStatusLabel tsslSpacer2;
+        private ToolStripStatusLabel tsslSpacer1;
+        private ToolStripStatusLabel tsslMousePosition;
+        private ToolStripStatusLabel tsslFrameGroup;
+        private ToolStripStatusLabel tsslSpacer3;
+        private StatusStrip statusStrip;
+        private StatusStrip statusStrip1;
+        private ToolStripButton tsbDrawTimeStamp;
+        private ToolStripStatusLabel tsslIntensityValue3;
+        private ToolStripStatusLabel tsslIntensityValue1;
+        private ToolStripStatusLabel tsslIntensityValue2;
+        private ToolStripStatusLabel tsslEEPWarning;
+        private ToolStripStatusLabel tsslCoolerUnpluggedWarning;
+        private ToolStripStatusLabel tsslAutoexposure;
 
         #endregion
     }
