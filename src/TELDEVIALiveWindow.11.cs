@@ -336,7 +336,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
                                 intensityHoriz[index++] = liveWindowLockableSharedData.ImageInfo_orNull.RawImageData[p.Y, i, j];
                             }
                         }
-                        lineProfileWindowHorizontal.SetData(intensityHoriz, (ushort)dataScalingMaxValue, (liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3) ? LineProfileWindow.DataStructure.RGB : LineProfileWindow.DataStructure.MONO, polarMinScaleValue, polarMaxScaleValue, liveWindowLockableSharedData.BitDepth, dataUnitSymbol, currentImagePolarizationTransformType.ToString());
+                        lineProfileWindowHorizontal.SetData(intensityHoriz, (ushort)dataScalingMaxValue, (liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3) ? LineProfileWindow.DataStructure.BGR_48Bit : LineProfileWindow.DataStructure.GRAY_12bit, polarMinScaleValue, polarMaxScaleValue, liveWindowLockableSharedData.BitDepth, dataUnitSymbol, currentImagePolarizationTransformType.ToString());
                     }
                 }
                 if (lineProfileWindowVertical?.Visible == true && showVerticalLine)
@@ -352,7 +352,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
                                 intensityVert[index2++] = liveWindowLockableSharedData.ImageInfo_orNull.RawImageData[k, p.X, j];
                             }
                         }
-                        lineProfileWindowVertical.SetData(intensityVert, (ushort)dataScalingMaxValue, (liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3) ? LineProfileWindow.DataStructure.RGB : LineProfileWindow.DataStructure.MONO, polarMinScaleValue, polarMaxScaleValue, liveWindowLockableSharedData.BitDepth, dataUnitSymbol, currentImagePolarizationTransformType.ToString());
+                        lineProfileWindowVertical.SetData(intensityVert, (ushort)dataScalingMaxValue, (liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3) ? LineProfileWindow.DataStructure.BGR_48Bit : LineProfileWindow.DataStructure.GRAY_12bit, polarMinScaleValue, polarMaxScaleValue, liveWindowLockableSharedData.BitDepth, dataUnitSymbol, currentImagePolarizationTransformType.ToString());
                     }
                 }
                 RequestInvalidation__thread_safe();
@@ -447,7 +447,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
                     // The ImageData object is only built when some plugin listens for it.
                     if (PluginEvents.Host_PluginsListeningToUpdateData())
                     {
-                        PluginEvents.Host_UpdateData(this, new ImageData(liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Width, liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Height, liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels, liveWindowLockableSharedData.BitDepth, Convert_Screen_To_Image_Rectangle()));
+                        PluginEvents.Host_UpdateData(this, new Thorlabs.TELDEVIA.ThorCamInterfaces.ImageData(liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Width, liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Height, liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels, liveWindowLockableSharedData.BitDepth, Convert_Screen_To_Image_Rectangle()));
                     }
                     if (liveWindowLockableSharedData.DisplayBitmapOrNull != null)
                     {
@@ -463,7 +463,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
             {
                 try
                 {
-                    m_peekWindow.SetData(liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, lastReceivedImageWidth_pixels, lastReceivedImageHeight_pixels, (liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3) ? LineProfileWindow.DataStructure.RGB : LineProfileWindow.DataStructure.MONO, polarMinScaleValue, polarMaxScaleValue, liveWindowLockableSharedData.BitDepth, dataUnitSymbol);
+                    m_peekWindow.SetData(liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, lastReceivedImageWidth_pixels, lastReceivedImageHeight_pixels, (liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3) ? LineProfileWindow.DataStructure.BGR_48Bit : LineProfileWindow.DataStructure.GRAY_12bit, polarMinScaleValue, polarMaxScaleValue, liveWindowLockableSharedData.BitDepth, dataUnitSymbol);
                 }
                 catch (Exception exc6)
                 {

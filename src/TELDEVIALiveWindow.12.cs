@@ -13,7 +13,6 @@ using Thorlabs.TELDEVIA.TLCameraInterfaces;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.Color;
 using Thorlabs.TELDEVIA.PolarizationInterfaces;
 using Thorlabs.TELDEVIA.PolarizationProcessor;
 using Thorlabs.TELDEVIA.ColorProcessor;
@@ -24,11 +23,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
     public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWindow
     {
         /// <summary>
-        /// Stays null until the dialog is first created.
-        /// </summary>
-        private ClickCounterDialog clickCounterDialog = null;
-
-        /// <summary>
         /// Positions the dialog held in the field rather than the event sender, so whatever dialog
         /// the field holds at that moment is the one passed.
         /// </summary>
@@ -37,14 +31,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
             PositionForm(clickCounterDialog);
         }
 
-        /// <summary>
-        /// Horizontal and vertical profiles use separate instances, so each axis's window is
-        /// created, closed and repositioned on its own.
-        /// </summary>
-        private LineProfileWindow lineProfileWindowHorizontal = null;
-        private LineProfileWindow lineProfileWindowVertical = null;
-
-        private SaveConfigurationDialog m_saveConfigurationWindow;
         /// <summary>
         /// VisibleChanged fires on both show and hide, so this repositions the save settings window
         /// each time it appears or disappears, not only when it closes.

@@ -189,8 +189,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         lastReceivedImageWidth_pixels,
                         lastReceivedImageHeight_pixels,
                         liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3
-                            ? LineProfileWindow.DataStructure.Color
-                            : LineProfileWindow.DataStructure.Monochrome,
+                            ? LineProfileWindow.DataStructure.BGR_48Bit
+                            : LineProfileWindow.DataStructure.GRAY_12bit,
                         polarMinScaleValue,
                         polarMaxScaleValue,
                         liveWindowLockableSharedData.BitDepth,
@@ -247,7 +247,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     
                         IsDraggingLineProfile = true;
                     }
-                    else if (AnnotateMode == AnnotationMode.DEFAULT && isClickWhiteBalanceInitiated == true) 
+                    else if (AnnotateMode == AnnotationMode.NONE && isClickWhiteBalanceInitiated == true) 
                     {
                         if (Convert_Mouse_To_Image_Coord(e.Location, out var mouseSelctedPosition))
                         {
@@ -259,7 +259,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             TELDEVIACameraSettingsDialog.IsCustomWhiteBalanceNeeded = true;
                         }
                     }
-                    else if (AnnotateMode == AnnotationMode.DEFAULT)
+                    else if (AnnotateMode == AnnotationMode.NONE)
                     {
                         // Pushing the mouse button (but not ctrl) indicates that dragging and
                         // zooming are enabled
@@ -384,7 +384,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     analysisRoiScreenRect = new RectangleF(left, top, right - left, bottom - top);
                     pbDisplay.Invalidate();
                 }
-                else if (AnnotateMode != AnnotationMode.DEFAULT && drawAnnotation == true)
+                else if (AnnotateMode != AnnotationMode.NONE && drawAnnotation == true)
                 {
                     if (Convert_Mouse_To_Image_Coord(e.Location, out var pt))
                     {

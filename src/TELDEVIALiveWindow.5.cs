@@ -536,6 +536,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     lock (liveWindowLockableSharedData)
                     {
+                        if (liveWindowLockableSharedData.DisplayBitmapOrNull == null) { RequestDisplaySizeUpdated__thread_safe(); }
                         lastReceivedImageWidth_pixels = imageDataUShort1D.Width_pixels;
                         lastReceivedImageHeight_pixels = imageDataUShort1D.Height_pixels;
 

@@ -431,7 +431,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 ? new Rectangle(0, 0, lastReceivedImageWidth_pixels, lastReceivedImageHeight_pixels)
                 : Convert_Screen_To_Image_Rectangle();
 
-            ImageData imageData = new ImageData(rawImageData, widthPixels, heightPixels, numChannels, bitDepth);
+            Thorlabs.TELDEVIA.ThorCamInterfaces.ImageData imageData = new Thorlabs.TELDEVIA.ThorCamInterfaces.ImageData(rawImageData, widthPixels, heightPixels, numChannels, bitDepth);
 
             // The image counts as colour when it has 3 channels and as polarized when the sensor
             // is a polar sensor.
@@ -482,7 +482,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         }
 
                         // Filter index 1 is MJPEG AVI and must pass the dimension check first.
-                        if (saveFileDialog.FilterIndex == 1 && WarnUserAboutBadMJPEGDimensions(isSilent: false) == false)
+                        if (saveFileDialog.FilterIndex == 1 && WarnUserAboutBadMJPEGDimensions(requestFromPlugin: false) == false)
                             return false;
 
                         m_tifCompressionAlg = IMAGE_COMPRESSION_ALG.NONE;
@@ -517,7 +517,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 string fileExtension = ".tif";
                 if (m_saveConfigurationWindow.RECORDINGFILEEXTENSION.Contains(".avi"))
                 {
-                    if (WarnUserAboutBadMJPEGDimensions(isSilent: false) == false)
+                    if (WarnUserAboutBadMJPEGDimensions(requestFromPlugin: false) == false)
                         return false;
 
                     fileExtension = ".avi";
@@ -667,7 +667,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
             else if (fileExtension.Contains(".avi"))
             {
-                if (WarnUserAboutBadMJPEGDimensions(isSilent: false) == false)
+                if (WarnUserAboutBadMJPEGDimensions(requestFromPlugin: false) == false)
                 {
                     MessageReporter.ReportMessage("ToggleRecording error in WarnUserAboutBadMJPEGDimensions.", null, MessageTypeHint.ERROR);
                     return false;

@@ -426,6 +426,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
             this.tsslLastSavedPath.BackColor = SystemColors.Control;
             this.tsslAnnotationNotification.BackColor = SystemColors.Control;
             this.tsslAnnotationNotification.ForeColor = Color.Black;
+            this.tsslConnectionNotification.BackColor = SystemColors.Control;
+            this.tsslConnectionNotification.Text = string.Empty;
 
             this.m_timerSaveNotificationFlash.Stop();
         }
@@ -908,11 +910,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             if (m_peekWindow.Visible)
             {
-                // Three-channel data goes to the peek window as polarized, and anything else as
+                // Three-channel data goes to the peek window as colour (BGR), and anything else as
                 // mono.
                 var structure = this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3
-                    ? LineProfileWindow.DataStructure.POLARIZED
-                    : LineProfileWindow.DataStructure.MONO;
+                    ? LineProfileWindow.DataStructure.BGR_48Bit
+                    : LineProfileWindow.DataStructure.GRAY_12bit;
 
                 m_peekWindow.SetData(this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D,
                     lastReceivedImageWidth_pixels,

@@ -160,7 +160,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 this.Clear_Annotate_Display();
 
                 this.tsbDrawMeasureLine.Checked = isDrawMeasureLineChecked;
-                this.AnnotateMode = isDrawMeasureLineChecked ? AnnotationMode.DrawLine : AnnotationMode.None;
+                this.AnnotateMode = isDrawMeasureLineChecked ? AnnotationMode.MEASURE_LINE : AnnotationMode.NONE;
             }
             catch ( Exception caught )
             {
@@ -317,7 +317,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // The peek window receives the rotated buffer with the swapped dimensions. Three
                 // channels mark color data, and any other count marks monochrome.
-                this.m_peekWindow.SetData( this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, this.lastReceivedImageWidth_pixels, this.lastReceivedImageHeight_pixels, this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3 ? LineProfileWindow.DataStructure.Color : LineProfileWindow.DataStructure.Monochrome, this.polarMinScaleValue, this.polarMaxScaleValue, this.liveWindowLockableSharedData.BitDepth, this.dataUnitSymbol );
+                this.m_peekWindow.SetData( this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, this.lastReceivedImageWidth_pixels, this.lastReceivedImageHeight_pixels, this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3 ? LineProfileWindow.DataStructure.BGR_48Bit : LineProfileWindow.DataStructure.GRAY_12bit, this.polarMinScaleValue, this.polarMaxScaleValue, this.liveWindowLockableSharedData.BitDepth, this.dataUnitSymbol );
             }
             this.UpdateXYIStatus();
         }

@@ -41,29 +41,29 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// </summary>
         private const string quickSaveDateTimeFormat = "yyyy-MM-ddTHH-mm-ss.FFF";
 
-        private readonly List<Form> activePluginForms;
-        private readonly List<AnnotationObject> annotationObjects;
+        private readonly List<Form> activePluginForms = new List<Form>();
+        private readonly List<AnnotationObject> annotationObjects = new List<AnnotationObject>();
         private readonly Range<uint> cachedGainIndicesRange;
-        private readonly List<Point> clickPoints;
+        private readonly List<Point> clickPoints = new List<Point>();
         private readonly ColorFilterArrayPhase colorFilterArrayPhase;
-        private readonly double imageWriting_spaceLeftBeforeWarn_mB;
-        private readonly int imageWriting_spaceLeftBeforeStop_mB;
+        private readonly double imageWriting_spaceLeftBeforeWarn_mB = 1000;
+        private readonly int imageWriting_spaceLeftBeforeStop_mB = 100;
         private readonly TimeSpan histogramTimeSpacing;
         /// <summary>
         /// This object holds the camera and processing SDKs and doubles as the lock for reaching
         /// them.
         /// </summary>
         private readonly TELDEVIALiveWindowLockableSharedData liveWindowLockableSharedData = new TELDEVIALiveWindowLockableSharedData();
-        private readonly object lockableMJPEGer;
-        private readonly double[] m_chromaticAdaptationMatrix;
-        private readonly string m_recordingSaveFilter;
-        private readonly string m_snapshotSaveFilter;
-        private readonly ulong[] newDroppedFrames;
-        private readonly ulong[] newSuccessfulFrames;
-        private readonly PseudocolorMethod oldPseudoColorMethod;
+        private readonly object lockableMJPEGer = new object();
+        private readonly double[] m_chromaticAdaptationMatrix = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
+        private readonly string m_recordingSaveFilter = "MJPEG AVI 8 bit (*.avi)|*.avi|TIFF 8 bit (*.tif)|*.tif|TIFF 16 bit LZW (*.tif)|*.tif|TIFF 16 bit (*.tif)|*.tif";
+        private readonly string m_snapshotSaveFilter = "TIFF 16 bit (*.tif)|*.tif|TIFF 8 bit with Annotations (*.tif)|*.tif|TIFF 8 bit LZW (*.tif)|*.tif|PNG 8 bit with Annotations (*.png)|*.png|JPG 8 bit with Annotations (*.jpg)|*.jpg|BMP 8 bit with Annotations (*.bmp)|*.bmp";
+        private readonly ulong[] newDroppedFrames = new ulong[rollingFrameWindowLength];
+        private readonly ulong[] newSuccessfulFrames = new ulong[rollingFrameWindowLength];
+        private readonly PseudocolorMethod oldPseudoColorMethod = new PseudocolorMethod("None", false);
         private readonly List<PluginWithParameters> pluginsWithParameters;
         private readonly PolarPhase polarPhase;
-        private readonly PseudocolorMethod pseudocolorMethod;
+        private readonly PseudocolorMethod pseudocolorMethod = new PseudocolorMethod("None", false);
         private readonly Random rand = new Random();
         private readonly CameraSensorType sensorType;
         public readonly IImageWriter tiffImageWriter_lockable;
@@ -78,7 +78,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private uint autoWhiteBalanceFrameCounter;
         private uint? cachedExposureTimeForTiffTag_us_orNull;
         private Point clickBalancePoint;
-        private ClickCounterDialog clickCounterDialog;
+        private ClickCounterDialog clickCounterDialog = new ClickCounterDialog();
         private ColorSpace color_transform;
         private ColorFilterArrayPhase currentColorFilterArrayPhase;
         private ROIAndBin currentROIAndBin;
@@ -91,8 +91,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private double diagnosticsFPSPaintedLastFPSMeasurement;
         private int diagnosticsFPSPaintedNumberOfFrames;
         private DateTime diagnosticsFPSStartTime;
-        private readonly AveragingQueue diagnosticsWriteSpeedAveragingQueue_BytesPerSecond;
-        private readonly System.Diagnostics.Stopwatch diagnosticsWriteSpeedStopwatch;
+        private readonly AveragingQueue diagnosticsWriteSpeedAveragingQueue_BytesPerSecond = new AveragingQueue(rollingFrameWindowLength);
+        private readonly System.Diagnostics.Stopwatch diagnosticsWriteSpeedStopwatch = new System.Diagnostics.Stopwatch();
         private System.Windows.Threading.DispatcherTimer dispatcherTimerAutoExposureIssueSoftwareTriggerOrNull;
         private System.Windows.Threading.DispatcherTimer dispatcherTimerCheckIfCoolerUnpluggedOrNull;
         private double displayMaximumIntensity;
@@ -154,8 +154,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private IMAGE_COMPRESSION_ALG m_tifCompressionAlg;
         private short m_tiffRecordingBitDepth;
         private TELDEVIATimedSeries m_timedSeriesDialog;
-        private uint m_timedSeriesFrameCount;
-        private uint m_timedSeriesTimeDelay;
+        private uint m_timedSeriesFrameCount = 10;
+        private uint m_timedSeriesTimeDelay = 1;
         private Point mousePt;
         private Cursor panCursor;
         private Bitmap pluginGeneratedBitmap;
@@ -163,8 +163,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private int polarMinScaleValue;
         private PolarizationTransformType polarTransform;
         private PointF ptGrab;
-        private ReusableBitmaps reusableBitmapsAnnotated;
-        private ReusableBitmaps reusableBitmapsDisplay;
+        private ReusableBitmaps reusableBitmapsAnnotated = new ReusableBitmaps(maximumNumberOfReusableBitmapsToKeep);
+        private ReusableBitmaps reusableBitmapsDisplay = new ReusableBitmaps(maximumNumberOfReusableBitmapsToKeep);
         private PointF roiStartPointF;
         private bool showHorizontalLine;
         private bool showVerticalLine;
