@@ -528,9 +528,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     nudRedGain.Enabled = false;
                     nudGreenGain.Enabled = false;
                     nudBlueGain.Enabled = false;
-                    // This overrides the Enabled value set just above, so the per-frame box is
-                    // always disabled while auto white balance is on.
-                    nudAutoWhiteBalancePerFrame.Enabled = false;
 
                     // and disable the click white balance functionality as we are using multiple frames for continuous auto WB
                     cbClickWhiteBalance.Enabled = false;
@@ -546,7 +543,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     nudRedGain.Enabled = true;
                     nudGreenGain.Enabled = true;
                     nudBlueGain.Enabled = true;
-                    nudAutoWhiteBalancePerFrame.Enabled = true;
                     cbClickWhiteBalance.Enabled = true;
                     btnPerformColorWhiteBalance.Enabled = true;
                     btnResetColorGainsToOne.Enabled = true;

@@ -32,7 +32,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 				if (!this.isIgnoreForAutoWhiteBalance)
 				{
 					this.UpdateAssociatedGainTrackBar(ref nud, ref tb);
-					if (!this.RequestCustomColorBalance((this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == this.imageTypeTextStandardRGB) ? ColorSpace.sRGB : ColorSpace.LinearRGB))
+					if (!this.RequestCustomColorBalance((this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == imageTypeTextStandardRGB) ? ColorSpace.sRGB : ColorSpace.LinearRGB))
 					{
 						throw new InvalidOperationException("RequestCustomColorBalance error.");
 					}
@@ -95,11 +95,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
 				// Both the save here and the restore go through the combo item text. Any text
 				// other than the two RGB entries, including Unprocessed, is saved as
 				// ColorSpace.None.
-				if (this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == this.imageTypeTextStandardRGB)
+				if (this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == imageTypeTextStandardRGB)
 				{
 					colorSpace = ColorSpace.sRGB;
 				}
-				else if (this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == this.imageTypeTextLinearRGB)
+				else if (this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == imageTypeTextLinearRGB)
 				{
 					colorSpace = ColorSpace.LinearRGB;
 				}
@@ -250,9 +250,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
 				this.comboBoxPolarizationImageType.Enabled = false;
 				this.comboBoxPolarizationImageType.Visible = false;
 				this.lblPolarizationImageType.Visible = false;
-				this.cbColorImageType.Items.Add(this.imageTypeTextStandardRGB);
-				this.cbColorImageType.Items.Add(this.imageTypeTextLinearRGB);
-				this.cbColorImageType.Items.Add(this.imageTypeTextUnprocessed);
+				this.cbColorImageType.Items.Add(imageTypeTextStandardRGB);
+				this.cbColorImageType.Items.Add(imageTypeTextLinearRGB);
+				this.cbColorImageType.Items.Add(imageTypeTextUnprocessed);
 				this.cbColorImageType.SelectedIndex = 0;
 				// The default white-balance matrix is read as a 3x3 row-major array. The diagonal
 				// entries at indices 0, 4 and 8 are the red, green and blue gains.
@@ -288,7 +288,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 				this.comboBoxPolarizationImageType.Items.Add("Intensity");
 				this.comboBoxPolarizationImageType.Items.Add("DoLP");
 				this.comboBoxPolarizationImageType.Items.Add("Azimuth");
-				this.comboBoxPolarizationImageType.Items.Add(this.imageTypeTextUnprocessed);
+				this.comboBoxPolarizationImageType.Items.Add(imageTypeTextUnprocessed);
 				this.comboBoxPolarizationImageType.Items.Add("QuadView");
 				this.comboBoxPolarizationImageType.SelectedIndex = 0;
 				this.tabPageColor.Enabled = false;
@@ -304,7 +304,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 				this.comboBoxPolarizationImageType.Enabled = false;
 				this.comboBoxPolarizationImageType.Visible = false;
 				this.lblPolarizationImageType.Visible = false;
-				this.cbColorImageType.Items.Add(this.imageTypeTextUnprocessed);
+				this.cbColorImageType.Items.Add(imageTypeTextUnprocessed);
 				this.cbColorImageType.SelectedIndex = 0;
 				this.tabPageColor.Enabled = false;
 				break;
@@ -636,7 +636,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 		{
 			try
 			{
-				bool isUnprocessed = this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == this.imageTypeTextUnprocessed;
+				bool isUnprocessed = this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == imageTypeTextUnprocessed;
 				bool canChangeBinning = !this.cbEEPEnable.Checked && !this.TLCamera.IsArmed;
 				if (canChangeBinning)
 				{
@@ -784,11 +784,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
 								this.nudBlueGain.Value = (decimal)blueGain;
 								// Trackbars hold gain multiplied by 100 and truncated, for example
 								// a gain of 1.237 becomes 123.
-								this.tbRedGain.Value = (int)(redGain * 100.0);
-								this.tbGreenGain.Value = (int)(greenGain * 100.0);
-								this.tbBlueGain.Value = (int)(blueGain * 100.0);
+								this.trackBarRedGain.Value = (int)(redGain * 100.0);
+								this.trackBarGreenGain.Value = (int)(greenGain * 100.0);
+								this.trackBarBlueGain.Value = (int)(blueGain * 100.0);
 								this.isIgnoreForAutoWhiteBalance = false;
-								this.RequestCustomColorBalance((this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == this.imageTypeTextStandardRGB) ? ColorSpace.sRGB : ColorSpace.LinearRGB);
+								this.RequestCustomColorBalance((this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == imageTypeTextStandardRGB) ? ColorSpace.sRGB : ColorSpace.LinearRGB);
 							}
 						}
 						catch (Exception ex)
@@ -808,11 +808,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
 							this.nudRedGain.Value = (decimal)redGain;
 							this.nudGreenGain.Value = (decimal)greenGain;
 							this.nudBlueGain.Value = (decimal)blueGain;
-							this.tbRedGain.Value = (int)(redGain * 100.0);
-							this.tbGreenGain.Value = (int)(greenGain * 100.0);
-							this.tbBlueGain.Value = (int)(blueGain * 100.0);
+							this.trackBarRedGain.Value = (int)(redGain * 100.0);
+							this.trackBarGreenGain.Value = (int)(greenGain * 100.0);
+							this.trackBarBlueGain.Value = (int)(blueGain * 100.0);
 							this.isIgnoreForAutoWhiteBalance = false;
-							this.RequestCustomColorBalance((this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == this.imageTypeTextStandardRGB) ? ColorSpace.sRGB : ColorSpace.LinearRGB);
+							this.RequestCustomColorBalance((this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == imageTypeTextStandardRGB) ? ColorSpace.sRGB : ColorSpace.LinearRGB);
 						}
 					}
 					catch (Exception ex2)

@@ -538,7 +538,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                     else if (cachedCameraSensorType == CameraSensorType.Polarized)
                     {
-                        PolarizedImageTypeChanged(PolarizationTransformType.NotApplicable, false);
+                        RequestPolarizedImageTypeUpdate();
                     }
                     else
                     {
@@ -860,7 +860,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     comboBoxReadoutSpeed.SelectedIndex = (int)this.TLCamera.DataRate;
                 }
 
-                this.TLCamera.GetIsDataRateSupported(DataRate.StandardStream);
+                if (this.TLCamera.GetIsDataRateSupported(DataRate.StandardStream))
+                {
+                    rbLowReadNoise.Checked = this.TLCamera.DataRate == DataRate.StandardStream;
+                    rbHighFrameRate.Checked = this.TLCamera.DataRate != DataRate.StandardStream;
+                }
 
                 if (this.TLCamera.IsCoolingSupported && this.TLCamera.IsCoolingAdjustable)
                 {

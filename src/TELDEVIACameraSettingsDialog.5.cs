@@ -22,24 +22,24 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// </summary>
         private void RequestPolarizedImageTypeUpdate()
         {
-            // The cases follow the order of the combo box items. Only QuadView passes true to the
-            // event; unknown indices are reported, not raised.
+            // The cases follow the order of the combo box items. Only Unprocessed passes true to
+            // the event; unknown indices are reported, not raised.
             switch (this.comboBoxPolarizationImageType.SelectedIndex)
             {
                 case 0:
-                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.UnprocessedImage, false);
+                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.IntensityView, false);
                     break;
                 case 1:
-                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.LinearX, false);
+                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.DoLP, false);
                     break;
                 case 2:
-                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.LinearY, false);
+                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.Azimuth, false);
                     break;
                 case 3:
-                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.QuadView, true);
+                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.UnprocessedImage, true);
                     break;
                 case 4:
-                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.IntensityView, false);
+                    this.RaisePolarizedImageTypeChangedEvent(PolarizationTransformType.QuadView, false);
                     break;
                 default:
                     MessageReporter.ReportMessage("Attempted to use unknown image type", "1. Ensure the image is valid. 2. Ensure the requested image type is being reported correctly.", MessageTypeHint.Error);
@@ -154,12 +154,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
         #endregion Private Methods
 
         #region Events
-
-        /// <summary>
-        /// A software white balance request delegate.
-        /// </summary>
-        /// <param name="sender">The object sending the message.</param>
-        public delegate void SoftwareWhiteBalanceRequestHandler(object sender);
 
         /// <summary>
         /// A custom event that is raised when the color processor algorithm is requested to perform a white balance.
@@ -1041,7 +1035,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             this.rbLowReadNoise.Enabled = shouldAllowChangingDataReadoutSettings;
             this.rbHighFrameRate.Enabled = shouldAllowChangingDataReadoutSettings;
 
-            this.btnDataRateTest.Enabled = !this.isAcquiringImages;
+            this.btnDataRateTest.Enabled = this.isUSBCamera && !this.isAcquiringImages;
         }
 
         /// <summary>

@@ -235,6 +235,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private bool isSettingFrameRateControlValueProgrammatically;
         private bool isSettingFramesPerTriggerProgrammatically;
         private bool isSettingGainProgrammatically;
+        private bool isSettingWBGainProgrammatically;
         private bool isUSBCamera;
         private uint maxExposureTime_us;
         private uint minExposureTime_us;
