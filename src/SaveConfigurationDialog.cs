@@ -572,6 +572,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
             this.FILENAME = this.m_originalFilePrefix;
             this.SNAPSHOTFILEEXTENSION = this.m_originalSnapshotFileExtension;
             this.RECORDINGFILEEXTENSION = this.m_originalRecordingFileExtension;
+            // Re-selecting the combos runs their handlers again for the bit depths and previews;
+            // the snapshot label then decides SAVEANNOTATIONS, as at load.
+            this.cbRecordingFormat.SelectedIndex = this.cbRecordingFormat.Items.IndexOf(this.m_originalRecordingFileExtension);
+            this.cbSaveFormat.SelectedIndex = this.cbSaveFormat.Items.IndexOf(this.m_originalSnapshotFileExtension);
+            this.SAVEANNOTATIONS = this.SNAPSHOTFILEEXTENSION.Contains("with Annotations");
             this.checkBoxQuickSave.Checked = this.m_originalQuickSaveCheckboxState;
             this.cbDisableView.Checked = this.m_originalDisableLiveView;
         }

@@ -262,7 +262,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             try
             {
                 // If recording is active, process the frame. Otherwise, ignore.
-                if (m_timedSeriesRecordingFilePath != null)
+                if (!string.IsNullOrEmpty(m_timedSeriesRecordingFilePath))
                 {
                     // Check if we have exceeded the requested number of frames. If so, stop. Otherwise, request the
                     // next frame.
