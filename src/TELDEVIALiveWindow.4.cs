@@ -47,7 +47,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             IImageDataUShort1D img;
             lock (liveWindowLockableSharedData)
             {
-                PolarizationProcessor pp = liveWindowLockableSharedData.polarizationProcessor;
+                PolarizationProcessor.PolarizationProcessor pp = liveWindowLockableSharedData.polarizationProcessor;
 
                 // If the settings dialog or the processor is missing, the frame is dropped and
                 // ProcessFrame never runs.
