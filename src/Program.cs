@@ -65,6 +65,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             var windows = new List<Form>();
             // Each part of the program adds its windows here (see the Program.*.cs files).
+            windows.AddRange(OpenTeldeviaLiveWindows(messageReporter));
             return windows;
         }
 

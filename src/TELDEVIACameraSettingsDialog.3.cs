@@ -7,14 +7,13 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.ColorInterfaces;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.Core.ProgressReporting;
 using Thorlabs.TELDEVIA.CoreInterfaces;
+using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCamera.Discovery;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 using Thorlabs.TELDEVIA.TLCameraSettings;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.ThorCamInterfaces.UC480;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

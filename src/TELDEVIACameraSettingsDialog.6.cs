@@ -5,7 +5,6 @@ using Thorlabs.TELDEVIA.TLCameraSettings;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessorInterfaces;
 using Thorlabs.TELDEVIA.TLCamera;
 
 namespace Thorlabs.TELDEVIA.SolneNo

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Markup;
 
 // Use C# interface to unmanaged code 
-using Thorlabs.TELDEVIA.UCMWrapper;
 using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;

@@ -1,4 +1,3 @@
-using LibTiffUtilities;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using SharpAvi.Codecs;
 using SharpAvi.Output;

@@ -12,16 +12,12 @@ using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Demosaicker;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.ImageFilters;
-using Thorlabs.TELDEVIA.Processor;
-using Thorlabs.TELDEVIA.PolarizationProcessorInterfaces;
 using Thorlabs.TELDEVIA.PolarizationProcessor;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 using Thorlabs.TELDEVIA.ColorInterfaces;
 using Thorlabs.TELDEVIA.ColorProcessor;
-using Fenrir;
 using thorlabs_teldevia_core_cli;
 
 namespace Thorlabs.TELDEVIA.SolneNo

@@ -3,7 +3,6 @@
 #region
 
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using SharpAvi;
 using SharpAvi.Codecs;
 using SharpAvi.Output;

@@ -7,7 +7,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using uc480;
-    using uc480.Enums;
     using Thorlabs.TELDEVIA.ColorInterfaces;
     using Thorlabs.TELDEVIA.Core;
     using Thorlabs.TELDEVIA.CoreInterfaces;

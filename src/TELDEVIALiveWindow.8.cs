@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 
 using SharpAvi.Codecs;
 using SharpAvi.Output;
@@ -32,7 +31,6 @@ using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.PolarizationInterfaces;
 using Thorlabs.TELDEVIA.PolarizationProcessor;
 
-using Thorlabs.TELDEVIA.Settings.Unpaired;
 using Thorlabs.TELDEVIA.Settings;
 
 using Thorlabs.TELDEVIA.TLCamera;
@@ -58,9 +56,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // Labels drop out in a fixed order as the strip narrows: help text first, then the
                 // frame group, then the rotation label. Each one is hidden, together with its
-                // spacer, when its top-left corner no longer lies inside any of the labels listed
-                // before it.
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue2.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue3.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
+                // spacer, when its top-left corner lies inside one of the labels listed before it.
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue2.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue3.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
                 {
                     this.tsslHelpText.Visible = false;
                     this.tsslSpacer3.Visible = false;
@@ -77,7 +74,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue2.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue3.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue2.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue3.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
                 {
                     this.tsslFrameGroup.Visible = false;
                     this.tsslSpacer2.Visible = false;
@@ -93,7 +90,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 // Rotation is tested only against the mouse position and intensity labels, which
                 // this handler never hides.
-                if (!this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslIntensityValue2.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslIntensityValue3.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
+                if (this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslIntensityValue2.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslIntensityValue3.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
                 {
                     this.tsslImageRotation.Visible = false;
                     this.tsslSpacer1.Visible = false;
@@ -111,7 +108,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // The mono branch follows the same order but counts only the first intensity
                 // label.
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
                 {
                     this.tsslHelpText.Visible = false;
                     this.tsslSpacer3.Visible = false;
@@ -125,7 +122,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
                 {
                     this.tsslFrameGroup.Visible = false;
                     this.tsslSpacer2.Visible = false;
@@ -139,7 +136,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
-                if (!this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
+                if (this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
                 {
                     this.tsslImageRotation.Visible = false;
                     this.tsslSpacer1.Visible = false;

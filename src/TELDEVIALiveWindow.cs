@@ -12,7 +12,6 @@ using Microsoft.WindowsAPICodePack.Dialogs;
 using Thorlabs.TELDEVIA.ColorInterfaces;
 using Thorlabs.TELDEVIA.ColorProcessor;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.Core.Enumerations;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Demosaicker;
 using Thorlabs.TELDEVIA.ImageData;
@@ -357,7 +356,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     Text = "Horizontal Line Profile --- hold down shift key and left mouse button simultaneously to drag line profile position across the image",
                     BackColor = wndColor,
                     Owner = this,
-                    TopLevel = true
+                    TopLevel = true,
+                    Visible = false
                 };
                 lineProfileWindowHorizontal.Load += (o, args) =>
                 {
@@ -369,7 +369,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     Text = "Vertical Line Profile --- hold down shift key and left mouse button simultaneously to drag line profile position across the image",
                     BackColor = wndColor,
                     Owner = this,
-                    TopLevel = true
+                    TopLevel = true,
+                    Visible = false
                 };
                 lineProfileWindowVertical.Load += (sender, args) => { PositionForm(lineProfileWindowVertical); };
 
