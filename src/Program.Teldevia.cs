@@ -38,7 +38,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             bool isUsb = camera.CommunicationInterface == CommunicationInterface.USB2 || camera.CommunicationInterface == CommunicationInterface.USB3;
             string bus = camera.CommunicationInterface == CommunicationInterface.USB3 ? "USB 3.0" : camera.CommunicationInterface == CommunicationInterface.USB2 ? "USB 2.0" : camera.CommunicationInterface.ToString();
             return new TELDEVIALiveWindow(camera, new ColorProcessorSDK(), new Demosaicker.Demosaicker(), new PolarizationProcessorSDK(),
-                camera.SerialNumber, camera.Name, isUsb ? "USB" : camera.CommunicationInterface.ToString(), bus, new List<PluginWithParameters>(), messageReporter);
+                camera.SerialNumber, camera.Name, isUsb ? "USB" : camera.CommunicationInterface.ToString(), bus, CreatePlugins(messageReporter), messageReporter);
         }
     }
 }
