@@ -35,6 +35,9 @@ namespace Thorlabs.TELDEVIA.ThorCamInterfaces
 
         public Rectangle Roi { get; }
 
+        /// <summary>The sample at [row, column, channel].</summary>
+        public ushort this[int row, int column, int channel] => UShort1D[(row * Width + column) * Channels + channel];
+
         private static ushort[] Flatten(ushort[,] data)
         {
             var flat = new ushort[data.Length];
