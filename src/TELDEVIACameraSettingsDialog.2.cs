@@ -169,13 +169,18 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             {
                                 if (immediateReadOnlySettings.ContainsKey("comboBoxPolarizationImageType"))
                                 {
-                                    // The combo holds the enum names as strings, so the enum's
-                                    // ToString is the item to select.
+                                    // The combo holds enum names as strings; the item whose name
+                                    // parses to the loaded value is selected (names share values).
                                     PolarizationTransformType polarizationTransformation = immediateReadOnlySettings.GetAsEnum<PolarizationTransformType>("comboBoxPolarizationImageType", PolarizationTransformType.RawImage);
 
                                     // Store the setting, the UI will be updated later
-                                    string strPolarizationTransform = polarizationTransformation.ToString();
-                                    comboBoxPolarizationImageType.SelectedItem = strPolarizationTransform;
+                                    foreach (object item in comboBoxPolarizationImageType.Items)
+                                    {
+                                        if (Enum.TryParse(item.ToString(), out PolarizationTransformType itemTransform) && itemTransform == polarizationTransformation)
+                                        {
+                                            comboBoxPolarizationImageType.SelectedItem = item;
+                                        }
+                                    }
                                 }
                             }
                             // Process the colorprocessing settings

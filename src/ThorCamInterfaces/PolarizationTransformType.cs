@@ -14,6 +14,7 @@ namespace Thorlabs.TELDEVIA.ThorCamInterfaces
         SeparateAngles = 4,
         UnprocessedImage = SeparateAngles,
         RawImage = SeparateAngles,
+        Unprocessed = SeparateAngles,
         QuadView = 5,
         DoLP_SquaredUpScaled = 6,
         Stokes = 7,
