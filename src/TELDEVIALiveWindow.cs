@@ -70,7 +70,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private RectangleF analysisRoiScreenRect;
         private Cursor annotateCursor;
         private AnnotationMode annotateMode;
-        private Color annotationColor;
+        private Color annotationColor = Color.Yellow;
         private ILogger autoExposureLogger_orNull;
         private float autoExposureMinimumTimeBetweenTriggers_us_orNaN;
         private bool isAutoExposureReady;
