@@ -225,7 +225,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     " simultaneously to drag line profile position across the image";
                 m_horizontalLineWindow.BackColor = newColor;
                 m_horizontalLineWindow.Owner = this;
-                m_horizontalLineWindow.TopLevel = true;
                 m_verticalLineWindow =
                     new LineProfileWindow(true, MessageReporter);
                 m_verticalLineWindow.Load +=
@@ -235,7 +234,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     " simultaneously to drag line profile position across the image";
                 m_verticalLineWindow.BackColor = newColor;
                 m_verticalLineWindow.Owner = this;
-                m_verticalLineWindow.TopLevel = true;
                 UpdateStatusBarHelpText();
                 UpdateControls();
                 // InitializeDisplayDialog subscribes the display settings to

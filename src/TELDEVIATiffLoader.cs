@@ -188,7 +188,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 m_horizLineWindow.Text = "Horizontal Line Profile --- hold down shift key and left mouse button simultaneously to drag line profile position across the image";
                 m_horizLineWindow.BackColor = wndColor;
                 m_horizLineWindow.Owner = this;
-                m_horizLineWindow.TopLevel = true;
 
                 m_vertLineWindow = new LineProfileWindow(true, MessageReporter);
                 m_vertLineWindow.Load += (sender, args) =>
@@ -198,7 +197,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 m_vertLineWindow.Text = "Vertical Line Profile --- hold down shift key and left mouse button simultaneously to drag line profile position across the image";
                 m_vertLineWindow.BackColor = wndColor;
                 m_vertLineWindow.Owner = this;
-                m_vertLineWindow.TopLevel = true;
 
                 // The refresh timer runs all the time and keeps displays updated.
                 refreshTimer.Interval = 20; // Normal-speed is in milliseconds.
