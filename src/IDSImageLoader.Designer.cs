@@ -1,12 +1,5 @@
-using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Drawing;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using Thorlabs.TELDEVIA.ColorProcessor;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.ThorCamInterfaces;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

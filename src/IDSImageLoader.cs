@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -9,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;

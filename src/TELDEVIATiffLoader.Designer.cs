@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.SolneNo.Properties;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {
