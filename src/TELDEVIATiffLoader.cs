@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Drawing;
 using System.IO;
-using System.IO.MemoryMappedFiles;
-using System.Runtime.InteropServices;
-using System.Threading;
 using System.Windows.Forms;
 using thorlabs_teldevia_core_cli;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 
@@ -188,7 +184,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 m_horizLineWindow.Text = "Horizontal Line Profile --- hold down shift key and left mouse button simultaneously to drag line profile position across the image";
                 m_horizLineWindow.BackColor = wndColor;
                 m_horizLineWindow.Owner = this;
-                m_horizLineWindow.TopLevel = true;
 
                 m_vertLineWindow = new LineProfileWindow(true, MessageReporter);
                 m_vertLineWindow.Load += (sender, args) =>
@@ -198,7 +193,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 m_vertLineWindow.Text = "Vertical Line Profile --- hold down shift key and left mouse button simultaneously to drag line profile position across the image";
                 m_vertLineWindow.BackColor = wndColor;
                 m_vertLineWindow.Owner = this;
-                m_vertLineWindow.TopLevel = true;
 
                 // The refresh timer runs all the time and keeps displays updated.
                 refreshTimer.Interval = 20; // Normal-speed is in milliseconds.
