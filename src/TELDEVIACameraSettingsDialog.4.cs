@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
+using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
@@ -538,7 +539,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                     else if (cachedCameraSensorType == CameraSensorType.Polarized)
                     {
-                        PolarizedImageTypeChanged(PolarizationTransformType.NotApplicable, false);
+                        RequestPolarizedImageTypeUpdate();
                     }
                     else
                     {
@@ -860,7 +861,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     comboBoxReadoutSpeed.SelectedIndex = (int)this.TLCamera.DataRate;
                 }
 
-                this.TLCamera.GetIsDataRateSupported(DataRate.StandardStream);
+                if (this.TLCamera.GetIsDataRateSupported(DataRate.StandardStream))
+                {
+                    rbLowReadNoise.Checked = this.TLCamera.DataRate == DataRate.StandardStream;
+                    rbHighFrameRate.Checked = this.TLCamera.DataRate != DataRate.StandardStream;
+                }
 
                 if (this.TLCamera.IsCoolingSupported && this.TLCamera.IsCoolingAdjustable)
                 {
