@@ -5,7 +5,6 @@ using System.Threading;
 using System.IO;
 using uc480.Types;
 using uc480.Defines;
-using uc480.Structures;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
@@ -566,7 +565,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     throw new GeneralException("Error unlocking memory: " + IDSReturnCodes.GetPublicMessage(returnStatus), IDSReturnCodes.GetPrivateMessage(returnStatus));
                 }
-                s32MemID = -1;
+                m_s32CameraMemoryID = -1;
             }
         }
 

@@ -67,6 +67,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // Each part of the program adds its windows here (see the Program.*.cs files).
             windows.AddRange(OpenImageViewers(args, messageReporter));
             windows.AddRange(OpenTeldeviaLiveWindows(messageReporter));
+            windows.AddRange(OpenIdsWindows(args, messageReporter));
             return windows;
         }
 
