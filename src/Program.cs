@@ -66,7 +66,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
             var windows = new List<Form>();
             // Each part of the program adds its windows here (see the Program.*.cs files).
             windows.AddRange(OpenImageViewers(args, messageReporter));
-            windows.AddRange(OpenTeldeviaLiveWindows(messageReporter));
+            if (args.Length == 0)
+            {
+                // Image files on the command line open viewers only; without them the cameras open.
+                windows.AddRange(OpenTeldeviaLiveWindows(messageReporter));
+            }
             windows.AddRange(OpenIdsWindows(args, messageReporter));
             return windows;
         }
