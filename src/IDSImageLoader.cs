@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -9,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
@@ -225,7 +223,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     " simultaneously to drag line profile position across the image";
                 m_horizontalLineWindow.BackColor = newColor;
                 m_horizontalLineWindow.Owner = this;
-                m_horizontalLineWindow.TopLevel = true;
                 m_verticalLineWindow =
                     new LineProfileWindow(true, MessageReporter);
                 m_verticalLineWindow.Load +=
@@ -235,7 +232,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     " simultaneously to drag line profile position across the image";
                 m_verticalLineWindow.BackColor = newColor;
                 m_verticalLineWindow.Owner = this;
-                m_verticalLineWindow.TopLevel = true;
                 UpdateStatusBarHelpText();
                 UpdateControls();
                 // InitializeDisplayDialog subscribes the display settings to

@@ -7,7 +7,6 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Fenrir;
@@ -16,6 +15,7 @@ using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using uc480;
 using uc480.Defines;
 using uc480.Types;
+using ColorMode = uc480.Defines.ColorMode;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {
@@ -44,7 +44,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
 
             LockableSharedData.camera.Trigger.Set(TriggerMode.Off);
-            Range<double> exposureRange;
+            uc480.Types.Range<double> exposureRange;
             status = LockableSharedData.camera.Timing.Exposure.GetRange(out exposureRange);
             // The range is stored before the status check. That status is the result of GetRange,
             // not of the trigger change.
@@ -76,7 +76,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
 
             LockableSharedData.camera.Trigger.Set(TriggerMode.Off);
-            Range<double> exposureRange;
+            uc480.Types.Range<double> exposureRange;
             LockableSharedData.camera.Timing.Exposure.GetRange(out exposureRange);
             LockableSharedData.freeRunRangeEXP = exposureRange;
             // The exposure range is read again after trigMode is applied. The triggered range is
@@ -230,7 +230,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
               IDSReturnCodes.GetPrivateMessage(status));
           }
 
-          Range<double> exposureRange;
+          uc480.Types.Range<double> exposureRange;
           LockableSharedData.camera.Timing.Exposure.GetRange(out exposureRange);
           LockableSharedData.freeRunRangeEXP = exposureRange;
 
@@ -472,7 +472,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
           int pixelCount = imageWidth_volatile * imageHeight_volatile;
           if (LockableSharedData.rawData.Length == pixelCount)
           {
-            configuration.RawSingleChannelData1D = LockableSharedData.rawData;
+            configuration.RawSingleChannelData1D = new ushort[pixelCount];
             for (int index = 0; index < LockableSharedData.rawData.Length; index++)
             {
               configuration.RawSingleChannelData1D[index] = intensityLut[LockableSharedData.rawData[index]];
@@ -529,7 +529,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         // The extension entry is expected to end with a closing character after the extension, so
         // the text after the last '.' loses its final character. For example, "TIFF (*.tif)"
         // splits to a last part of "tif)", which gives "FOLDERPATH\FILENAME.tif".
-        return saveConfigurationWindow.FOLDERPATH + "\\" + saveConfigurationWindow.FILENAME + "." + lastPart.Substring(0, lastPart.Length - 1);
+        return saveConfigurationWindow.FOLDERPATH + Path.DirectorySeparatorChar + saveConfigurationWindow.FILENAME + "." + lastPart.Substring(0, lastPart.Length - 1);
       }
 
       void PerformImageSave(string savePath, IMAGE_COMPRESSION_ALG compressionAlgorithm, short bitdepth, bool saveAnnotations, bool allowOverwrite)
@@ -542,7 +542,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         // file name there.
         string finalSavePath = allowOverwrite
           ? savePath
-          : GenerateFinalSavePath(folderPath + "\\" + Path.GetFileNameWithoutExtension(savePath), fileExtension);
+          : GenerateFinalSavePath(folderPath + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(savePath), fileExtension);
 
         // The format is matched with Contains rather than equality. This means ".tiff" is caught
         // by ".tif", and ".jpeg" is matched alongside ".jpg".
