@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Thorlabs.TELDEVIA.ColorProcessor;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.PolarizationProcessor;
-using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.TLCamera.Discovery;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 

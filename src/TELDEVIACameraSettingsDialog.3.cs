@@ -1,16 +1,10 @@
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using Thorlabs.TELDEVIA.ColorInterfaces;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCamera;
-using Thorlabs.TELDEVIA.TLCamera.Discovery;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 using Thorlabs.TELDEVIA.TLCameraSettings;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;

@@ -1,11 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.TLCameraSettings;
-using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.TLCamera;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

@@ -1,17 +1,8 @@
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
-using System.Collections.Generic;
-using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.Demosaicker;
-using Thorlabs.TELDEVIA.ImageData;
-using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;

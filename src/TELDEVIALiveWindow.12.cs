@@ -2,19 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using System.Runtime.InteropServices;
-using System.Windows.Markup;
 
 // Use C# interface to unmanaged code 
-using Thorlabs.TELDEVIA.TLCamera;
-using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
-using Thorlabs.TELDEVIA.ColorProcessor;
 
 
 namespace Thorlabs.TELDEVIA.SolneNo

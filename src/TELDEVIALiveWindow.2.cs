@@ -1,6 +1,3 @@
-using Microsoft.WindowsAPICodePack.Dialogs;
-using SharpAvi.Codecs;
-using SharpAvi.Output;
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -8,22 +5,11 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using System.Windows.Threading;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.Demosaicker;
-using Thorlabs.TELDEVIA.Fenrir;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
-using Thorlabs.TELDEVIA.Settings;
-using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.TLCameraSettings;
-using Timer = System.Windows.Forms.Timer;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

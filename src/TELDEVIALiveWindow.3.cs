@@ -5,16 +5,11 @@ using System.IO;
 using System.Windows.Forms;
 
 using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
 namespace Thorlabs.TELDEVIA.SolneNo

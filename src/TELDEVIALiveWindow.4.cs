@@ -1,23 +1,14 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Drawing.Text;
-using System.Linq;
 using System.Windows.Forms;
 
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.Demosaicker;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 using thorlabs_teldevia_core_cli;
 
 namespace Thorlabs.TELDEVIA.SolneNo

@@ -1,25 +1,13 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Drawing.Printing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
-using thorlabs_teldevia_core_cli;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
 using Thorlabs.TELDEVIA.SolneNo.Properties;
-using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.Demosaicker;
-using SharpAvi;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

@@ -4,13 +4,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.IO;
-    using System.Runtime.InteropServices;
     using System.Windows.Forms;
-    using uc480;
-    using Thorlabs.TELDEVIA.ColorInterfaces;
     using Thorlabs.TELDEVIA.Core;
     using Thorlabs.TELDEVIA.CoreInterfaces;
-    using Thorlabs.TELDEVIA.Demosaicker;
     using Thorlabs.TELDEVIA.ThorCamInterfaces;
     using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
@@ -700,13 +696,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 StartCamera_mustHaveLock();
 
                 double fpsForAviSaving;
-                // Any camera that is not TLCamera1 is handled as TLCamera2 for its frame rate.
+                // A camera that is neither TLCamera1 nor TLCamera2 gives its measured frame rate.
                 if (liveWindowLockableSharedData.TLCamera is TELDEVIA.TLCamera.TLCamera1)
                 {
                     fpsForAviSaving = (liveWindowLockableSharedData.TLCamera as TELDEVIA.TLCamera.TLCamera1).FramesPerSecond;
                 }
                 else
-                    fpsForAviSaving = (liveWindowLockableSharedData.TLCamera as TELDEVIA.TLCamera.TLCamera2).FramesPerSecond;
+                    fpsForAviSaving = (liveWindowLockableSharedData.TLCamera as TELDEVIA.TLCamera.TLCamera2)?.FramesPerSecond ?? liveWindowLockableSharedData.TLCamera.GetMeasuredFrameRate();
 
                 // EmitIndex1 writes the legacy idx1 index in addition to the OpenDML index.
                 liveWindowLockableSharedData.aviWriterOrNull = new SharpAvi.Output.AviWriter(filePath)

@@ -1,44 +1,29 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
-using Microsoft.WindowsAPICodePack.Dialogs;
 
-using SharpAvi.Codecs;
 using SharpAvi.Output;
 
 using thorlabs_teldevia_core_cli;
 
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 
 using Thorlabs.TELDEVIA.Core;
 
 using Thorlabs.TELDEVIA.CoreInterfaces;
 
-using Thorlabs.TELDEVIA.Demosaicker;
 
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
 
-using Thorlabs.TELDEVIA.LibTiffUtilities;
 
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
 
-using Thorlabs.TELDEVIA.Settings;
 
-using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
-using Thorlabs.TELDEVIA.TLCameraSettings;
 
-using Thorlabs.TELDEVIA.ThorCamCore;
 
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 

@@ -1,18 +1,11 @@
 namespace Thorlabs.TELDEVIA.SolneNo
 {
     using global::System;
-    using global::System.Collections.Generic;
-    using global::System.ComponentModel;
-    using global::System.Data;
     using global::System.Drawing;
-    using global::System.Linq;
-    using global::System.Text;
     using global::System.Windows.Forms;
     using global::Thorlabs.TELDEVIA.Core;
     using global::Thorlabs.TELDEVIA.CoreInterfaces;
-    using global::Thorlabs.TELDEVIA.ThorCamCore;
     using global::Thorlabs.TELDEVIA.ThorCamInterfaces;
-    using global::Thorlabs.TELDEVIA.TLCameraInterfaces;
     using global::thorlabs_teldevia_core_cli;
 
     public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWindow

@@ -9,7 +9,6 @@ using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.SolneNo.Properties;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {
