@@ -178,6 +178,12 @@ namespace SolneNo.Tests
                     Assert.False(Get<bool>(window, "isForcedUnprocessed"));
                 }
 
+                Click(window, "tsbDisplaySettings");
+                Wait(300);
+                Get<CheckBox>(Get<DisplaySettings>(window, "displaySettings"), "checkBoxFullScaleIndicators").Checked = true;
+                Wait(300);
+                Assert.True(Get<bool>(window, "isRequestingFullScaleIndicators"));
+
                 imageType.SelectedIndex = 3;
                 Wait(300);
                 Assert.True(Get<bool>(window, "isForcedUnprocessed"));
@@ -303,6 +309,38 @@ namespace SolneNo.Tests
 
                 Click(window, "tsbAnalysisROI");
                 Assert.True(Get<ToolStripButton>(window, "tsbAnalysisROI").Checked);
+            }
+            finally
+            {
+                Close(window);
+            }
+        }
+
+        [Fact]
+        public void DisplaySettingsSetRangeAutoScaleAndPseudocolour()
+        {
+            TELDEVIALiveWindow window = Open("mono");
+            try
+            {
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
+                Click(window, "tsbDisplaySettings");
+                Wait(300);
+                DisplaySettings display = Get<DisplaySettings>(window, "displaySettings");
+                Get<NumericUpDown>(display, "nudMaximumIntensity").Value = 2000;
+                Wait(200);
+                Assert.Equal(2000, Get<double>(window, "displayMaximumIntensity"));
+
+                Get<Button>(display, "bnAutoScale").PerformClick();
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Get<double>(window, "displayMaximumIntensity") != 2000);
+                Assert.NotEqual(2000, Get<double>(window, "displayMaximumIntensity"));
+                Get<CheckBox>(display, "checkBoxEnableContinuousAutoScale").Checked = true;
+                Assert.True(Get<bool>(window, "m_autoContrastRequested"));
+
+                ComboBox pseudocolour = Get<ComboBox>(display, "cbPseudocolor");
+                pseudocolour.SelectedIndex = pseudocolour.Items.Count - 1;
+                Assert.True(Get<PseudocolorMethod>(window, "pseudocolorMethod").isUsingPseudocolor);
             }
             finally
             {
