@@ -93,22 +93,22 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Click(window, "tsbLiveCapture");
-            Wait(5000, () => Shared(window).LastFrameNumber >= 4);
-            Mouse(window, "MouseMove", 60, 60, MouseButtons.None);
-            Wait(200);
+                Click(window, "tsbLiveCapture");
+                Wait(5000, () => Shared(window).LastFrameNumber >= 4);
+                Mouse(window, "MouseMove", 60, 60, MouseButtons.None);
+                Wait(200);
 
-            Assert.True(Shared(window).TLCamera.IsArmed);
-            Assert.NotNull(Shared(window).DisplayBitmapOrNull);
-            Assert.Equal(new Size(240, 160), Shared(window).DisplayBitmapOrNull.Size);
-            Assert.Matches(@"^FPS = [\d.]+  Frame = \d+", Text(window, "tsslFrameGroup"));
-            Assert.Matches(@"^Intensity = [1-9]\d*$", Text(window, "tsslIntensityValue1"));
-            Assert.True(Get<ToolStripItem>(window, "tsslFrameGroup").Visible);
-            Assert.True(Get<ToolStripItem>(window, "tsslImageRotation").Visible);
+                Assert.True(Shared(window).TLCamera.IsArmed);
+                Assert.NotNull(Shared(window).DisplayBitmapOrNull);
+                Assert.Equal(new Size(240, 160), Shared(window).DisplayBitmapOrNull.Size);
+                Assert.Matches(@"^FPS = [\d.]+  Frame = \d+", Text(window, "tsslFrameGroup"));
+                Assert.Matches(@"^Intensity = [1-9]\d*$", Text(window, "tsslIntensityValue1"));
+                Assert.True(Get<ToolStripItem>(window, "tsslFrameGroup").Visible);
+                Assert.True(Get<ToolStripItem>(window, "tsslImageRotation").Visible);
 
-            Click(window, "tsbLiveCapture");
-            Wait(300);
-            Assert.False(Shared(window).TLCamera.IsArmed);
+                Click(window, "tsbLiveCapture");
+                Wait(300);
+                Assert.False(Shared(window).TLCamera.IsArmed);
             });
         }
 
@@ -117,13 +117,13 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).ImageInfo_orNull != null && !Shared(window).TLCamera.IsArmed);
-            Wait(300);
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).ImageInfo_orNull != null && !Shared(window).TLCamera.IsArmed);
+                Wait(300);
 
-            Assert.False(Shared(window).TLCamera.IsArmed);
-            Assert.Equal(1u, Shared(window).LastFrameNumber);
-            Assert.EndsWith("Frame = 1", Text(window, "tsslFrameGroup"));
+                Assert.False(Shared(window).TLCamera.IsArmed);
+                Assert.Equal(1u, Shared(window).LastFrameNumber);
+                Assert.EndsWith("Frame = 1", Text(window, "tsslFrameGroup"));
             });
         }
 
@@ -132,19 +132,19 @@ namespace SolneNo.Tests
         {
             Run("bayer", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(4000, () => Shared(window).ImageInfo_orNull != null);
-            Mouse(window, "MouseMove", 60, 60, MouseButtons.None);
+                Click(window, "tsbSnapshot");
+                Wait(4000, () => Shared(window).ImageInfo_orNull != null);
+                Mouse(window, "MouseMove", 60, 60, MouseButtons.None);
 
-            ImageData data = Shared(window).ImageInfo_orNull.RawImageData;
-            Assert.Equal(3, data.Channels);
-            Assert.Matches(@"^R = \d+$", Text(window, "tsslIntensityValue1"));
-            Assert.Matches(@"^B = \d+$", Text(window, "tsslIntensityValue3"));
-            Bitmap picture = Shared(window).DisplayBitmapOrNull;
-            Assert.Contains(Enumerable.Range(0, 100), i =>
-            {
-                Color c = picture.GetPixel(i * 2, i);
-                return Math.Abs(c.R - c.G) > 20 || Math.Abs(c.G - c.B) > 20;
+                ImageData data = Shared(window).ImageInfo_orNull.RawImageData;
+                Assert.Equal(3, data.Channels);
+                Assert.Matches(@"^R = \d+$", Text(window, "tsslIntensityValue1"));
+                Assert.Matches(@"^B = \d+$", Text(window, "tsslIntensityValue3"));
+                Bitmap picture = Shared(window).DisplayBitmapOrNull;
+                Assert.Contains(Enumerable.Range(0, 100), i =>
+                {
+                    Color c = picture.GetPixel(i * 2, i);
+                    return Math.Abs(c.R - c.G) > 20 || Math.Abs(c.G - c.B) > 20;
             });
             });
         }
@@ -154,32 +154,32 @@ namespace SolneNo.Tests
         {
             Run("polarized", window =>
             {
-            Click(window, "tsbSettings");
-            Wait(500);
-            TELDEVIACameraSettingsDialog settings = Get<TELDEVIACameraSettingsDialog>(window, "teldeviaCameraSettingsDialog1");
-            ComboBox imageType = Get<ComboBox>(settings, "comboBoxPolarizationImageType");
-            Assert.Equal(new[] { "Intensity", "DoLP", "Azimuth", "Unprocessed", "QuadView" }, imageType.Items.Cast<string>());
+                Click(window, "tsbSettings");
+                Wait(500);
+                TELDEVIACameraSettingsDialog settings = Get<TELDEVIACameraSettingsDialog>(window, "teldeviaCameraSettingsDialog1");
+                ComboBox imageType = Get<ComboBox>(settings, "comboBoxPolarizationImageType");
+                Assert.Equal(new[] { "Intensity", "DoLP", "Azimuth", "Unprocessed", "QuadView" }, imageType.Items.Cast<string>());
 
-            var expected = new[] { PolarizationTransformType.Intensity, PolarizationTransformType.DoLP, PolarizationTransformType.Azimuth, PolarizationTransformType.SeparateAngles, PolarizationTransformType.QuadView };
-            foreach (int index in new[] { 1, 2, 4, 0 })
-            {
-                imageType.SelectedIndex = index;
-                Wait(200);
-                Click(window, "tsbSnapshot");
-                Wait(3000, () => Get<PolarizationTransformType>(window, "currentImagePolarizationTransformType") == expected[index]);
-                Assert.Equal(expected[index], Get<PolarizationTransformType>(window, "currentImagePolarizationTransformType"));
-                Assert.False(Get<bool>(window, "isForcedUnprocessed"));
-            }
+                var expected = new[] { PolarizationTransformType.Intensity, PolarizationTransformType.DoLP, PolarizationTransformType.Azimuth, PolarizationTransformType.SeparateAngles, PolarizationTransformType.QuadView };
+                foreach (int index in new[] { 1, 2, 4, 0 })
+                {
+                    imageType.SelectedIndex = index;
+                    Wait(200);
+                    Click(window, "tsbSnapshot");
+                    Wait(3000, () => Get<PolarizationTransformType>(window, "currentImagePolarizationTransformType") == expected[index]);
+                    Assert.Equal(expected[index], Get<PolarizationTransformType>(window, "currentImagePolarizationTransformType"));
+                    Assert.False(Get<bool>(window, "isForcedUnprocessed"));
+                }
 
-            Click(window, "tsbDisplaySettings");
-            Wait(300);
-            Get<CheckBox>(Get<DisplaySettings>(window, "displaySettings"), "checkBoxFullScaleIndicators").Checked = true;
-            Wait(300);
-            Assert.True(Get<bool>(window, "isRequestingFullScaleIndicators"));
+                Click(window, "tsbDisplaySettings");
+                Wait(300);
+                Get<CheckBox>(Get<DisplaySettings>(window, "displaySettings"), "checkBoxFullScaleIndicators").Checked = true;
+                Wait(300);
+                Assert.True(Get<bool>(window, "isRequestingFullScaleIndicators"));
 
-            imageType.SelectedIndex = 3;
-            Wait(300);
-            Assert.True(Get<bool>(window, "isForcedUnprocessed"));
+                imageType.SelectedIndex = 3;
+                Wait(300);
+                Assert.True(Get<bool>(window, "isForcedUnprocessed"));
             });
         }
 
@@ -188,30 +188,30 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
 
-            Click(window, "tspFit1to1");
-            Assert.Equal(1f, Get<RectangleF>(window, "viewRect").Width);
-            Click(window, "tspFit1to2");
-            Assert.Equal(2f, Get<RectangleF>(window, "viewRect").Width);
-            Mouse(window, "MouseWheel", 50, 50, MouseButtons.None, 120);
-            Assert.True(Get<RectangleF>(window, "viewRect").Width < 2f);
-            RectangleF zoomed = Get<RectangleF>(window, "viewRect");
-            Mouse(window, "MouseDown", 60, 60);
-            Mouse(window, "MouseMove", 40, 50);
-            Mouse(window, "MouseUp", 40, 50);
-            Assert.NotEqual(zoomed.Location, Get<RectangleF>(window, "viewRect").Location);
+                Click(window, "tspFit1to1");
+                Assert.Equal(1f, Get<RectangleF>(window, "viewRect").Width);
+                Click(window, "tspFit1to2");
+                Assert.Equal(2f, Get<RectangleF>(window, "viewRect").Width);
+                Mouse(window, "MouseWheel", 50, 50, MouseButtons.None, 120);
+                Assert.True(Get<RectangleF>(window, "viewRect").Width < 2f);
+                RectangleF zoomed = Get<RectangleF>(window, "viewRect");
+                Mouse(window, "MouseDown", 60, 60);
+                Mouse(window, "MouseMove", 40, 50);
+                Mouse(window, "MouseUp", 40, 50);
+                Assert.NotEqual(zoomed.Location, Get<RectangleF>(window, "viewRect").Location);
 
-            Click(window, "tsbRotate90Clockwise");
-            Click(window, "tsbFlipHorizontal");
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).ImageInfo_orNull?.RawImageData.Width == 160);
-            Assert.Equal(new Size(160, 240), Shared(window).DisplayBitmapOrNull.Size);
-            Assert.Equal("Rotation = 90", Text(window, "tsslImageRotation"));
-            Assert.True(Get<bool>(window, "m_flipImageHorizontal"));
-            Click(window, "tsbRotate90CounterClockwise");
-            Assert.Equal(0, Get<int>(window, "m_rotationDegrees"));
+                Click(window, "tsbRotate90Clockwise");
+                Click(window, "tsbFlipHorizontal");
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).ImageInfo_orNull?.RawImageData.Width == 160);
+                Assert.Equal(new Size(160, 240), Shared(window).DisplayBitmapOrNull.Size);
+                Assert.Equal("Rotation = 90", Text(window, "tsslImageRotation"));
+                Assert.True(Get<bool>(window, "m_flipImageHorizontal"));
+                Click(window, "tsbRotate90CounterClockwise");
+                Assert.Equal(0, Get<int>(window, "m_rotationDegrees"));
             });
         }
 
@@ -220,13 +220,13 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
-            Clipboard.SetText("nothing");
-            var message = Message.Create(window.Handle, 0x100, (IntPtr)(int)Keys.C, IntPtr.Zero);
-            object[] arguments = { message, Keys.Control | Keys.C };
-            Call(window, "ProcessCmdKey", arguments);
-            Assert.True(Clipboard.ContainsImage());
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
+                Clipboard.SetText("nothing");
+                var message = Message.Create(window.Handle, 0x100, (IntPtr)(int)Keys.C, IntPtr.Zero);
+                object[] arguments = { message, Keys.Control | Keys.C };
+                Call(window, "ProcessCmdKey", arguments);
+                Assert.True(Clipboard.ContainsImage());
             });
         }
 
@@ -235,25 +235,25 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
-            Wait(200);
-            var tools = new[] { "tsbDrawFreehandLine", "tsbDrawLine", "tsbDrawMeasureLine", "tsbDrawRectangle", "tsbDrawCircle" };
-            foreach (string tool in tools)
-            {
-                Click(window, tool);
-                Mouse(window, "MouseDown", 30, 30);
-                Mouse(window, "MouseMove", 80, 60);
-                Mouse(window, "MouseUp", 80, 60);
-            }
-            List<AnnotationObject> annotations = Get<List<AnnotationObject>>(window, "annotationObjects");
-            Assert.Equal("FREE_LINE LINE MEASURE_LINE RECTANGLE CIRCLE", string.Join(" ", annotations.Select(a => a.AType)));
-            Bitmap annotated = (Bitmap)typeof(TELDEVIALiveWindow).GetMethod("GetAnnotatedBitmap", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
-            Assert.Contains(Enumerable.Range(0, 30 * 20), i => Shared(window).DisplayBitmapOrNull.GetPixel(i % 30, i / 30) != annotated.GetPixel(i % 30, i / 30));
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
+                Wait(200);
+                var tools = new[] { "tsbDrawFreehandLine", "tsbDrawLine", "tsbDrawMeasureLine", "tsbDrawRectangle", "tsbDrawCircle" };
+                foreach (string tool in tools)
+                {
+                    Click(window, tool);
+                    Mouse(window, "MouseDown", 30, 30);
+                    Mouse(window, "MouseMove", 80, 60);
+                    Mouse(window, "MouseUp", 80, 60);
+                }
+                List<AnnotationObject> annotations = Get<List<AnnotationObject>>(window, "annotationObjects");
+                Assert.Equal("FREE_LINE LINE MEASURE_LINE RECTANGLE CIRCLE", string.Join(" ", annotations.Select(a => a.AType)));
+                Bitmap annotated = (Bitmap)typeof(TELDEVIALiveWindow).GetMethod("GetAnnotatedBitmap", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
+                Assert.Contains(Enumerable.Range(0, 30 * 20), i => Shared(window).DisplayBitmapOrNull.GetPixel(i % 30, i / 30) != annotated.GetPixel(i % 30, i / 30));
 
-            Click(window, "tsbClearAnnotations");
-            Assert.Equal(4, annotations.Count);
-            Assert.Equal(AnnotationMode.ROI_CIRCLE, Get<AnnotationMode>(window, "AnnotateMode"));
+                Click(window, "tsbClearAnnotations");
+                Assert.Equal(4, annotations.Count);
+                Assert.Equal(AnnotationMode.ROI_CIRCLE, Get<AnnotationMode>(window, "AnnotateMode"));
             });
         }
 
@@ -262,26 +262,26 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).ImageInfo_orNull != null);
-            var tools = new Dictionary<string, string>
-            {
-                { "tsbHistogram", "formThorCamHistogram" }, { "tsbLineHoriz", "lineProfileWindowHorizontal" },
-                { "tsbLineVert", "lineProfileWindowVertical" }, { "tsbPixelPeek", "m_peekWindow" }, { "tsbDisplaySettings", "displaySettings" },
-            };
-            foreach (var tool in tools)
-            {
-                Assert.False(Get<Form>(window, tool.Value).Visible, tool.Value);
-                Click(window, tool.Key);
-                Wait(100);
-                Assert.True(Get<Form>(window, tool.Value).Visible, tool.Value);
-            }
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).ImageInfo_orNull != null);
+                var tools = new Dictionary<string, string>
+                {
+                    { "tsbHistogram", "formThorCamHistogram" }, { "tsbLineHoriz", "lineProfileWindowHorizontal" },
+                    { "tsbLineVert", "lineProfileWindowVertical" }, { "tsbPixelPeek", "m_peekWindow" }, { "tsbDisplaySettings", "displaySettings" },
+                };
+                foreach (var tool in tools)
+                {
+                    Assert.False(Get<Form>(window, tool.Value).Visible, tool.Value);
+                    Click(window, tool.Key);
+                    Wait(100);
+                    Assert.True(Get<Form>(window, tool.Value).Visible, tool.Value);
+                }
 
-            Click(window, "tsbClickerCounter");
-            Assert.True(Get<ClickCounterDialog>(window, "clickCounterDialog").IsActive);
+                Click(window, "tsbClickerCounter");
+                Assert.True(Get<ClickCounterDialog>(window, "clickCounterDialog").IsActive);
 
-            Click(window, "tsbAnalysisROI");
-            Assert.True(Get<ToolStripButton>(window, "tsbAnalysisROI").Checked);
+                Click(window, "tsbAnalysisROI");
+                Assert.True(Get<ToolStripButton>(window, "tsbAnalysisROI").Checked);
             });
         }
 
@@ -290,25 +290,25 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
-            Click(window, "tsbDisplaySettings");
-            Wait(300);
-            DisplaySettings display = Get<DisplaySettings>(window, "displaySettings");
-            Get<NumericUpDown>(display, "nudMaximumIntensity").Value = 2000;
-            Wait(200);
-            Assert.Equal(2000, Get<double>(window, "displayMaximumIntensity"));
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).DisplayBitmapOrNull != null);
+                Click(window, "tsbDisplaySettings");
+                Wait(300);
+                DisplaySettings display = Get<DisplaySettings>(window, "displaySettings");
+                Get<NumericUpDown>(display, "nudMaximumIntensity").Value = 2000;
+                Wait(200);
+                Assert.Equal(2000, Get<double>(window, "displayMaximumIntensity"));
 
-            Get<Button>(display, "bnAutoScale").PerformClick();
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Get<double>(window, "displayMaximumIntensity") != 2000);
-            Assert.NotEqual(2000, Get<double>(window, "displayMaximumIntensity"));
-            Get<CheckBox>(display, "checkBoxEnableContinuousAutoScale").Checked = true;
-            Assert.True(Get<bool>(window, "m_autoContrastRequested"));
+                Get<Button>(display, "bnAutoScale").PerformClick();
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Get<double>(window, "displayMaximumIntensity") != 2000);
+                Assert.NotEqual(2000, Get<double>(window, "displayMaximumIntensity"));
+                Get<CheckBox>(display, "checkBoxEnableContinuousAutoScale").Checked = true;
+                Assert.True(Get<bool>(window, "m_autoContrastRequested"));
 
-            ComboBox pseudocolour = Get<ComboBox>(display, "cbPseudocolor");
-            pseudocolour.SelectedIndex = pseudocolour.Items.Count - 1;
-            Assert.True(Get<PseudocolorMethod>(window, "pseudocolorMethod").isUsingPseudocolor);
+                ComboBox pseudocolour = Get<ComboBox>(display, "cbPseudocolor");
+                pseudocolour.SelectedIndex = pseudocolour.Items.Count - 1;
+                Assert.True(Get<PseudocolorMethod>(window, "pseudocolorMethod").isUsingPseudocolor);
             });
         }
 
@@ -317,10 +317,10 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            Call(window, "AnnounceSaveInformation", "Last Image Saved: ", "/tmp/x.tif", false);
-            Assert.Equal("SAVE SUCCEEDED!", Text(window, "tsslConnectionNotification"));
-            Call(window, "timerSaveNotificationFlash_Tick", window, EventArgs.Empty);
-            Assert.Equal(string.Empty, Text(window, "tsslConnectionNotification"));
+                Call(window, "AnnounceSaveInformation", "Last Image Saved: ", "/tmp/x.tif", false);
+                Assert.Equal("SAVE SUCCEEDED!", Text(window, "tsslConnectionNotification"));
+                Call(window, "timerSaveNotificationFlash_Tick", window, EventArgs.Empty);
+                Assert.Equal(string.Empty, Text(window, "tsslConnectionNotification"));
             });
         }
 

@@ -59,29 +59,29 @@ namespace SolneNo.Tests
             string folder = NewFolder();
             Run("mono", window =>
             {
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).ImageInfo_orNull != null);
-            var expected = new[] { ".tif 16", ".tif 8", ".tif 8", ".png", ".jpg", ".bmp" };
-            for (int format = 0; format < expected.Length; format++)
-            {
-                QuickSave(window, folder, "snap" + format, format, 3);
-                Assert.StartsWith(Path.Combine(folder, "snap" + format + "_{Timestamp}"), Get<string>(window, "m_imageSavePathPreview"));
-                Click(window, "tsbSaveImage");
-                string file = Directory.GetFiles(folder, "snap" + format + "_*").Single();
-                Assert.Equal(expected[format].Split(' ')[0], Path.GetExtension(file));
-                if (file.EndsWith(".tif"))
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).ImageInfo_orNull != null);
+                var expected = new[] { ".tif 16", ".tif 8", ".tif 8", ".png", ".jpg", ".bmp" };
+                for (int format = 0; format < expected.Length; format++)
                 {
-                    using (Tiff tiff = Tiff.Open(file, "r"))
+                    QuickSave(window, folder, "snap" + format, format, 3);
+                    Assert.StartsWith(Path.Combine(folder, "snap" + format + "_{Timestamp}"), Get<string>(window, "m_imageSavePathPreview"));
+                    Click(window, "tsbSaveImage");
+                    string file = Directory.GetFiles(folder, "snap" + format + "_*").Single();
+                    Assert.Equal(expected[format].Split(' ')[0], Path.GetExtension(file));
+                    if (file.EndsWith(".tif"))
                     {
-                        Assert.Equal(int.Parse(expected[format].Split(' ')[1]), tiff.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt());
+                        using (Tiff tiff = Tiff.Open(file, "r"))
+                        {
+                            Assert.Equal(int.Parse(expected[format].Split(' ')[1]), tiff.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt());
+                        }
                     }
                 }
-            }
-            Assert.Equal("SAVE SUCCEEDED!", Get<ToolStripItem>(window, "tsslConnectionNotification").Text);
+                Assert.Equal("SAVE SUCCEEDED!", Get<ToolStripItem>(window, "tsslConnectionNotification").Text);
 
-            var viewer = new TELDEVIATiffLoader(Directory.GetFiles(folder, "snap0_*").Single(), new Reporter());
-            Assert.Equal(1, Get<int>(viewer, "frameNumber"));
-            viewer.Dispose();
+                var viewer = new TELDEVIATiffLoader(Directory.GetFiles(folder, "snap0_*").Single(), new Reporter());
+                Assert.Equal(1, Get<int>(viewer, "frameNumber"));
+                viewer.Dispose();
             });
         }
 
@@ -91,20 +91,20 @@ namespace SolneNo.Tests
             string folder = NewFolder();
             Run("mono", window =>
             {
-            foreach (int format in new[] { 3, 0 })
-            {
-                QuickSave(window, folder, "rec" + format, 0, format);
-                Click(window, "tsbCreateMovie");
-                uint first = Shared(window).LastFrameNumber;
-                Wait(5000, () => Shared(window).LastFrameNumber >= first + 4);
-                Click(window, "tsbCreateMovie");
-                Wait(300);
-                Assert.False(Shared(window).TLCamera.IsArmed);
-                string file = Directory.GetFiles(folder, "rec" + format + "_*").Single();
-                int frames = format == 0 ? AviFrames(file) : TiffPages(file);
-                Assert.InRange(frames, 4, (int)Shared(window).LastFrameNumber);
-                Assert.Equal(format == 0 ? ".avi" : ".tif", Path.GetExtension(file));
-            }
+                foreach (int format in new[] { 3, 0 })
+                {
+                    QuickSave(window, folder, "rec" + format, 0, format);
+                    Click(window, "tsbCreateMovie");
+                    uint first = Shared(window).LastFrameNumber;
+                    Wait(5000, () => Shared(window).LastFrameNumber >= first + 4);
+                    Click(window, "tsbCreateMovie");
+                    Wait(300);
+                    Assert.False(Shared(window).TLCamera.IsArmed);
+                    string file = Directory.GetFiles(folder, "rec" + format + "_*").Single();
+                    int frames = format == 0 ? AviFrames(file) : TiffPages(file);
+                    Assert.InRange(frames, 4, (int)Shared(window).LastFrameNumber);
+                    Assert.Equal(format == 0 ? ".avi" : ".tif", Path.GetExtension(file));
+                }
             });
         }
 
@@ -114,21 +114,21 @@ namespace SolneNo.Tests
             string folder = NewFolder();
             Run("mono", window =>
             {
-            foreach (int format in new[] { 3, 0 })
-            {
-                QuickSave(window, folder, "series" + format, 0, format);
-                Click(window, "tsbTimedSeries");
-                Wait(200);
-                TELDEVIATimedSeries series = Get<TELDEVIATimedSeries>(window, "m_timedSeriesDialog");
-                Get<NumericUpDown>(series, "nudNumImages").Value = 3;
-                Get<NumericUpDown>(series, "nudTimeDelay").Value = 1;
-                Get<Button>(series, "btnStart").PerformClick();
-                Wait(6000, () => Get<Button>(series, "btnStart").Enabled);
-                string file = Directory.GetFiles(folder, "series" + format + "*").Single();
-                Assert.Equal(3, format == 0 ? AviFrames(file) : TiffPages(file));
-                Click(window, "tsbTimedSeries");
-                Wait(100);
-            }
+                foreach (int format in new[] { 3, 0 })
+                {
+                    QuickSave(window, folder, "series" + format, 0, format);
+                    Click(window, "tsbTimedSeries");
+                    Wait(200);
+                    TELDEVIATimedSeries series = Get<TELDEVIATimedSeries>(window, "m_timedSeriesDialog");
+                    Get<NumericUpDown>(series, "nudNumImages").Value = 3;
+                    Get<NumericUpDown>(series, "nudTimeDelay").Value = 1;
+                    Get<Button>(series, "btnStart").PerformClick();
+                    Wait(6000, () => Get<Button>(series, "btnStart").Enabled);
+                    string file = Directory.GetFiles(folder, "series" + format + "*").Single();
+                    Assert.Equal(3, format == 0 ? AviFrames(file) : TiffPages(file));
+                    Click(window, "tsbTimedSeries");
+                    Wait(100);
+                }
             });
         }
 
@@ -138,24 +138,24 @@ namespace SolneNo.Tests
             string folder = NewFolder();
             Run("mono", window =>
             {
-            SaveConfigurationDialog dialog = QuickSave(window, folder, "kept", 1, 3);
-            Click(window, "tsbQuickSaveSetup");
-            Get<ComboBox>(dialog, "cbSaveFormat").SelectedIndex = 2;
-            Get<ComboBox>(dialog, "cbRecordingFormat").SelectedIndex = 1;
-            Get<Button>(dialog, "btnCancel").PerformClick();
+                SaveConfigurationDialog dialog = QuickSave(window, folder, "kept", 1, 3);
+                Click(window, "tsbQuickSaveSetup");
+                Get<ComboBox>(dialog, "cbSaveFormat").SelectedIndex = 2;
+                Get<ComboBox>(dialog, "cbRecordingFormat").SelectedIndex = 1;
+                Get<Button>(dialog, "btnCancel").PerformClick();
 
-            Assert.Equal(1, Get<ComboBox>(dialog, "cbSaveFormat").SelectedIndex);
-            Assert.Equal(3, Get<ComboBox>(dialog, "cbRecordingFormat").SelectedIndex);
-            Assert.Equal(16, dialog.RequestedBitDepth_forRecordingAndTimedSeries);
-            Assert.True(dialog.SAVEANNOTATIONS);
+                Assert.Equal(1, Get<ComboBox>(dialog, "cbSaveFormat").SelectedIndex);
+                Assert.Equal(3, Get<ComboBox>(dialog, "cbRecordingFormat").SelectedIndex);
+                Assert.Equal(16, dialog.RequestedBitDepth_forRecordingAndTimedSeries);
+                Assert.True(dialog.SAVEANNOTATIONS);
 
-            window.Close();
-            var restarted = new SaveConfigurationDialog(Get<string>(window, "m_snapshotSaveFilter"), Get<string>(window, "m_recordingSaveFilter"), new Reporter());
-            Assert.True(restarted.QUICKSAVEISENABLED);
-            Assert.Equal(folder, restarted.FOLDERPATH);
-            Assert.Equal("kept", restarted.FILENAME);
-            Assert.Equal(dialog.SNAPSHOTFILEEXTENSION, restarted.SNAPSHOTFILEEXTENSION);
-            restarted.Dispose();
+                window.Close();
+                var restarted = new SaveConfigurationDialog(Get<string>(window, "m_snapshotSaveFilter"), Get<string>(window, "m_recordingSaveFilter"), new Reporter());
+                Assert.True(restarted.QUICKSAVEISENABLED);
+                Assert.Equal(folder, restarted.FOLDERPATH);
+                Assert.Equal("kept", restarted.FILENAME);
+                Assert.Equal(dialog.SNAPSHOTFILEEXTENSION, restarted.SNAPSHOTFILEEXTENSION);
+                restarted.Dispose();
             });
         }
     }

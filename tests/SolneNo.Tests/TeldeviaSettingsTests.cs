@@ -23,24 +23,24 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            TELDEVIACameraSettingsDialog settings = OpenSettings(window);
-            ITLCamera camera = Shared(window).TLCamera;
-            Get<NumericUpDown>(settings, "nudExposure_ms").Value = 25;
-            Get<NumericUpDown>(settings, "nudBlackLevel").Value = 7;
-            NumericUpDown gain = Get<NumericUpDown>(settings, "nudGainIndexOnCCDOrDecibelsOnCSExceptCS135OrNull") ?? Get<NumericUpDown>(settings, "nudGainDiscreteDecibelsOrNull");
-            gain.Value = 6;
-            Get<NumericUpDown>(settings, "nudFramesPerTriggerEx").Value = 2;
-            Wait(2000, () => camera.ExposureTime_us == 25000 && camera.BlackLevel == 7 && camera.Gain != 0);
+                TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                ITLCamera camera = Shared(window).TLCamera;
+                Get<NumericUpDown>(settings, "nudExposure_ms").Value = 25;
+                Get<NumericUpDown>(settings, "nudBlackLevel").Value = 7;
+                NumericUpDown gain = Get<NumericUpDown>(settings, "nudGainIndexOnCCDOrDecibelsOnCSExceptCS135OrNull") ?? Get<NumericUpDown>(settings, "nudGainDiscreteDecibelsOrNull");
+                gain.Value = 6;
+                Get<NumericUpDown>(settings, "nudFramesPerTriggerEx").Value = 2;
+                Wait(2000, () => camera.ExposureTime_us == 25000 && camera.BlackLevel == 7 && camera.Gain != 0);
 
-            Assert.Equal(25000u, camera.ExposureTime_us);
-            Assert.Equal(7u, camera.BlackLevel);
-            Assert.Equal(6.0, camera.ConvertGainToDecibels(camera.Gain), 0);
+                Assert.Equal(25000u, camera.ExposureTime_us);
+                Assert.Equal(7u, camera.BlackLevel);
+                Assert.Equal(6.0, camera.ConvertGainToDecibels(camera.Gain), 0);
 
-            Click(window, "tsbLiveCapture");
-            Wait(3000, () => Shared(window).LastFrameNumber >= 2);
-            Wait(500);
-            Assert.Equal(2u, Shared(window).LastFrameNumber);
-            Click(window, "tsbLiveCapture");
+                Click(window, "tsbLiveCapture");
+                Wait(3000, () => Shared(window).LastFrameNumber >= 2);
+                Wait(500);
+                Assert.Equal(2u, Shared(window).LastFrameNumber);
+                Click(window, "tsbLiveCapture");
             });
         }
 
@@ -49,24 +49,24 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            TELDEVIACameraSettingsDialog settings = OpenSettings(window);
-            Get<NumericUpDown>(settings, "nudROI_Width").Value = 200;
-            Get<NumericUpDown>(settings, "nudROI_Height").Value = 100;
-            Get<NumericUpDown>(settings, "nudBinX").Value = 2;
-            Get<NumericUpDown>(settings, "nudBinY").Value = 2;
-            Wait(300);
-            Click(window, "tsbSnapshot");
-            Wait(3000, () => Shared(window).ImageInfo_orNull != null);
+                TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                Get<NumericUpDown>(settings, "nudROI_Width").Value = 200;
+                Get<NumericUpDown>(settings, "nudROI_Height").Value = 100;
+                Get<NumericUpDown>(settings, "nudBinX").Value = 2;
+                Get<NumericUpDown>(settings, "nudBinY").Value = 2;
+                Wait(300);
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).ImageInfo_orNull != null);
 
-            Assert.Equal(100, Shared(window).ImageInfo_orNull.RawImageData.Width);
-            Assert.Equal(50, Shared(window).ImageInfo_orNull.RawImageData.Height);
+                Assert.Equal(100, Shared(window).ImageInfo_orNull.RawImageData.Width);
+                Assert.Equal(50, Shared(window).ImageInfo_orNull.RawImageData.Height);
 
-            Wait(3000, () => Get<Button>(settings, "btnROI_FullFrame").Enabled);
-            // The button sits on the ROI tab; the handler is what a click on it runs.
-            Call(settings, "btnROI_FullFrame_Click", settings, EventArgs.Empty);
-            Wait(300);
-            Assert.Equal(Get<NumericUpDown>(settings, "nudROI_Width").Maximum, Get<NumericUpDown>(settings, "nudROI_Width").Value);
-            Assert.Equal(Get<NumericUpDown>(settings, "nudROI_Height").Maximum, Get<NumericUpDown>(settings, "nudROI_Height").Value);
+                Wait(3000, () => Get<Button>(settings, "btnROI_FullFrame").Enabled);
+                // The button sits on the ROI tab; the handler is what a click on it runs.
+                Call(settings, "btnROI_FullFrame_Click", settings, EventArgs.Empty);
+                Wait(300);
+                Assert.Equal(Get<NumericUpDown>(settings, "nudROI_Width").Maximum, Get<NumericUpDown>(settings, "nudROI_Width").Value);
+                Assert.Equal(Get<NumericUpDown>(settings, "nudROI_Height").Maximum, Get<NumericUpDown>(settings, "nudROI_Height").Value);
             });
         }
 
@@ -75,17 +75,17 @@ namespace SolneNo.Tests
         {
             Run("mono", window =>
             {
-            TELDEVIACameraSettingsDialog settings = OpenSettings(window);
-            Get<RadioButton>(settings, "rbHardwareTriggerStandard").Checked = true;
-            Get<RadioButton>(settings, "rbHardwareTriggerPolarityOnLow").Checked = true;
-            Wait(300);
-            Click(window, "tsbLiveCapture");
-            Wait(3000, () => Shared(window).LastFrameNumber >= 2);
+                TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                Get<RadioButton>(settings, "rbHardwareTriggerStandard").Checked = true;
+                Get<RadioButton>(settings, "rbHardwareTriggerPolarityOnLow").Checked = true;
+                Wait(300);
+                Click(window, "tsbLiveCapture");
+                Wait(3000, () => Shared(window).LastFrameNumber >= 2);
 
-            Assert.Equal(OperationMode.HardwareTriggered, Shared(window).TLCamera.OperationMode);
-            Assert.Equal(TriggerPolarity.OnLow, Shared(window).TLCamera.TriggerPolarity);
-            Assert.True(Shared(window).LastFrameNumber >= 2);
-            Click(window, "tsbLiveCapture");
+                Assert.Equal(OperationMode.HardwareTriggered, Shared(window).TLCamera.OperationMode);
+                Assert.Equal(TriggerPolarity.OnLow, Shared(window).TLCamera.TriggerPolarity);
+                Assert.True(Shared(window).LastFrameNumber >= 2);
+                Click(window, "tsbLiveCapture");
             });
         }
 
@@ -94,21 +94,21 @@ namespace SolneNo.Tests
         {
             Run("bayer", window =>
             {
-            TELDEVIACameraSettingsDialog settings = OpenSettings(window);
-            ComboBox imageType = Get<ComboBox>(settings, "cbColorImageType");
-            imageType.SelectedIndex = 1;
-            Wait(300);
-            Assert.Equal(ColorSpace.LinearRGB, Get<ColorSpace>(window, "color_transform"));
-            imageType.SelectedIndex = 2;
-            Wait(300);
-            Assert.True(Get<bool>(window, "isForcedUnprocessed"));
-            imageType.SelectedIndex = 0;
-            Wait(300);
-            Assert.Equal(ColorSpace.sRGB, Get<ColorSpace>(window, "color_transform"));
+                TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                ComboBox imageType = Get<ComboBox>(settings, "cbColorImageType");
+                imageType.SelectedIndex = 1;
+                Wait(300);
+                Assert.Equal(ColorSpace.LinearRGB, Get<ColorSpace>(window, "color_transform"));
+                imageType.SelectedIndex = 2;
+                Wait(300);
+                Assert.True(Get<bool>(window, "isForcedUnprocessed"));
+                imageType.SelectedIndex = 0;
+                Wait(300);
+                Assert.Equal(ColorSpace.sRGB, Get<ColorSpace>(window, "color_transform"));
 
-            Get<NumericUpDown>(settings, "nudRedGain").Value = 2;
-            Wait(200);
-            Assert.Equal(200, Get<TrackBar>(settings, "trackBarRedGain").Value);
+                Get<NumericUpDown>(settings, "nudRedGain").Value = 2;
+                Wait(200);
+                Assert.Equal(200, Get<TrackBar>(settings, "trackBarRedGain").Value);
             });
         }
     }
