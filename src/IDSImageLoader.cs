@@ -8,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.SolneNo.Properties;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Core;
 using System.IO;
-using Thorlabs.TELDEVIA.SolneNo.Properties;
 
 namespace Thorlabs.TELDEVIA.SolneNo
     {
