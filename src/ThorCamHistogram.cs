@@ -2020,11 +2020,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // 
             // btnRedChannelDisplayColor, btnGreenChannelDisplayColor, btnBlueChannelDisplayColor
             // 
-            btnRedChannelDisplayColor.Location = new System.Drawing.Point(66, 15);
-            btnGreenChannelDisplayColor.Location = new System.Drawing.Point(66, 33);
-            btnBlueChannelDisplayColor.Location = new System.Drawing.Point(66, 51);
-            btnRedChannelDisplayColor.Size = btnGreenChannelDisplayColor.Size = btnBlueChannelDisplayColor.Size = new System.Drawing.Size(25, 17);
-            btnRedChannelDisplayColor.Text = btnGreenChannelDisplayColor.Text = btnBlueChannelDisplayColor.Text = "...";
+            btnRedChannelDisplayColor.Location = new System.Drawing.Point(62, 14);
+            btnGreenChannelDisplayColor.Location = new System.Drawing.Point(62, 32);
+            btnBlueChannelDisplayColor.Location = new System.Drawing.Point(62, 50);
+            btnRedChannelDisplayColor.Size = btnGreenChannelDisplayColor.Size = btnBlueChannelDisplayColor.Size = new System.Drawing.Size(28, 16);
+            btnRedChannelDisplayColor.BackColor = System.Drawing.Color.Red;
+            btnGreenChannelDisplayColor.BackColor = System.Drawing.Color.Green;
+            btnBlueChannelDisplayColor.BackColor = System.Drawing.Color.Blue;
             btnRedChannelDisplayColor.Click += btnRedChannelDisplayColor_Click;
             btnGreenChannelDisplayColor.Click += btnGreenChannelDisplayColor_Click;
             btnBlueChannelDisplayColor.Click += btnBlueChannelDisplayColor_Click;
