@@ -15,10 +15,6 @@ using uc480.Types;
 
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ThorCamCore;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 
@@ -409,12 +405,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // subscribe SB and SM
             if (idsTimedSeries != null)
             {
-                saveConfigurationWindow.ImageSavePathPreviewChangedEvent += idsTimedSeries.HandleSavePathPreviewChangedEvent;
+                saveConfigurationWindow.RecordingSavePathPreviewChangedEvent += idsTimedSeries.HandleSavePathPreviewChangedEvent;
             }
 
             if (idsSaveMovieDialog != null)
             {
-                saveConfigurationWindow.ImageSavePathPreviewChangedEvent += idsSaveMovieDialog.HandleSavePathPreviewChangedEvent;
+                saveConfigurationWindow.RecordingSavePathPreviewChangedEvent += idsSaveMovieDialog.HandleSavePathPreviewChangedEvent;
             }
         }
 
@@ -426,7 +422,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // Write access is checked by creating and deleting a probe file in the target
                 // directory. A failure of either step is reported as disk full or access denied.
-                string pathToTest = Path.GetDirectoryName(savePath)+ "\\" + "zaq12wsxzaq12wsxzaq12wsx.pathTester";
+                string pathToTest = Path.GetDirectoryName(savePath)+ Path.DirectorySeparatorChar + "zaq12wsxzaq12wsxzaq12wsx.pathTester";
                 FileStream fsTester = File.Create(pathToTest);
                 fsTester.Close();
 
@@ -487,6 +483,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
+                // The window follows a pixel format that the profile changed.
+                LockableSharedData.camera.PixelFormat.Get(out uc480.Defines.ColorMode loadedColorMode);
+                SetCameraColorMode(loadedColorMode, loadedColorMode == uc480.Defines.ColorMode.Mono12 ? 12 : 8);
             }
             catch (Exception errorDetails)
             {

@@ -12,16 +12,12 @@ using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Demosaicker;
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
-using Thorlabs.TELDEVIA.ImageFilters;
-using Thorlabs.TELDEVIA.Processor;
-using Thorlabs.TELDEVIA.PolarizationProcessorInterfaces;
 using Thorlabs.TELDEVIA.PolarizationProcessor;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.Settings;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 using Thorlabs.TELDEVIA.ColorInterfaces;
 using Thorlabs.TELDEVIA.ColorProcessor;
-using Fenrir;
 using thorlabs_teldevia_core_cli;
 
 namespace Thorlabs.TELDEVIA.SolneNo
@@ -47,7 +43,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             IImageDataUShort1D img;
             lock (liveWindowLockableSharedData)
             {
-                PolarizationProcessor pp = liveWindowLockableSharedData.polarizationProcessor;
+                PolarizationProcessor.PolarizationProcessor pp = liveWindowLockableSharedData.polarizationProcessor;
 
                 // If the settings dialog or the processor is missing, the frame is dropped and
                 // ProcessFrame never runs.
@@ -189,8 +185,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         lastReceivedImageWidth_pixels,
                         lastReceivedImageHeight_pixels,
                         liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3
-                            ? LineProfileWindow.DataStructure.Color
-                            : LineProfileWindow.DataStructure.Monochrome,
+                            ? LineProfileWindow.DataStructure.BGR_48Bit
+                            : LineProfileWindow.DataStructure.GRAY_12bit,
                         polarMinScaleValue,
                         polarMaxScaleValue,
                         liveWindowLockableSharedData.BitDepth,
@@ -247,7 +243,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     
                         IsDraggingLineProfile = true;
                     }
-                    else if (AnnotateMode == AnnotationMode.DEFAULT && isClickWhiteBalanceInitiated == true) 
+                    else if (AnnotateMode == AnnotationMode.NONE && isClickWhiteBalanceInitiated == true) 
                     {
                         if (Convert_Mouse_To_Image_Coord(e.Location, out var mouseSelctedPosition))
                         {
@@ -259,7 +255,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             TELDEVIACameraSettingsDialog.IsCustomWhiteBalanceNeeded = true;
                         }
                     }
-                    else if (AnnotateMode == AnnotationMode.DEFAULT)
+                    else if (AnnotateMode == AnnotationMode.NONE)
                     {
                         // Pushing the mouse button (but not ctrl) indicates that dragging and
                         // zooming are enabled
@@ -384,7 +380,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     analysisRoiScreenRect = new RectangleF(left, top, right - left, bottom - top);
                     pbDisplay.Invalidate();
                 }
-                else if (AnnotateMode != AnnotationMode.DEFAULT && drawAnnotation == true)
+                else if (AnnotateMode != AnnotationMode.NONE && drawAnnotation == true)
                 {
                     if (Convert_Mouse_To_Image_Coord(e.Location, out var pt))
                     {

@@ -3,7 +3,6 @@
 #region
 
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using SharpAvi;
 using SharpAvi.Codecs;
 using SharpAvi.Output;
@@ -536,6 +535,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     lock (liveWindowLockableSharedData)
                     {
+                        if (liveWindowLockableSharedData.DisplayBitmapOrNull == null) { RequestDisplaySizeUpdated__thread_safe(); }
                         lastReceivedImageWidth_pixels = imageDataUShort1D.Width_pixels;
                         lastReceivedImageHeight_pixels = imageDataUShort1D.Height_pixels;
 
