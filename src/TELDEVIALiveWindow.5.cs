@@ -788,9 +788,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     //save to mjpeg output
                     if (bitmapByteData != null)
                     {
-                        // Every MJPEG frame is written as a key frame. This runs outside the
-                        // shared-data lock.
-                        liveWindowLockableSharedData.aviVideoStreamOrNull.WriteFrame(true, bitmapByteData, 0, bitmapByteData.Length);
+                        // Every MJPEG frame is written as a key frame, under the shared-data lock
+                        // under which a stop clears and closes the stream.
+                        lock (liveWindowLockableSharedData)
+                        {
+                            liveWindowLockableSharedData.aviVideoStreamOrNull?.WriteFrame(true, bitmapByteData, 0, bitmapByteData.Length);
+                        }
                     }
                 }
                 catch (Exception ex)//image creation or save error
