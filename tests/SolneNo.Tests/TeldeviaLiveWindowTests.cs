@@ -74,9 +74,9 @@ namespace SolneNo.Tests
         private static string Text(TELDEVIALiveWindow window, string label) => Get<ToolStripItem>(window, label).Text;
 
         // Runs a job on a newly opened window of the camera kind and closes the window after it.
-        internal static void Run(string kind, Action<TELDEVIALiveWindow> job)
+        internal static void Run(string kind, Action<TELDEVIALiveWindow> job, Reporter reporter = null)
         {
-            TELDEVIALiveWindow window = Open(kind);
+            TELDEVIALiveWindow window = Open(kind, reporter);
             try
             {
                 job(window);

@@ -89,6 +89,7 @@ namespace SolneNo.Tests
         public void RecordingWritesTiffAndAviWithTheFramesCounted()
         {
             string folder = NewFolder();
+            var reporter = new Reporter();
             Run("mono", window =>
             {
                 foreach (int format in new[] { 3, 0 })
@@ -105,7 +106,8 @@ namespace SolneNo.Tests
                     Assert.InRange(frames, 4, (int)Shared(window).LastFrameNumber);
                     Assert.Equal(format == 0 ? ".avi" : ".tif", Path.GetExtension(file));
                 }
-            });
+            }, reporter);
+            Assert.Empty(reporter.Messages.Where(m => m.Contains("error")));
         }
 
         [Fact]
