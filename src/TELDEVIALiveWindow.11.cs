@@ -522,7 +522,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
                             // 8 bits with a maximum of 255 the ratio is 1, and the value is raw +
                             // min.
                             double dbl = (double)(uint)dataPointIntensity * scalingRatio + (double)polarMinScaleValue;
-                            string label = (isPolarized && currentImagePolarizationTransformType != PolarizationTransformType.NONE) ? polarTransform.ToString() : "Intensity";
+                            string label = (isPolarized && currentImagePolarizationTransformType != PolarizationTransformType.NONE) ? dataUnitLabel : "Intensity";
                             // Whole numbers print without decimals; everything else prints with
                             // two places.
                             tsslIntensityValue1.Text = label + " = " + (Thorlabs.TELDEVIA.Core.Utilities.IsAlmostZero(dbl % 1.0) ? dbl.ToString("0") : dbl.ToString("0.00")) + dataUnitSymbol;

@@ -169,6 +169,9 @@ namespace SolneNo.Tests
                     Wait(3000, () => Get<PolarizationTransformType>(window, "currentImagePolarizationTransformType") == expected[index]);
                     Assert.Equal(expected[index], Get<PolarizationTransformType>(window, "currentImagePolarizationTransformType"));
                     Assert.False(Get<bool>(window, "isForcedUnprocessed"));
+                    Wait(200);
+                    Mouse(window, "MouseMove", 60, 60, MouseButtons.None);
+                    Assert.StartsWith(new[] { "Intensity", "DoLP", "Azimuth", "", "Intensity" }[index] + " = ", Text(window, "tsslIntensityValue1"));
                 }
 
                 Click(window, "tsbDisplaySettings");
