@@ -1,19 +1,10 @@
 using System;
-using System.CodeDom;
-using System.CodeDom.Compiler;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.Settings;
-using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
@@ -169,13 +160,18 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             {
                                 if (immediateReadOnlySettings.ContainsKey("comboBoxPolarizationImageType"))
                                 {
-                                    // The combo holds the enum names as strings, so the enum's
-                                    // ToString is the item to select.
+                                    // The combo holds enum names as strings; the item whose name
+                                    // parses to the loaded value is selected (names share values).
                                     PolarizationTransformType polarizationTransformation = immediateReadOnlySettings.GetAsEnum<PolarizationTransformType>("comboBoxPolarizationImageType", PolarizationTransformType.RawImage);
 
                                     // Store the setting, the UI will be updated later
-                                    string strPolarizationTransform = polarizationTransformation.ToString();
-                                    comboBoxPolarizationImageType.SelectedItem = strPolarizationTransform;
+                                    foreach (object item in comboBoxPolarizationImageType.Items)
+                                    {
+                                        if (Enum.TryParse(item.ToString(), out PolarizationTransformType itemTransform) && itemTransform == polarizationTransformation)
+                                        {
+                                            comboBoxPolarizationImageType.SelectedItem = item;
+                                        }
+                                    }
                                 }
                             }
                             // Process the colorprocessing settings
@@ -528,9 +524,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     nudRedGain.Enabled = false;
                     nudGreenGain.Enabled = false;
                     nudBlueGain.Enabled = false;
-                    // This overrides the Enabled value set just above, so the per-frame box is
-                    // always disabled while auto white balance is on.
-                    nudAutoWhiteBalancePerFrame.Enabled = false;
 
                     // and disable the click white balance functionality as we are using multiple frames for continuous auto WB
                     cbClickWhiteBalance.Enabled = false;
@@ -546,7 +539,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     nudRedGain.Enabled = true;
                     nudGreenGain.Enabled = true;
                     nudBlueGain.Enabled = true;
-                    nudAutoWhiteBalancePerFrame.Enabled = true;
                     cbClickWhiteBalance.Enabled = true;
                     btnPerformColorWhiteBalance.Enabled = true;
                     btnResetColorGainsToOne.Enabled = true;

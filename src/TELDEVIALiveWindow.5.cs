@@ -2,24 +2,14 @@
 
 #region
 
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
-using SharpAvi;
-using SharpAvi.Codecs;
-using SharpAvi.Output;
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.Demosaicker;
-using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
 #endregion
@@ -536,6 +526,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     lock (liveWindowLockableSharedData)
                     {
+                        if (liveWindowLockableSharedData.DisplayBitmapOrNull == null) { RequestDisplaySizeUpdated__thread_safe(); }
                         lastReceivedImageWidth_pixels = imageDataUShort1D.Width_pixels;
                         lastReceivedImageHeight_pixels = imageDataUShort1D.Height_pixels;
 
@@ -797,9 +788,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     //save to mjpeg output
                     if (bitmapByteData != null)
                     {
-                        // Every MJPEG frame is written as a key frame. This runs outside the
-                        // shared-data lock.
-                        liveWindowLockableSharedData.aviVideoStreamOrNull.WriteFrame(true, bitmapByteData, 0, bitmapByteData.Length);
+                        // Every MJPEG frame is written as a key frame, under the shared-data lock
+                        // under which a stop clears and closes the stream.
+                        lock (liveWindowLockableSharedData)
+                        {
+                            liveWindowLockableSharedData.aviVideoStreamOrNull?.WriteFrame(true, bitmapByteData, 0, bitmapByteData.Length);
+                        }
                     }
                 }
                 catch (Exception ex)//image creation or save error

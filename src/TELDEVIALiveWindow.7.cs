@@ -4,14 +4,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.IO;
-    using System.Runtime.InteropServices;
     using System.Windows.Forms;
-    using uc480;
-    using uc480.Enums;
-    using Thorlabs.TELDEVIA.ColorInterfaces;
     using Thorlabs.TELDEVIA.Core;
     using Thorlabs.TELDEVIA.CoreInterfaces;
-    using Thorlabs.TELDEVIA.Demosaicker;
     using Thorlabs.TELDEVIA.ThorCamInterfaces;
     using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
@@ -431,7 +426,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 ? new Rectangle(0, 0, lastReceivedImageWidth_pixels, lastReceivedImageHeight_pixels)
                 : Convert_Screen_To_Image_Rectangle();
 
-            ImageData imageData = new ImageData(rawImageData, widthPixels, heightPixels, numChannels, bitDepth);
+            Thorlabs.TELDEVIA.ThorCamInterfaces.ImageData imageData = new Thorlabs.TELDEVIA.ThorCamInterfaces.ImageData(rawImageData, widthPixels, heightPixels, numChannels, bitDepth);
 
             // The image counts as colour when it has 3 channels and as polarized when the sensor
             // is a polar sensor.
@@ -482,7 +477,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         }
 
                         // Filter index 1 is MJPEG AVI and must pass the dimension check first.
-                        if (saveFileDialog.FilterIndex == 1 && WarnUserAboutBadMJPEGDimensions(isSilent: false) == false)
+                        if (saveFileDialog.FilterIndex == 1 && WarnUserAboutBadMJPEGDimensions(requestFromPlugin: false) == false)
                             return false;
 
                         m_tifCompressionAlg = IMAGE_COMPRESSION_ALG.NONE;
@@ -517,7 +512,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 string fileExtension = ".tif";
                 if (m_saveConfigurationWindow.RECORDINGFILEEXTENSION.Contains(".avi"))
                 {
-                    if (WarnUserAboutBadMJPEGDimensions(isSilent: false) == false)
+                    if (WarnUserAboutBadMJPEGDimensions(requestFromPlugin: false) == false)
                         return false;
 
                     fileExtension = ".avi";
@@ -667,7 +662,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
             else if (fileExtension.Contains(".avi"))
             {
-                if (WarnUserAboutBadMJPEGDimensions(isSilent: false) == false)
+                if (WarnUserAboutBadMJPEGDimensions(requestFromPlugin: false) == false)
                 {
                     MessageReporter.ReportMessage("ToggleRecording error in WarnUserAboutBadMJPEGDimensions.", null, MessageTypeHint.ERROR);
                     return false;
@@ -701,13 +696,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 StartCamera_mustHaveLock();
 
                 double fpsForAviSaving;
-                // Any camera that is not TLCamera1 is handled as TLCamera2 for its frame rate.
+                // A camera that is neither TLCamera1 nor TLCamera2 gives its measured frame rate.
                 if (liveWindowLockableSharedData.TLCamera is TELDEVIA.TLCamera.TLCamera1)
                 {
                     fpsForAviSaving = (liveWindowLockableSharedData.TLCamera as TELDEVIA.TLCamera.TLCamera1).FramesPerSecond;
                 }
                 else
-                    fpsForAviSaving = (liveWindowLockableSharedData.TLCamera as TELDEVIA.TLCamera.TLCamera2).FramesPerSecond;
+                    fpsForAviSaving = (liveWindowLockableSharedData.TLCamera as TELDEVIA.TLCamera.TLCamera2)?.FramesPerSecond ?? liveWindowLockableSharedData.TLCamera.GetMeasuredFrameRate();
 
                 // EmitIndex1 writes the legacy idx1 index in addition to the OpenDML index.
                 liveWindowLockableSharedData.aviWriterOrNull = new SharpAvi.Output.AviWriter(filePath)

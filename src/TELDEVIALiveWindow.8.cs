@@ -1,46 +1,29 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 
-using SharpAvi.Codecs;
 using SharpAvi.Output;
 
 using thorlabs_teldevia_core_cli;
 
-using Thorlabs.TELDEVIA.ColorInterfaces;
-using Thorlabs.TELDEVIA.ColorProcessor;
 
 using Thorlabs.TELDEVIA.Core;
 
 using Thorlabs.TELDEVIA.CoreInterfaces;
 
-using Thorlabs.TELDEVIA.Demosaicker;
 
 using Thorlabs.TELDEVIA.ImageData;
 using Thorlabs.TELDEVIA.ImageDataInterfaces;
 
-using Thorlabs.TELDEVIA.LibTiffUtilities;
 
-using Thorlabs.TELDEVIA.PolarizationInterfaces;
-using Thorlabs.TELDEVIA.PolarizationProcessor;
 
-using Thorlabs.TELDEVIA.Settings.Unpaired;
-using Thorlabs.TELDEVIA.Settings;
 
-using Thorlabs.TELDEVIA.TLCamera;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
 
-using Thorlabs.TELDEVIA.TLCameraSettings;
 
-using Thorlabs.TELDEVIA.ThorCamCore;
 
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 
@@ -58,9 +41,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // Labels drop out in a fixed order as the strip narrows: help text first, then the
                 // frame group, then the rotation label. Each one is hidden, together with its
-                // spacer, when its top-left corner no longer lies inside any of the labels listed
-                // before it.
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue2.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue3.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
+                // spacer, when its top-left corner lies inside one of the labels listed before it.
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue2.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue3.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
                 {
                     this.tsslHelpText.Visible = false;
                     this.tsslSpacer3.Visible = false;
@@ -77,7 +59,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue2.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue3.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue2.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue3.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
                 {
                     this.tsslFrameGroup.Visible = false;
                     this.tsslSpacer2.Visible = false;
@@ -93,7 +75,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 // Rotation is tested only against the mouse position and intensity labels, which
                 // this handler never hides.
-                if (!this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslIntensityValue2.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslIntensityValue3.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
+                if (this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslIntensityValue2.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslIntensityValue3.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
                 {
                     this.tsslImageRotation.Visible = false;
                     this.tsslSpacer1.Visible = false;
@@ -111,7 +93,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // The mono branch follows the same order but counts only the first intensity
                 // label.
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer2.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslFrameGroup.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslHelpText.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslHelpText.Bounds.Location))
                 {
                     this.tsslHelpText.Visible = false;
                     this.tsslSpacer3.Visible = false;
@@ -125,7 +107,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
-                if (!this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
+                if (this.tsslImageRotation.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslSpacer1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslIntensityValue1.Bounds.Contains(this.tsslFrameGroup.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslFrameGroup.Bounds.Location))
                 {
                     this.tsslFrameGroup.Visible = false;
                     this.tsslSpacer2.Visible = false;
@@ -139,7 +121,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
-                if (!this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) && !this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
+                if (this.tsslIntensityValue1.Bounds.Contains(this.tsslImageRotation.Bounds.Location) || this.tsslMousePosition.Bounds.Contains(this.tsslImageRotation.Bounds.Location))
                 {
                     this.tsslImageRotation.Visible = false;
                     this.tsslSpacer1.Visible = false;
@@ -426,6 +408,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
             this.tsslLastSavedPath.BackColor = SystemColors.Control;
             this.tsslAnnotationNotification.BackColor = SystemColors.Control;
             this.tsslAnnotationNotification.ForeColor = Color.Black;
+            this.tsslConnectionNotification.BackColor = SystemColors.Control;
+            this.tsslConnectionNotification.Text = string.Empty;
 
             this.m_timerSaveNotificationFlash.Stop();
         }
@@ -908,11 +892,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             if (m_peekWindow.Visible)
             {
-                // Three-channel data goes to the peek window as polarized, and anything else as
+                // Three-channel data goes to the peek window as colour (BGR), and anything else as
                 // mono.
                 var structure = this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3
-                    ? LineProfileWindow.DataStructure.POLARIZED
-                    : LineProfileWindow.DataStructure.MONO;
+                    ? LineProfileWindow.DataStructure.BGR_48Bit
+                    : LineProfileWindow.DataStructure.GRAY_12bit;
 
                 m_peekWindow.SetData(this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D,
                     lastReceivedImageWidth_pixels,

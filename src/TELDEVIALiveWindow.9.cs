@@ -1,18 +1,11 @@
 namespace Thorlabs.TELDEVIA.SolneNo
 {
     using global::System;
-    using global::System.Collections.Generic;
-    using global::System.ComponentModel;
-    using global::System.Data;
     using global::System.Drawing;
-    using global::System.Linq;
-    using global::System.Text;
     using global::System.Windows.Forms;
     using global::Thorlabs.TELDEVIA.Core;
     using global::Thorlabs.TELDEVIA.CoreInterfaces;
-    using global::Thorlabs.TELDEVIA.ThorCamCore;
     using global::Thorlabs.TELDEVIA.ThorCamInterfaces;
-    using global::Thorlabs.TELDEVIA.TLCameraInterfaces;
     using global::thorlabs_teldevia_core_cli;
 
     public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWindow
@@ -160,7 +153,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 this.Clear_Annotate_Display();
 
                 this.tsbDrawMeasureLine.Checked = isDrawMeasureLineChecked;
-                this.AnnotateMode = isDrawMeasureLineChecked ? AnnotationMode.DrawLine : AnnotationMode.None;
+                this.AnnotateMode = isDrawMeasureLineChecked ? AnnotationMode.MEASURE_LINE : AnnotationMode.NONE;
             }
             catch ( Exception caught )
             {
@@ -317,7 +310,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // The peek window receives the rotated buffer with the swapped dimensions. Three
                 // channels mark color data, and any other count marks monochrome.
-                this.m_peekWindow.SetData( this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, this.lastReceivedImageWidth_pixels, this.lastReceivedImageHeight_pixels, this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3 ? LineProfileWindow.DataStructure.Color : LineProfileWindow.DataStructure.Monochrome, this.polarMinScaleValue, this.polarMaxScaleValue, this.liveWindowLockableSharedData.BitDepth, this.dataUnitSymbol );
+                this.m_peekWindow.SetData( this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.UShort1D, this.lastReceivedImageWidth_pixels, this.lastReceivedImageHeight_pixels, this.liveWindowLockableSharedData.ImageInfo_orNull.RawImageData.Channels == 3 ? LineProfileWindow.DataStructure.BGR_48Bit : LineProfileWindow.DataStructure.GRAY_12bit, this.polarMinScaleValue, this.polarMaxScaleValue, this.liveWindowLockableSharedData.BitDepth, this.dataUnitSymbol );
             }
             this.UpdateXYIStatus();
         }

@@ -9,7 +9,6 @@ using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.TLCameraInterfaces;
-using Thorlabs.TELDEVIA.SolneNo.Properties;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {
@@ -262,7 +261,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             try
             {
                 // If recording is active, process the frame. Otherwise, ignore.
-                if (m_timedSeriesRecordingFilePath != null)
+                if (!string.IsNullOrEmpty(m_timedSeriesRecordingFilePath))
                 {
                     // Check if we have exceeded the requested number of frames. If so, stop. Otherwise, request the
                     // next frame.
