@@ -1,14 +1,12 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
 using Thorlabs.TELDEVIA.Core;
-using uc480;
 
 using uc480.Defines;
 using uc480.Types;
@@ -16,7 +14,6 @@ using uc480.Types;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.LibTiffUtilities;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using uc480;
 using uc480.Defines;
 using Defines = uc480.Defines;
 using Thorlabs.TELDEVIA.Core;

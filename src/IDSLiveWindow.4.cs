@@ -1,20 +1,13 @@
 using System;
-using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Resources;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.Fenrir;
 using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using uc480;
 using uc480.Defines;
-using uc480.Types;
 using ColorMode = uc480.Defines.ColorMode;
 
 namespace Thorlabs.TELDEVIA.SolneNo

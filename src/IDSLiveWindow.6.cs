@@ -3,13 +3,8 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Threading;
-using System.Security.Permissions;
 
 using Thorlabs.TELDEVIA.Core;
-using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 

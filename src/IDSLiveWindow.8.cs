@@ -4,14 +4,10 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using uc480.Defines;
-using uc480.Types;
-using uc480;
 using ColorMode = uc480.Defines.ColorMode;
 using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
-using Thorlabs.TELDEVIA.SolneNo.Properties;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

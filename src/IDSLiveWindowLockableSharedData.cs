@@ -1,10 +1,6 @@
 using System.Drawing;
 using Thorlabs.TELDEVIA.CoreInterfaces;
-using uc480.Defines;
-using uc480.Types;
 using uc480;
-using System.Drawing.Imaging;
-using System;
 
 namespace Thorlabs.TELDEVIA.SolneNo
 {

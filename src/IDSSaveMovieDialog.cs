@@ -1,4 +1,3 @@
-using SharpAvi;
 using SharpAvi.Codecs;
 using SharpAvi.Output;
 using System;

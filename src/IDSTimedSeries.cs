@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Threading;
 using System.IO;
 using uc480.Types;
 using uc480.Defines;
@@ -10,8 +9,6 @@ using Thorlabs.TELDEVIA.Core;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Thorlabs.TELDEVIA.ThorCamCore;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
-using System.Linq;
-using SharpAvi;
 using SharpAvi.Codecs;
 using SharpAvi.Output;
 using thorlabs_teldevia_core_cli;
