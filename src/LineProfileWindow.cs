@@ -349,7 +349,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             FirstImageProfiled = false;
 
             // This Graphics object is only used for measuring and is never drawn to the screen.
-            m_nonVisualGraphics = CreateGraphics();
+            m_nonVisualGraphics = Graphics.FromImage(new Bitmap(1, 1));
 
             m_minIntensityValueZoom = m_maxIntensityValue;
             m_maxIntensityValueZoom = m_maxIntensityValue;

@@ -117,6 +117,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     PluginEvents.Host_StopRecordingEvent -= PluginEvents_Host_StopRecordingEvent;
                     PluginEvents.Host_StartVideoEvent -= PluginEvents_Host_StartVideoEvent;
                     PluginEvents.Host_StopVideoEvent -= PluginEvents_Host_StopVideoEvent;
+                    PluginEvents.Host_PluginClosingEvent -= PluginEvents_PluginClosingEvent;
+                    PluginEvents.Host_HostEnabledEvent -= PluginEvents_HostEnabledEvent;
+                    PluginEvents.Host_OverlayFromPluginEvent -= PluginEvents_Host_OverlayFromPluginEvent;
+                    PluginEvents.Host_ResetClickCounterPointsEvent -= ResetClickCounterPoints;
+                    PluginEvents.Host_RepaintDisplayEvent -= RepaintDisplay;
+                    PluginEvents.Host_EnableTDIAutoFocus -= PluginEvents_Host_EnableTDIAutoFocus;
 
                     //close all the open forms belonging to plugins before the plugins causes them to hang while trying to find the instance of the TELDEVIALiveWindow
                     foreach (Form form in activePluginForms)

@@ -270,8 +270,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     return;
                 }
 
-                // Both stops can be posted. The recording toggle is queued first, then live
-                // capture is unchecked before its request runs.
+                // Both stops can be posted. The recording toggle is queued first, then the live
+                // capture toggle.
                 if (tsbCreateMovie.Checked)
                 {
                     BeginInvoke(new Action(() => ToggleRecording(null)));
@@ -280,7 +280,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     BeginInvoke(new Action(() =>
                     {
-                        tsbLiveCapture.Checked = false;
                         RequestLiveCaptureStartOrStop();
                     }));
                 }
@@ -319,9 +318,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     BeginInvoke(new Action(() =>
                     {
-                        // The button is cleared before the toggle runs, so the toggle sees the
-                        // stopped state.
-                        tsbCreateMovie.Checked = false;
                         ToggleRecording(null);
                     }));
                 }
