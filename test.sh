@@ -5,5 +5,8 @@ set -eo pipefail
 cd "$(dirname "$0")"
 dotnet build SolneNo.sln -nologo -v q
 export MONO_IOMAP=all
-xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
+# A home of its own: Mono's file dialogs keep their last folder in ~/.mono and make thumbnails of the
+# pictures there, which kills the runner when a dialog closes first.
+home="$(mktemp -d)"; trap 'rm -rf "$home"' EXIT
+HOME="$home" xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
   tests/SolneNo.Tests/bin/Debug/net48/SolneNo.Tests.dll -noshadow -parallel none "$@"
