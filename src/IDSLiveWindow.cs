@@ -86,13 +86,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 { Owner = this, TopLevel = true, BackColor = wndColor };
             thorCamHistogram.Load += ThorCamHistogram_OnLoad;
 
-            // A line profile window has its handle already: made owned or top-level now, it would show.
             lineProfileWindowHorizontal = new LineProfileWindow(colorCamera, MessageReporter)
-                { Text = "Horizontal Line Profile", BackColor = wndColor };
-            lineProfileWindowHorizontal.Load += (sender, args) => { lineProfileWindowHorizontal.Owner = this; PositionForm(lineProfileWindowHorizontal); };
+                { Text = "Horizontal Line Profile", BackColor = wndColor, Owner = this, TopLevel = true };
+            lineProfileWindowHorizontal.Load += (sender, args) => PositionForm(lineProfileWindowHorizontal);
             lineProfileWindowVertical = new LineProfileWindow(colorCamera, MessageReporter)
-                { Text = "Vertical Line Profile", BackColor = wndColor };
-            lineProfileWindowVertical.Load += (sender, args) => { lineProfileWindowVertical.Owner = this; PositionForm(lineProfileWindowVertical); };
+                { Text = "Vertical Line Profile", BackColor = wndColor, Owner = this, TopLevel = true };
+            lineProfileWindowVertical.Load += (sender, args) => PositionForm(lineProfileWindowVertical);
 
             clickCounterDialog.Owner = this;
             clickCounterDialog.TopLevel = true;
