@@ -25,6 +25,7 @@ namespace Thorlabs.TELDEVIA.CoreInterfaces
         MTH_INFORMATION = Information,
         UserInformation = Information,
         General = Information,
+        whatHappenedToAndNextSteps = Information,
 
         Debug = 2,
         Function = Debug,
@@ -37,7 +38,6 @@ namespace Thorlabs.TELDEVIA.CoreInterfaces
         ExclamationMsg = Warning,
         ExclamationCircle = Warning,
         UnsupportedOperation = Warning,
-        whatHappenedToAndNextSteps = Warning,
 
         Error = 4,
         ERROR = Error,

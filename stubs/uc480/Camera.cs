@@ -62,7 +62,6 @@ namespace uc480
             Hotpixel = new HotpixelFeature(this);
             Acquisition = new AcquisitionFeature(this);
             Timing = new TimingFeature(this);
-            Gain = new GainFeature(this);
             Display = new DisplayFeature(this);
             RopEffect = new RopEffectFeature(this);
             IO = new IOFeature(this);
@@ -89,7 +88,6 @@ namespace uc480
         public HotpixelFeature Hotpixel { get; }
         public AcquisitionFeature Acquisition { get; }
         public TimingFeature Timing { get; }
-        public GainFeature Gain { get; }
         public DisplayFeature Display { get; }
         public RopEffectFeature RopEffect { get; }
         public IOFeature IO { get; }

@@ -507,17 +507,6 @@ namespace uc480
         {
             internal ExposureFeature(Camera c) : base(c) { }
 
-            public Status Get(out double milliseconds)
-            {
-                lock (C.sync)
-                {
-                    milliseconds = C.exposureMs;
-                    return C.State;
-                }
-            }
-
-            public Status Set(double milliseconds) => C.Change(() => C.SetExposure(milliseconds));
-
             public Status GetRange(out Range<double> range)
             {
                 lock (C.sync)
@@ -532,17 +521,6 @@ namespace uc480
         public sealed class FramerateFeature : Feature
         {
             internal FramerateFeature(Camera c) : base(c) { }
-
-            public Status Get(out double fps)
-            {
-                lock (C.sync)
-                {
-                    fps = C.frameRate;
-                    return C.State;
-                }
-            }
-
-            public Status Set(double fps) => C.Change(() => C.SetFrameRate(fps));
 
             /// <summary>The frame rate measured over the last live frames (0 when not live).</summary>
             public Status GetCurrentFps(out double fps)
@@ -562,31 +540,6 @@ namespace uc480
                     return C.State;
                 }
             }
-        }
-
-        /// <summary>Master gain 0..100 (1x..4x).</summary>
-        public sealed class GainFeature : Feature
-        {
-            internal GainFeature(Camera c) : base(c) { }
-
-            public Status Get(out int gain)
-            {
-                lock (C.sync)
-                {
-                    gain = C.gain;
-                    return C.State;
-                }
-            }
-
-            public Status Set(int gain) => C.Change(() =>
-            {
-                if (gain < 0 || gain > 100)
-                {
-                    return Status.InvalidParameter;
-                }
-                C.gain = gain;
-                return Status.Success;
-            });
         }
 
         public sealed class DisplayFeature : Feature
