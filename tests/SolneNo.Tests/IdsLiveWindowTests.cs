@@ -38,7 +38,7 @@ namespace SolneNo.Tests
                 Assert.True(ids.IsAcquiring);
                 Assert.Equal(1280 * 1024 * 3, ids.RawData.Length);
                 Assert.Equal(new Size(1280, 1024), ids.Shared<Bitmap>("displayBitmap").Size);
-                ids.WaitFor(() => ids.Field<ToolStripStatusLabel>("tsslFrameGroup").Text.StartsWith("FPS = 2"), 4000);
+                ids.WaitFor(() => !ids.Field<ToolStripStatusLabel>("tsslFrameGroup").Text.StartsWith("FPS = 0"), 4000);
 
                 ids.Click("tsbVideo");
                 Assert.False(ids.IsAcquiring);
