@@ -129,6 +129,28 @@ namespace Thorlabs.TELDEVIA.SolneNo
 			}
 		}
 
+		// Plugin requests for a snapshot or live video run the toolbar buttons' own actions.
+		private void PluginEvents_Host_PerformSnapshotEvent ( IPluginHost_v1 handle )
+		{
+			if ( handle == this ) {
+				BeginInvoke(new Action(() => tsbFrame_Click(this, EventArgs.Empty)));
+			}
+		}
+
+		private void PluginEvents_Host_StartVideoEvent ( IPluginHost_v1 handle )
+		{
+			if ( handle == this && !tsbVideo.Checked ) {
+				BeginInvoke(new Action(() => tsbVideo_Click(this, EventArgs.Empty)));
+			}
+		}
+
+		private void PluginEvents_Host_StopVideoEvent ( IPluginHost_v1 handle )
+		{
+			if ( handle == this && tsbVideo.Checked ) {
+				BeginInvoke(new Action(() => tsbVideo_Click(this, EventArgs.Empty)));
+			}
+		}
+
 		private void PluginEvents_Host_ResetClickCounterPointsEvent ( IPluginHost_v1 handle )
 		{
 			try {

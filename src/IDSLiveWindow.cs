@@ -47,6 +47,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
             PluginEvents.Host_PluginClosingEvent += PluginEvents_Host_PluginClosingEvent;
             PluginEvents.Host_RepaintDisplayEvent += PluginEvents_Host_RepaintDisplayEvent;
             PluginEvents.Host_ResetClickCounterPointsEvent += PluginEvents_Host_ResetClickCounterPointsEvent;
+            PluginEvents.Host_PerformSnapshotEvent += PluginEvents_Host_PerformSnapshotEvent;
+            PluginEvents.Host_StartVideoEvent += PluginEvents_Host_StartVideoEvent;
+            PluginEvents.Host_StopVideoEvent += PluginEvents_Host_StopVideoEvent;
             FormClosed += (sender, args) =>
             {
                 PluginEvents.Host_HostEnabledEvent -= PluginEvents_Host_HostEnabledEvent;
@@ -54,6 +57,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 PluginEvents.Host_PluginClosingEvent -= PluginEvents_Host_PluginClosingEvent;
                 PluginEvents.Host_RepaintDisplayEvent -= PluginEvents_Host_RepaintDisplayEvent;
                 PluginEvents.Host_ResetClickCounterPointsEvent -= PluginEvents_Host_ResetClickCounterPointsEvent;
+                PluginEvents.Host_PerformSnapshotEvent -= PluginEvents_Host_PerformSnapshotEvent;
+                PluginEvents.Host_StartVideoEvent -= PluginEvents_Host_StartVideoEvent;
+                PluginEvents.Host_StopVideoEvent -= PluginEvents_Host_StopVideoEvent;
             };
             foreach (PluginWithParameters pluginWithParameters in pluginsWithParameters)
             {

@@ -296,7 +296,7 @@ namespace SolneNo.Tests
         /// <summary>
         /// A live window on a simulated camera, opened as the start opens it, and its private parts.
         /// </summary>
-        private sealed class Ids : IDisposable
+        internal sealed class Ids : IDisposable
         {
             public readonly Reporter Reporter = new Reporter();
             public readonly IDSLiveWindow Window;
@@ -400,7 +400,7 @@ namespace SolneNo.Tests
             }
         }
 
-        private sealed class Reporter : IMessageReporter
+        internal sealed class Reporter : IMessageReporter
         {
             public readonly List<string> Messages = new List<string>();
             public readonly List<string> Errors = new List<string>();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.SolneNo;
 using Thorlabs.TELDEVIA.ThorCamInterfaces;
+using uc480.Defines;
 using Xunit;
 using static SolneNo.Tests.TeldeviaLiveWindowTests;
 
@@ -69,6 +70,48 @@ namespace SolneNo.Tests
             PluginEvents.Plugin_EnableHost(window, true);
             Wait(100);
             Assert.Equal(messages, reporter.Messages.Count(m => !m.StartsWith("TELDEVIALiveWindow closing")));
+        }
+
+        [Fact]
+        public void ExamplePluginOnTheUc480WindowFollowsLiveFramesAndRunsSnapshotVideoAndOverlayUntilTheWindowCloses()
+        {
+            using (var ids = new IdsLiveWindowTests.Ids(SensorColorMode.Bayer))
+            {
+                var menu = ids.Field<ToolStripDropDownButton>("tsbPlugins");
+                menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Frame info").PerformClick();
+                Wait(300);
+                Form form = ids.Window.OwnedForms.Single(f => f.Name == "FrameInfoForm");
+                Assert.True(form.Visible);
+
+                Press(form, "Start video");
+                Wait(5000, () => FrameShown(form) > 0);
+                int first = FrameShown(form);
+                Wait(5000, () => FrameShown(form) > first + 2);
+                Assert.True(ids.IsAcquiring);
+                Assert.InRange(FrameShown(form), first + 3, int.MaxValue);
+
+                Press(form, "Overlay");
+                Wait(300);
+                var picture = ids.Field<PictureBox>("pbDisplay");
+                using (var shot = new Bitmap(picture.Width, picture.Height))
+                {
+                    picture.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
+                    Assert.Contains(Enumerable.Range(0, shot.Width), x => shot.GetPixel(x, shot.Height / 2).ToArgb() == Color.Lime.ToArgb());
+                }
+
+                Press(form, "Stop video");
+                Wait(500);
+                Assert.False(ids.IsAcquiring);
+                Press(form, "Snapshot");
+                Wait(3000, () => FrameShown(form) == 1);
+                Assert.Equal(1, FrameShown(form));
+                Assert.False(ids.IsAcquiring);
+
+                ids.Window.Close();
+                Wait(100);
+                Assert.True(form.IsDisposed);
+                Assert.Empty(ids.Reporter.Errors);
+            }
         }
 
         [Fact]
