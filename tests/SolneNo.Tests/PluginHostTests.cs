@@ -103,7 +103,8 @@ namespace SolneNo.Tests
                 Wait(500);
                 Assert.False(ids.IsAcquiring);
                 Press(form, "Snapshot");
-                Wait(3000, () => FrameShown(form) == 1);
+                ids.WaitForFrames(1);
+                Wait(1000, () => FrameShown(form) == 1);
                 Assert.Equal(1, FrameShown(form));
                 Assert.False(ids.IsAcquiring);
 
