@@ -138,17 +138,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
 			return settingDictionary;
 		}
 		/// <summary>
-		/// Closing the tool is cancelled and the tool is only hidden, so the same instance can be
-		/// shown again. The main panel is enabled again because it was disabled while the tool was
-		/// visible.
+		/// The tool is shown as a dialog, so closing only hides it and the same instance can be
+		/// shown again. The close is not cancelled: Mono enables the owners again only when the
+		/// tool has closed. The main panel is enabled again because it was disabled while the tool
+		/// was visible.
 		/// </summary>
 		private void DataRateTestToolFormClosing(object sender, FormClosingEventArgs e)
 		{
 			try
 			{
 				this.panelMain.Enabled = true;
-				e.Cancel = true;
-				this.dataRateTestTool.Hide();
 			}
 			catch (Exception ex)
 			{

@@ -90,6 +90,24 @@ namespace SolneNo.Tests
         }
 
         [Fact]
+        public void DataRateTestToolClosedByItsCloseBoxLeavesTheWindowsUsableAndOpensAgain()
+        {
+            Run("ccd", window =>
+            {
+                TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                int opened = 0;
+                for (int time = 1; time <= 2; time++)
+                {
+                    // Close sends the tool the message of its close box.
+                    Kit.WhenFormOpens(f => f is DataRateTestTool, tool => { opened++; tool.Close(); });
+                    Get<Button>(settings, "btnDataRateTest").PerformClick();
+                    Assert.Equal(time, opened);
+                    Assert.True(settings.Enabled && window.Enabled);
+                }
+            });
+        }
+
+        [Fact]
         public void ColourImageTypeAndManualGainsReachTheColourPipeline()
         {
             Run("bayer", window =>
