@@ -992,7 +992,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // cbColorImageType
             // 
             this.cbColorImageType.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
-            this.tlpColorImageType.SetColumnSpan(this.cbColorImageType, 2);
             this.cbColorImageType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbColorImageType.FormattingEnabled = true;
             this.cbColorImageType.Location = new System.Drawing.Point(90, 0);

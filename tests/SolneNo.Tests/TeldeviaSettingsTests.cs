@@ -114,6 +114,9 @@ namespace SolneNo.Tests
             {
                 TELDEVIACameraSettingsDialog settings = OpenSettings(window);
                 ComboBox imageType = Get<ComboBox>(settings, "cbColorImageType");
+                Get<TabControl>(settings, "tabControlSettings").SelectedTab = Get<TabPage>(settings, "tabPageColor");
+                Wait(200);
+                Assert.True(imageType.Width > TextRenderer.MeasureText("Linear sRGB", imageType.Font).Width, imageType.Bounds.ToString());
                 imageType.SelectedIndex = 1;
                 Wait(300);
                 Assert.Equal(ColorSpace.LinearRGB, Get<ColorSpace>(window, "color_transform"));
