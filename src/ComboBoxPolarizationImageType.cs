@@ -10,7 +10,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         DoLP = 1,
         Azimuth = 2,
         Unprocessed = 3,
-        MosaicFourAnglesRaw = Unprocessed,
-        QuadView = 4
+        QuadView = 4,
+        MosaicFourAnglesRaw = QuadView
     }
 }

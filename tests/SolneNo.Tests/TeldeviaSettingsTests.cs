@@ -108,6 +108,21 @@ namespace SolneNo.Tests
         }
 
         [Fact]
+        public void AutoexposureIsAllowedInQuadView()
+        {
+            Run("polarized", window =>
+            {
+                TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                Get<ComboBox>(settings, "comboBoxPolarizationImageType").SelectedIndex = 4;
+                CheckBox autoExposure = Get<CheckBox>(settings, "cbAutoExposure");
+                autoExposure.Checked = true;
+                Wait(300);
+                Assert.True(autoExposure.Enabled && autoExposure.Checked);
+                Assert.False(Get<PictureBox>(settings, "pbAutoexposureConflictImage").Visible);
+            });
+        }
+
+        [Fact]
         public void ColourImageTypeAndManualGainsReachTheColourPipeline()
         {
             Run("bayer", window =>
