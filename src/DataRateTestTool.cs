@@ -584,13 +584,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
         }
 
         /// <summary>
-        /// Picks the upper suggestion when the average exceeds half the gap between the two bounds.
-        /// The UInt64 subtraction happens before the conversion to double. Example: upper 400,
-        /// lower 200 gives a check value of 100, so an average of 250 picks the upper suggestion.
+        /// Picks the upper suggestion when the average exceeds the point halfway between the two
+        /// bounds. The bounds are added as doubles, so the sum cannot overflow. Example: upper 400,
+        /// lower 200 gives a check value of 300, so an average of 250 picks the lower suggestion.
         /// </summary>
         private void SetSuggestionInformation(Double valueToAnalyze, UInt64 upperBound, UInt64 lowerBound, SuggestionEnum upperBoundSuggestion, SuggestionEnum lowerBoundSuggestion)
         {
-            Double averageCheck = (upperBound - lowerBound) / 2.0;
+            Double averageCheck = ((Double) upperBound + lowerBound) / 2.0;
 
             this.m_suggestedSettings = (valueToAnalyze > averageCheck) ? upperBoundSuggestion : lowerBoundSuggestion;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.SolneNo;
@@ -103,6 +104,25 @@ namespace SolneNo.Tests
                     Get<Button>(settings, "btnDataRateTest").PerformClick();
                     Assert.Equal(time, opened);
                     Assert.True(settings.Enabled && window.Enabled);
+                }
+            });
+        }
+
+        [Fact]
+        public void DataRateTestSuggestsTheFasterSettingAboveHalfwayBetweenTheThresholds()
+        {
+            Run("ccd", window =>
+            {
+                TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                Kit.WhenFormOpens(f => f is DataRateTestTool, tool => tool.Close());
+                Get<Button>(settings, "btnDataRateTest").PerformClick();
+                DataRateTestTool tool = Get<DataRateTestTool>(settings, "dataRateTestTool");
+                Type suggestion = typeof(DataRateTestTool).GetNestedType("SuggestionEnum", BindingFlags.NonPublic);
+                ulong lower = Get<ulong>(tool, "m_TAP1_20MHz_Threshold_BYTES"), upper = Get<ulong>(tool, "m_TAP1_40MHz_Threshold_BYTES");
+                foreach (var average in new[] { Tuple.Create(0.4, "TAP1_20MHz"), Tuple.Create(0.6, "TAP1_40MHz") })
+                {
+                    Call(tool, "SetSuggestionInformation", lower + average.Item1 * (upper - lower), upper, lower, Enum.Parse(suggestion, "TAP1_40MHz"), Enum.Parse(suggestion, "TAP1_20MHz"));
+                    Assert.Equal(average.Item2, Get<object>(tool, "m_suggestedSettings").ToString());
                 }
             });
         }
