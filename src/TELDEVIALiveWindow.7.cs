@@ -480,7 +480,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         if (saveFileDialog.FilterIndex == 1 && WarnUserAboutBadMJPEGDimensions(requestFromPlugin: false) == false)
                             return false;
 
-                        m_tifCompressionAlg = IMAGE_COMPRESSION_ALG.NONE;
+                        // Filter index 3 is TIFF 16 bit LZW, as in recording.
+                        m_tifCompressionAlg = saveFileDialog.FilterIndex == 3 ? IMAGE_COMPRESSION_ALG.LZW : IMAGE_COMPRESSION_ALG.NONE;
                         // Filter indexes 1 and 2 record at 8 bits; every other index records at
                         // 16.
                         bitDepthForTif = (short)(saveFileDialog.FilterIndex < 3 ? 8 : 16);
@@ -499,7 +500,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
             else
             {
-                m_tifCompressionAlg = IMAGE_COMPRESSION_ALG.NONE;
+                m_tifCompressionAlg = m_saveConfigurationWindow.RECORDINGFILEEXTENSION.Contains(".tif") && m_saveConfigurationWindow.RECORDINGFILEEXTENSION.Contains("LZW") ? IMAGE_COMPRESSION_ALG.LZW : IMAGE_COMPRESSION_ALG.NONE;
                 bitDepthForTif = m_saveConfigurationWindow.RequestedBitDepth_forRecordingAndTimedSeries;
 
                 string pathWithoutExtension = Path.Combine(m_saveConfigurationWindow.FOLDERPATH, m_saveConfigurationWindow.FILENAME);

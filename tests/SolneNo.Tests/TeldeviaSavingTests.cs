@@ -135,6 +135,40 @@ namespace SolneNo.Tests
         }
 
         [Fact]
+        public void TimedSeriesInTiff16BitLzwIsCompressedFromTheFileDialogAndQuickSave()
+        {
+            string folder = NewFolder();
+            Run("mono", window =>
+            {
+                foreach (string name in new[] { "dialog", "quick" })
+                {
+                    if (name == "quick")
+                    {
+                        QuickSave(window, folder, name, 0, 2);
+                    }
+                    else
+                    {
+                        Kit.AnswerSaveDialog(Path.Combine(folder, name + ".tif"), 3);
+                    }
+                    Click(window, "tsbTimedSeries");
+                    Wait(200);
+                    TELDEVIATimedSeries series = Get<TELDEVIATimedSeries>(window, "m_timedSeriesDialog");
+                    Get<NumericUpDown>(series, "nudNumImages").Value = 3;
+                    Get<NumericUpDown>(series, "nudTimeDelay").Value = 1;
+                    Get<Button>(series, "btnStart").PerformClick();
+                    Wait(6000, () => Get<Button>(series, "btnStart").Enabled);
+                    using (Tiff tiff = Tiff.Open(Directory.GetFiles(folder, name + "*").Single(), "r"))
+                    {
+                        Assert.Equal(Compression.LZW, (Compression)tiff.GetField(TiffTag.COMPRESSION)[0].ToInt());
+                        Assert.Equal(3, tiff.NumberOfDirectories());
+                    }
+                    Click(window, "tsbTimedSeries");
+                    Wait(100);
+                }
+            });
+        }
+
+        [Fact]
         public void SaveSetupCancelRestoresTheFormatsAndOkSurvivesARestart()
         {
             string folder = NewFolder();
