@@ -5,8 +5,8 @@ using Thorlabs.TELDEVIA.CoreInterfaces;
 namespace Thorlabs.TELDEVIA.SolneNo
 {
     /// <summary>
-    /// The program's message reporter: errors and warnings reach the user in a message box, the
-    /// rest goes to the console.
+    /// The program's message reporter: errors, warnings and the messages meant for the user reach
+    /// the user in a message box, the rest goes to the console only.
     /// </summary>
     public class MessageReporter : IMessageReporter
     {
@@ -23,7 +23,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
         public void ReportMessage(string message, string details, MessageTypeHint hint)
         {
             Console.WriteLine("[" + hint + "] " + message + (string.IsNullOrEmpty(details) ? "" : " - " + details));
-            if (hint == MessageTypeHint.Warning)
+            if (hint == MessageTypeHint.UserInformation)
+            {
+                MessageBox.Show(message, "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            else if (hint == MessageTypeHint.Warning || hint == MessageTypeHint.DetailsInLogFile)
             {
                 MessageBox.Show(message, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }

@@ -23,23 +23,25 @@ namespace Thorlabs.TELDEVIA.CoreInterfaces
         Information = 1,
         MTH_INFO = Information,
         MTH_INFORMATION = Information,
-        UserInformation = Information,
         General = Information,
         whatHappenedToAndNextSteps = Information,
 
         Debug = 2,
         Function = Debug,
-        DetailsInLogFile = Debug,
         AdviseAdminAndDeveloper = Debug,
 
-        Warning = 3,
+        // Messages for the user, whose details are for the log.
+        UserInformation = 3,
+        DetailsInLogFile = 4,
+
+        Warning = 5,
         WARNING = Warning,
         WarningMessage = Warning,
         ExclamationMsg = Warning,
         ExclamationCircle = Warning,
         UnsupportedOperation = Warning,
 
-        Error = 4,
+        Error = 6,
         ERROR = Error,
         MTH_ERROR = Error,
         ErrorMessage = Error,
@@ -51,12 +53,12 @@ namespace Thorlabs.TELDEVIA.CoreInterfaces
         ImproperUseOfSDKOrHardwareProblem = Error,
         CombinationBugSDKMisusePrerequisiteProblem = Error,
 
-        Exception = 5,
+        Exception = 7,
         MTH_EXCEPTION = Exception,
         ExceptionCaught = Exception,
         ExceptionError = Exception,
 
-        Critical = 6,
+        Critical = 8,
         CRITICAL = Critical,
         Fatal = Critical,
     }

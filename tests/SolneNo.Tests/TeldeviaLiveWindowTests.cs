@@ -17,7 +17,7 @@ namespace SolneNo.Tests
     public class TeldeviaLiveWindowTests
     {
         // Opens the camera of the given kind as the start does, with a small ROI so frames come fast.
-        internal static TELDEVIALiveWindow Open(string kind, Reporter reporter = null)
+        internal static TELDEVIALiveWindow Open(string kind, IMessageReporter reporter = null)
         {
             Environment.SetEnvironmentVariable(TLCameraSDK.EnvironmentVariable, kind);
             ITLCamera camera = TLCameraSDK.OpenCamera(TLCameraSDK.DiscoverAvailableCameras().Single());
@@ -74,7 +74,7 @@ namespace SolneNo.Tests
         private static string Text(TELDEVIALiveWindow window, string label) => Get<ToolStripItem>(window, label).Text;
 
         // Runs a job on a newly opened window of the camera kind and closes the window after it.
-        internal static void Run(string kind, Action<TELDEVIALiveWindow> job, Reporter reporter = null)
+        internal static void Run(string kind, Action<TELDEVIALiveWindow> job, IMessageReporter reporter = null)
         {
             TELDEVIALiveWindow window = Open(kind, reporter);
             try

@@ -169,6 +169,27 @@ namespace SolneNo.Tests
         }
 
         [Fact]
+        public void QuickSaveIntoARemovedFolderTellsTheUser()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(NewFolder(), "gone")).FullName;
+            string shown = null;
+            Run("mono", window =>
+            {
+                QuickSave(window, folder, "gone", 0, 3);
+                Directory.Delete(folder);
+                Click(window, "tsbSnapshot");
+                Wait(3000, () => Shared(window).ImageInfo_orNull != null);
+                Kit.WhenFormOpens(f => f.GetType().Name == "MessageBoxForm", box =>
+                {
+                    shown = box.Text + ": " + Get<string>(box, "msgbox_text");
+                    box.Close();
+                });
+                Click(window, "tsbSaveImage");
+            }, new MessageReporter());
+            Assert.StartsWith("Warning: Disk full or write-access denied.", shown);
+        }
+
+        [Fact]
         public void SaveSetupCancelRestoresTheFormatsAndOkSurvivesARestart()
         {
             string folder = NewFolder();
