@@ -45,6 +45,14 @@ namespace SolneNo.Tests
             }
         }
 
+        private static Compression TiffCompression(string path)
+        {
+            using (Tiff tiff = Tiff.Open(path, "r"))
+            {
+                return (Compression)tiff.GetField(TiffTag.COMPRESSION)[0].ToInt();
+            }
+        }
+
         // The total frame count of the AVI main header.
         private static int AviFrames(string path)
         {
@@ -116,9 +124,14 @@ namespace SolneNo.Tests
             string folder = NewFolder();
             Run("mono", window =>
             {
-                foreach (int format in new[] { 3, 0 })
+                // Quick save is off at first: the first series, TIFF 16 bit LZW, is named in the save dialog.
+                Kit.AnswerSaveDialog(Path.Combine(folder, "dialog.tif"), 3);
+                foreach (var (name, format) in new[] { ("dialog", 2), ("series2", 2), ("series3", 3), ("series0", 0) })
                 {
-                    QuickSave(window, folder, "series" + format, 0, format);
+                    if (name != "dialog")
+                    {
+                        QuickSave(window, folder, name, 0, format);
+                    }
                     Click(window, "tsbTimedSeries");
                     Wait(200);
                     TELDEVIATimedSeries series = Get<TELDEVIATimedSeries>(window, "m_timedSeriesDialog");
@@ -126,41 +139,11 @@ namespace SolneNo.Tests
                     Get<NumericUpDown>(series, "nudTimeDelay").Value = 1;
                     Get<Button>(series, "btnStart").PerformClick();
                     Wait(6000, () => Get<Button>(series, "btnStart").Enabled);
-                    string file = Directory.GetFiles(folder, "series" + format + "*").Single();
+                    string file = Directory.GetFiles(folder, name + "*").Single();
                     Assert.Equal(3, format == 0 ? AviFrames(file) : TiffPages(file));
-                    Click(window, "tsbTimedSeries");
-                    Wait(100);
-                }
-            });
-        }
-
-        [Fact]
-        public void TimedSeriesInTiff16BitLzwIsCompressedFromTheFileDialogAndQuickSave()
-        {
-            string folder = NewFolder();
-            Run("mono", window =>
-            {
-                foreach (string name in new[] { "dialog", "quick" })
-                {
-                    if (name == "quick")
+                    if (format != 0)
                     {
-                        QuickSave(window, folder, name, 0, 2);
-                    }
-                    else
-                    {
-                        Kit.AnswerSaveDialog(Path.Combine(folder, name + ".tif"), 3);
-                    }
-                    Click(window, "tsbTimedSeries");
-                    Wait(200);
-                    TELDEVIATimedSeries series = Get<TELDEVIATimedSeries>(window, "m_timedSeriesDialog");
-                    Get<NumericUpDown>(series, "nudNumImages").Value = 3;
-                    Get<NumericUpDown>(series, "nudTimeDelay").Value = 1;
-                    Get<Button>(series, "btnStart").PerformClick();
-                    Wait(6000, () => Get<Button>(series, "btnStart").Enabled);
-                    using (Tiff tiff = Tiff.Open(Directory.GetFiles(folder, name + "*").Single(), "r"))
-                    {
-                        Assert.Equal(Compression.LZW, (Compression)tiff.GetField(TiffTag.COMPRESSION)[0].ToInt());
-                        Assert.Equal(3, tiff.NumberOfDirectories());
+                        Assert.Equal(format == 2 ? Compression.LZW : Compression.NONE, TiffCompression(file));
                     }
                     Click(window, "tsbTimedSeries");
                     Wait(100);
