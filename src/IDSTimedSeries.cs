@@ -397,15 +397,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         if (extension.Contains(".avi"))
                         {
                             Int32 memoryID = -1;
-                            // For AVI, one frame is grabbed and locked only to read its width and
-                            // height for the encoder. The buffer is released straight after the
+                            // For AVI, the active buffer is locked only to read its width and
+                            // height for the encoder; no frame is taken, so each snap below gives
+                            // the AVI its one frame. The buffer is released straight after the
                             // stream is created.
-                            returnStatus = lockableSharedData.camera.Acquisition.Freeze(DeviceParameter.Wait);
-                            if (returnStatus != Status.Success)
-                            {
-                                throw new GeneralException("Error acquiring image: " + IDSReturnCodes.GetPublicMessage(returnStatus), IDSReturnCodes.GetPrivateMessage(returnStatus));
-                            }
-
                             returnStatus = lockableSharedData.camera.Memory.GetActive(out memoryID);
                             if (returnStatus != Status.Success)
                             {

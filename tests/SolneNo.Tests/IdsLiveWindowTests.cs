@@ -218,8 +218,11 @@ namespace SolneNo.Tests
                 foreach (int format in new[] { 3, 2 })
                 {
                     ids.Field<SaveConfigurationDialog>("saveConfigurationWindow").Get<ComboBox>("cbRecordingFormat").SelectedIndex = format;
+                    Stopwatch clock = Stopwatch.StartNew();
                     series.Get<Button>("btnStart").PerformClick();
                     ids.WaitFor(() => series.Get<Button>("btnStart").Enabled, 5000);
+                    // One frame a snap: the second comes a delay (1 s) after the first, in AVI too.
+                    Assert.True(clock.ElapsedMilliseconds >= 1000, format + ": " + clock.ElapsedMilliseconds + " ms");
                 }
 
                 string tif = Directory.GetFiles(ids.SaveFolder, "*.tif").Single();
