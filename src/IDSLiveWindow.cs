@@ -848,6 +848,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     // take their calls.
                     idsSaveMovieDialog?.Close();
                     idsTimedSeries?.Close();
+                    // Closing the quick-save setup writes it to its settings file.
+                    saveConfigurationWindow?.Close();
 
                     // The camera is stopped before the bitmaps are disposed, so no further frame
                     // writes into them.

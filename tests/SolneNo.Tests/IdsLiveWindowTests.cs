@@ -266,6 +266,26 @@ namespace SolneNo.Tests
         }
 
         [Fact]
+        public void QuickSaveSetupIsKeptWhenTheWindowCloses()
+        {
+            string folder, prefix = "kept" + Guid.NewGuid().ToString("N");
+            using (var ids = new Ids(SensorColorMode.Monochrome))
+            {
+                folder = Directory.CreateDirectory(ids.SaveFolder).FullName;
+                ids.Click("tsbQuickSaveSetup");
+                SaveConfigurationDialog setup = ids.Field<SaveConfigurationDialog>("saveConfigurationWindow");
+                setup.Get<TextBox>("tbFolderPath").Text = folder;
+                setup.Get<TextBox>("tbImagePrefix").Text = prefix;
+                setup.Get<Button>("btnFinalizeSaveConfiguration").PerformClick();
+            }
+            using (var ids = new Ids(SensorColorMode.Monochrome))
+            {
+                SaveConfigurationDialog setup = ids.Field<SaveConfigurationDialog>("saveConfigurationWindow");
+                Assert.Equal((folder, prefix), (setup.FOLDERPATH, setup.FILENAME));
+            }
+        }
+
+        [Fact]
         public void SettingsResetReopensTheWindowOnTheSameCameraAndClosingFreesTheCamera()
         {
             var ids = new Ids(SensorColorMode.Bayer);
