@@ -246,16 +246,17 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
          }
 
-         // Each channel looks up its own row of pseudocolorLUT. For a mono camera sending
-         // BGR8Packed, the three samples of a pixel are normally equal, so the result is one false
-         // colour per pixel.
+         // Each channel looks up its own row of pseudocolorLUT (rows B, G, R, as
+         // GeneratePseudoColor8BitLUT builds them and the frame path reads them). For a mono
+         // camera sending BGR8Packed, the three samples of a pixel are normally equal, so the
+         // result is one false colour per pixel.
          unsafe void InitColorBitmapFromPackedImageDataUsingLUT()
          {
-            fixed (byte* redPtr = &this.pseudocolorLUT[0, 0])
+            fixed (byte* redPtr = &this.pseudocolorLUT[2, 0])
             {
                fixed (byte* greenPtr = &this.pseudocolorLUT[1, 0])
                {
-                  fixed (byte* bluePtr = &this.pseudocolorLUT[2, 0])
+                  fixed (byte* bluePtr = &this.pseudocolorLUT[0, 0])
                   {
                      fixed (ushort* rawPtr = &lockableSharedData.rawData[0])
                      {
@@ -311,11 +312,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
          // 2^bit-depth entries per row. For 12-bit data that is 4096.
          unsafe void InitColorBitmapFromMono12ImageDataUsingLUT()
          {
-            fixed (byte* redPtr = &this.pseudocolorLUT[0, 0])
+            fixed (byte* redPtr = &this.pseudocolorLUT[2, 0])
             {
                fixed (byte* greenPtr = &this.pseudocolorLUT[1, 0])
                {
-                  fixed (byte* bluePtr = &this.pseudocolorLUT[2, 0])
+                  fixed (byte* bluePtr = &this.pseudocolorLUT[0, 0])
                   {
                      fixed (ushort* rawPtr = &lockableSharedData.rawData[0])
                      {
@@ -369,11 +370,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
          unsafe void InitColorBitmapFromMono8ImageDataUsingLUT()
          {
-            fixed (byte* redPtr = &this.pseudocolorLUT[0, 0])
+            fixed (byte* redPtr = &this.pseudocolorLUT[2, 0])
             {
                fixed (byte* greenPtr = &this.pseudocolorLUT[1, 0])
                {
-                  fixed (byte* bluePtr = &this.pseudocolorLUT[2, 0])
+                  fixed (byte* bluePtr = &this.pseudocolorLUT[0, 0])
                   {
                      fixed (ushort* rawPtr = &lockableSharedData.rawData[0])
                      {

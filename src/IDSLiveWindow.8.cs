@@ -478,7 +478,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
         /// <summary>
         /// Same layout as the monochrome path, but each channel uses its own row of the
-        /// pseudocolour table. Rows 0, 1 and 2 feed source bytes 2, 1 and 0 respectively.
+        /// pseudocolour table. Rows 0, 1 and 2 (B, G, R) feed source bytes 0, 1 and 2 respectively.
         /// </summary>
         private unsafe void IDS_UpdateDisplayBitmapSub_DecimatePseudocolorImageToDisplay(ref IDS_UpdateDisplayBitmapSubdata subdata,
             ref IDS_UpdateDisplayBitmapSub_Bitmap bitmap,
@@ -498,9 +498,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     dataInfo.imgDataPtrMathOffset = dataInfo.imgDataPtr + iData.rawDataRowOffset + 3 * x;
                     bitmapOffset.bmpDataPtrMathOffset = bitmap.bmpDataPtr + iData.bmpRowOffset + 3 * x;
 
-                    bitmapOffset.bmpDataPtrMathOffset[2] = iData.localRefToPseudoColorLUT[0, subdata.lockableSharedData.rawData[dataInfo.index] = dataInfo.imgDataPtrMathOffset[2]];
+                    bitmapOffset.bmpDataPtrMathOffset[2] = iData.localRefToPseudoColorLUT[2, subdata.lockableSharedData.rawData[dataInfo.index] = dataInfo.imgDataPtrMathOffset[2]];
                     bitmapOffset.bmpDataPtrMathOffset[1] = iData.localRefToPseudoColorLUT[1, subdata.lockableSharedData.rawData[dataInfo.index + 1] = dataInfo.imgDataPtrMathOffset[1]];
-                    *bitmapOffset.bmpDataPtrMathOffset = iData.localRefToPseudoColorLUT[2, subdata.lockableSharedData.rawData[dataInfo.index + 2] = *dataInfo.imgDataPtrMathOffset];
+                    *bitmapOffset.bmpDataPtrMathOffset = iData.localRefToPseudoColorLUT[0, subdata.lockableSharedData.rawData[dataInfo.index + 2] = *dataInfo.imgDataPtrMathOffset];
 
                     dataInfo.index += 3;
                 }

@@ -266,6 +266,29 @@ namespace SolneNo.Tests
         }
 
         [Fact]
+        public void PseudocolourDrawsAStillFrameInTheColoursOfTheNextFrame()
+        {
+            // The display range 0..64 takes the picture to the top of the ramp: red.
+            var ramp = new PseudocolorMethod("ramp", true) { lut = Enumerable.Range(0, 256).Select(i => new[] { i, 0, 255 - i }).ToArray() };
+            foreach (ColorMode mode in new[] { ColorMode.Mono12, ColorMode.BGR8Packed })
+            {
+                using (var ids = new Ids(SensorColorMode.Monochrome))
+                {
+                    ids.Invoke("SetCameraColorMode", mode, mode == ColorMode.Mono12 ? 12 : 8);
+                    ids.Camera.PixelFormat.Set(mode);
+                    ids.Camera.Memory.Allocate();
+                    ids.Snapshot();
+                    ids.Invoke("DisplaySettings_IntensityRangeChanged", ids.Field<DisplaySettings>("displaySettings"), 0.0, 64.0);
+                    ids.Invoke("ChangePseudoColoring", ramp);
+                    Application.DoEvents();
+                    Assert.Equal(Color.Red.ToArgb(), ids.Shared<Bitmap>("displayBitmap").GetPixel(700, 500).ToArgb());
+                    ids.Snapshot();
+                    Assert.Equal(Color.Red.ToArgb(), ids.Shared<Bitmap>("displayBitmap").GetPixel(700, 500).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
         public void QuickSaveSetupIsKeptWhenTheWindowCloses()
         {
             string folder, prefix = "kept" + Guid.NewGuid().ToString("N");
