@@ -625,15 +625,15 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 if (rawData != null) {
                     m_thorCamHistogram.Visible = true;
                     Rectangle rect = new Rectangle(0, 0, m_imageWidth, m_imageHeight);
+                    // rawData holds three samples a pixel, grey images too: grey shows the first.
                     Utilities.GenerateHistogram(
-                        rawData, (uint)m_imageWidth, isColor ? 3u : 1u, 8u,
-                        isColor ? ImageDataFormat.RGB_Interleaved : ImageDataFormat.Grayscale, rect,
+                        rawData, (uint)m_imageWidth, 3u, 8u, ImageDataFormat.RGB_Interleaved, rect,
                         out var hist
                     );
                     m_thorCamHistogram.SetImageData(
                         rawData, isColor ? 3u : 1u, 8u,
                         isColor ? ImageDataFormat.RGB_Interleaved : ImageDataFormat.Grayscale, 0,
-                        255, string.Empty, "Intensity", hist
+                        255, string.Empty, "Intensity", isColor ? hist : new[] { hist[0] }
                     );
                 }
                 PositionForm(m_thorCamHistogram);
@@ -1676,10 +1676,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 if (m_thorCamHistogram.Visible) {
                     Rectangle rect = new Rectangle(0, 0, m_imageWidth, m_imageHeight);
                     Utilities.GenerateHistogram(
-                        rawData, (uint)m_imageWidth,
-                        isColor ? 3u : 1u, 8u, isColor
-                                                ? ImageDataFormat.RGB_Interleaved
-                                                : ImageDataFormat.Grayscale, rect,
+                        rawData, (uint)m_imageWidth, 3u, 8u, ImageDataFormat.RGB_Interleaved, rect,
                         out var hist
                     );
                     m_thorCamHistogram.SetImageData(
@@ -1687,7 +1684,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                                              ? ImageDataFormat
                                                                .RGB_Interleaved
                                                              : ImageDataFormat.Grayscale, 0,
-                        255, string.Empty, "Intensity", hist
+                        255, string.Empty, "Intensity", isColor ? hist : new[] { hist[0] }
                     );
                 }
                 Update_Peek();

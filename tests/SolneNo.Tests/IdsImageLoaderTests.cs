@@ -73,6 +73,26 @@ namespace SolneNo.Tests
         }
 
         [Fact]
+        public void GreyImageHistogramCountsEveryPixel()
+        {
+            using (var bitmap = new Bitmap(256, 10))
+            {
+                for (int i = 0; i < 2560; i++)
+                {
+                    bitmap.SetPixel(i % 256, i / 256, Color.FromArgb(i % 256, i % 256, i % 256));
+                }
+                bitmap.Save(File("grey.png"), System.Drawing.Imaging.ImageFormat.Png);
+            }
+            using (var viewer = Open<IDSImageLoader>("grey.png", reporter))
+            {
+                Button(viewer, "tsbHistogram").PerformClick();
+                Pump(200);
+                var histogram = Get<ThorCamHistogram>(viewer, "m_thorCamHistogram");
+                Assert.Equal(("127.500", "255"), (Get<Label>(histogram, "lblMeanBlue").Text, Get<Label>(histogram, "lblMaximumBlue").Text));
+            }
+        }
+
+        [Fact]
         public void SavesLzwTiffAndPng()
         {
             using (var viewer = Open<IDSImageLoader>("photo.png", reporter))
