@@ -1673,6 +1673,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 displayBitmap = teldeviaTiffDotNet.Get_Bitmap(m_imageHeight, m_imageWidth, rawData);
                 currentPage = Page;
                 isColor = DetectColorImage();
+                ChangePseudoColoring(pseudocolorMethod);
                 if (m_thorCamHistogram.Visible) {
                     Rectangle rect = new Rectangle(0, 0, m_imageWidth, m_imageHeight);
                     Utilities.GenerateHistogram(

@@ -58,6 +58,14 @@ namespace SolneNo.Tests
                 Color pixel = Get<Bitmap>(viewer, "displayBitmap").GetPixel(100, 0);
                 int grey = Get<ushort[]>(viewer, "rawData")[300];
                 Assert.Equal(Color.FromArgb(System.Math.Min(255, grey * 3), System.Math.Max(0, System.Math.Min(255, grey * 3 - 255)), System.Math.Max(0, grey * 3 - 510)), pixel);
+
+                // Another page keeps the pseudocolour and the display range.
+                Get<NumericUpDown>(settings, "nudMaximumIntensity").Value = 127;
+                Button(viewer, "tsbBack1Page").PerformClick();
+                int level = Get<ushort[]>(viewer, "rawData")[0] * 255 / 127;
+                pixel = Get<Bitmap>(viewer, "displayBitmap").GetPixel(0, 0);
+                Assert.Equal((255, 0), (pixel.R, pixel.B));
+                Assert.InRange(pixel.G, level * 3 - 255 - 3, level * 3 - 255 + 3);
             }
         }
 
