@@ -8,7 +8,8 @@ namespace Thorlabs.TELDEVIA.CoreInterfaces
     /// <summary>
     /// The path, size, sample layout, compression, pixels and private tags of one image page.
     /// Pixels come from RawMultiChannelData (interleaved R, G, B) when ChannelCount is above 1,
-    /// otherwise from RawSingleChannelData1D or, when that is null, RawSingleChannelData2D.
+    /// otherwise from RawSingleChannelData1D or, when that is null, RawSingleChannelData2D, or,
+    /// when both are null, the first sample of each pixel of RawMultiChannelData.
     /// </summary>
     public class ImageWriteConfiguration
     {

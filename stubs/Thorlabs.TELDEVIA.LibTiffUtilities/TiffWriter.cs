@@ -92,7 +92,9 @@ namespace Thorlabs.TELDEVIA.LibTiffUtilities
             int channels = c.ChannelCount > 1 ? 3 : 1;
             int bits = c.BitsPerChannel > 8 ? 16 : 8;
             int width = c.Width, height = c.Height;
-            ushort[] samples = channels == 3 ? c.RawMultiChannelData : c.RawSingleChannelData1D;
+            // One channel from RawMultiChannelData alone takes the first sample of each R, G, B pixel.
+            int step = channels == 1 && c.RawSingleChannelData1D == null && c.RawSingleChannelData2D == null ? 3 : 1;
+            ushort[] samples = channels == 3 || step == 3 ? c.RawMultiChannelData : c.RawSingleChannelData1D;
             ushort[,] samples2D = samples == null ? c.RawSingleChannelData2D : null;
             if (samples == null && samples2D == null)
             {
@@ -131,7 +133,7 @@ namespace Thorlabs.TELDEVIA.LibTiffUtilities
             {
                 for (int i = 0; i < rowSamples; i++)
                 {
-                    ushort v = samples != null ? samples[y * rowSamples + i] : samples2D[y, i];
+                    ushort v = samples != null ? samples[(y * rowSamples + i) * step] : samples2D[y, i];
                     if (bits == 16)
                     {
                         line[2 * i] = (byte)v;

@@ -81,7 +81,7 @@ namespace SolneNo.Tests
         }
 
         [Fact]
-        public void GreyImageHistogramCountsEveryPixel()
+        public void GreyImageHistogramsEveryPixelAndSavesAsLzwTiff()
         {
             using (var bitmap = new Bitmap(256, 10))
             {
@@ -97,6 +97,14 @@ namespace SolneNo.Tests
                 Pump(200);
                 var histogram = Get<ThorCamHistogram>(viewer, "m_thorCamHistogram");
                 Assert.Equal(("127.500", "255"), (Get<Label>(histogram, "lblMeanBlue").Text, Get<Label>(histogram, "lblMaximumBlue").Text));
+
+                System.IO.File.Delete(File("grey.tif"));
+                AnswerSaveDialog(File("grey.tif"), 2);
+                Button(viewer, "tsbSaveImage").PerformClick();
+                using (var saved = new Bitmap(File("grey.tif")))
+                {
+                    Assert.Equal(Color.FromArgb(200, 200, 200), saved.GetPixel(200, 5));
+                }
             }
         }
 
