@@ -2141,11 +2141,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                                     }
                                                     else
                                                     {
-                                                        // The readout is the raw count times the
-                                                        // parenthesised term, polarMax / (2^bits - 1) plus
-                                                        // polarMin. Plain 12-bit intensity gives 1000 *
-                                                        // (4095 / 4095 + 0) = 1000. DoLP at 8 bits gives 255
-                                                        // * (100 / 255 + 0) = 100.
+                                                        // The readout is the raw count times polarMax /
+                                                        // (2^bits - 1), plus polarMin, as in the pixel peek.
+                                                        // Plain 12-bit intensity gives 1000 * 4095 / 4095 + 0
+                                                        // = 1000. Azimuth at 12 bits gives 2048 * 180 / 4095
+                                                        // - 90 = 0.02.
                                                         SetStatusbarLabelWidth("Intensity = 16384 ",
                                                             tsslIntensityValue1);
                                                         // This can be set only once
@@ -2153,8 +2153,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                                                                    - 1;
                                                         // Scale the readout into the display units. Eprox = Expanded Polarization Readout
                                                         double Eprox = rawData[imagePosition.Y, imagePosition.X] *
-                                                                       ((double)polarMaxScaleValue / conversionToWhole +
-                                                                        polarMinScaleValue);
+                                                                       (double)polarMaxScaleValue / conversionToWhole +
+                                                                       polarMinScaleValue;
                                                         string readoutType = isPolarized
                                                             ? polarizationTransformType.ToString()
                                                             : "Intensity";

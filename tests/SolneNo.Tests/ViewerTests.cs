@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Thorlabs.TELDEVIA.CoreInterfaces;
 using Thorlabs.TELDEVIA.LibTiffUtilities;
 using Thorlabs.TELDEVIA.SolneNo;
+using Thorlabs.TELDEVIA.ThorCamInterfaces;
 using Xunit;
 using static SolneNo.Tests.Kit;
 
@@ -161,6 +162,21 @@ namespace SolneNo.Tests
                 string[] lines = System.IO.File.ReadAllLines(path);
                 Assert.Equal(65537, lines.Length);
                 Assert.Equal("500\t" + Enumerable.Range(0, W * H).Count(i => Value(i % W, i / W, 0) == 500), lines[501]);
+            }
+        }
+
+        [Fact]
+        public void AzimuthTiffReadsOutInDegrees()
+        {
+            var data = Enumerable.Range(0, W * H).Select(i => Value(i % W, i / W, 0)).ToArray();
+            var image = new ImageInformation(new ImageData(data, W, H, 1, 12), new Rectangle(0, 0, W, H), false, true, 1, PolarizationTransformType.Azimuth, 0);
+            var camera = new ImageWritingCameraParameters { BitDepth = 12, BinX = 1, BinY = 1 };
+            TiffWriterFactory.CreateTiffFileWriter().WriteSingleImage(ThorCamUtilities.GenerateImageWriteConfiguration(File("azimuth.tif"), image, camera, IMAGE_COMPRESSION_ALG.NONE, 16), null);
+            using (var viewer = Open<TELDEVIATiffLoader>("azimuth.tif", reporter))
+            {
+                Button(viewer, "tspFit1to1").PerformClick();
+                Mouse(Get<PictureBox>(viewer, "pbDisplay"), "OnMouseMove", 100, 50);
+                Assert.EndsWith(" = " + (Value(100, 50, 0) * 180 / 4095.0 - 90).ToString("0.00") + "°", Status(viewer, "tsslIntensityValue1"));
             }
         }
 
