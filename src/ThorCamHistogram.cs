@@ -1546,7 +1546,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 lblMeanGreen.Text = string.Empty;
                 lblMeanRed.Text = string.Empty;
 
-                var standardDeviation = GetScaledValue(m_histogramStandardDeviation[0], maxScaleValue, minScaleValue);
+                // A spread takes the scale only, not the minimum.
+                var standardDeviation = GetScaledValue(m_histogramStandardDeviation[0], maxScaleValue, 0);
                 UpdateDoubleLabel(lblStandardDeviationBlue, string.Empty, standardDeviation, Color.Black);
                 lblStandardDeviationGreen.Text = string.Empty;
                 lblStandardDeviationRed.Text = string.Empty;

@@ -166,7 +166,7 @@ namespace SolneNo.Tests
         }
 
         [Fact]
-        public void AzimuthTiffReadsOutInDegrees()
+        public void AzimuthTiffReadsOutAndSpreadsInDegrees()
         {
             var data = Enumerable.Range(0, W * H).Select(i => Value(i % W, i / W, 0)).ToArray();
             var image = new ImageInformation(new ImageData(data, W, H, 1, 12), new Rectangle(0, 0, W, H), false, true, 1, PolarizationTransformType.Azimuth, 0);
@@ -177,6 +177,11 @@ namespace SolneNo.Tests
                 Button(viewer, "tspFit1to1").PerformClick();
                 Mouse(Get<PictureBox>(viewer, "pbDisplay"), "OnMouseMove", 100, 50);
                 Assert.EndsWith(" = " + (Value(100, 50, 0) * 180 / 4095.0 - 90).ToString("0.00") + "°", Status(viewer, "tsslIntensityValue1"));
+                Button(viewer, "tsbHistogram").PerformClick();
+                Pump(200);
+                var histogram = Get<ThorCamHistogram>(viewer, "thorCamHistogram");
+                double spread = Get<double[]>(histogram, "m_histogramStandardDeviation")[0] * 180 / 4095;
+                Assert.Equal(spread.ToString("0.000") + "°", Get<Label>(histogram, "lblStandardDeviationBlue").Text);
             }
         }
 
