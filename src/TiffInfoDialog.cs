@@ -20,7 +20,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
             list.Columns.Add("Value", 130);
             if (parameters != null)
             {
-                AddRow(list, "Sensor Type", parameters.CameraSensorType.ToString());
                 AddRow(list, "Bit Depth", parameters.BitDepth.ToString());
                 AddRow(list, "Exposure Time (us)", parameters.ExposureTime_us.ToString());
                 AddRow(list, "Pixel Clock (Hz)", parameters.PixelClock_Hz.ToString());

@@ -358,6 +358,7 @@ namespace SolneNo.Tests
                 Assert.True(info.Visible);
                 var rows = All(info).OfType<ListView>().Single().Items.Cast<ListViewItem>().ToDictionary(r => r.Text, r => r.SubItems[1].Text);
                 Assert.Equal(("12", "2", "5000", "20000000", "102", "3"), (rows["Bit Depth"], rows["Binning X"], rows["Exposure Time (us)"], rows["Pixel Clock (Hz)"], rows["Frame Number"], rows["Image Version"]));
+                Assert.DoesNotContain("Sensor Type", rows.Keys);
                 Button(viewer, "tsbTiffInfo").PerformClick();
                 Assert.False(info.Visible);
             }
