@@ -21,6 +21,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
             if (parameters != null)
             {
                 AddRow(list, "Bit Depth", parameters.BitDepth.ToString());
+            }
+            // A file without the acquisition tags gives the bit depth alone (binning is left at 0).
+            if (parameters?.BinX > 0)
+            {
                 AddRow(list, "Exposure Time (us)", parameters.ExposureTime_us.ToString());
                 AddRow(list, "Pixel Clock (Hz)", parameters.PixelClock_Hz.ToString());
                 AddRow(list, "Binning X", parameters.BinX.ToString());

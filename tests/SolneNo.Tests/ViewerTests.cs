@@ -362,6 +362,11 @@ namespace SolneNo.Tests
                 Button(viewer, "tsbTiffInfo").PerformClick();
                 Assert.False(info.Visible);
             }
+            using (var viewer = Open<TELDEVIATiffLoader>("rgb8.tif", reporter))
+            {
+                Button(viewer, "tsbTiffInfo").PerformClick();
+                Assert.Equal(new[] { "Bit Depth" }, All(Get<TiffInfoDialog>(viewer, "m_tiffInfoDialog")).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(r => r.Text));
+            }
         }
     }
 }
