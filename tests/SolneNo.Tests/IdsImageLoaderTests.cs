@@ -58,6 +58,14 @@ namespace SolneNo.Tests
                 Color pixel = Get<Bitmap>(viewer, "displayBitmap").GetPixel(100, 0);
                 int grey = Get<ushort[]>(viewer, "rawData")[300];
                 Assert.Equal(Color.FromArgb(System.Math.Min(255, grey * 3), System.Math.Max(0, System.Math.Min(255, grey * 3 - 255)), System.Math.Max(0, grey * 3 - 510)), pixel);
+
+                // Another page keeps the pseudocolour and the display range.
+                Get<NumericUpDown>(settings, "nudMaximumIntensity").Value = 127;
+                Button(viewer, "tsbBack1Page").PerformClick();
+                int level = Get<ushort[]>(viewer, "rawData")[0] * 255 / 127;
+                pixel = Get<Bitmap>(viewer, "displayBitmap").GetPixel(0, 0);
+                Assert.Equal((255, 0), (pixel.R, pixel.B));
+                Assert.InRange(pixel.G, level * 3 - 255 - 3, level * 3 - 255 + 3);
             }
         }
 
@@ -69,6 +77,34 @@ namespace SolneNo.Tests
                 Assert.Equal(2, Get<int>(viewer, "numPages"));
                 Assert.True(Get<bool>(viewer, "isColor"));
                 Assert.Equal(Color.FromArgb(79, 53, 77), Get<Bitmap>(viewer, "displayBitmap").GetPixel(100, 50));
+            }
+        }
+
+        [Fact]
+        public void GreyImageHistogramsEveryPixelAndSavesAsLzwTiff()
+        {
+            using (var bitmap = new Bitmap(256, 10))
+            {
+                for (int i = 0; i < 2560; i++)
+                {
+                    bitmap.SetPixel(i % 256, i / 256, Color.FromArgb(i % 256, i % 256, i % 256));
+                }
+                bitmap.Save(File("grey.png"), System.Drawing.Imaging.ImageFormat.Png);
+            }
+            using (var viewer = Open<IDSImageLoader>("grey.png", reporter))
+            {
+                Button(viewer, "tsbHistogram").PerformClick();
+                Pump(200);
+                var histogram = Get<ThorCamHistogram>(viewer, "m_thorCamHistogram");
+                Assert.Equal(("127.500", "255"), (Get<Label>(histogram, "lblMeanBlue").Text, Get<Label>(histogram, "lblMaximumBlue").Text));
+
+                System.IO.File.Delete(File("grey.tif"));
+                AnswerSaveDialog(File("grey.tif"), 2);
+                Button(viewer, "tsbSaveImage").PerformClick();
+                using (var saved = new Bitmap(File("grey.tif")))
+                {
+                    Assert.Equal(Color.FromArgb(200, 200, 200), saved.GetPixel(200, 5));
+                }
             }
         }
 

@@ -218,8 +218,11 @@ namespace SolneNo.Tests
                 foreach (int format in new[] { 3, 2 })
                 {
                     ids.Field<SaveConfigurationDialog>("saveConfigurationWindow").Get<ComboBox>("cbRecordingFormat").SelectedIndex = format;
+                    Stopwatch clock = Stopwatch.StartNew();
                     series.Get<Button>("btnStart").PerformClick();
                     ids.WaitFor(() => series.Get<Button>("btnStart").Enabled, 5000);
+                    // One frame a snap: the second comes a delay (1 s) after the first, in AVI too.
+                    Assert.True(clock.ElapsedMilliseconds >= 1000, format + ": " + clock.ElapsedMilliseconds + " ms");
                 }
 
                 string tif = Directory.GetFiles(ids.SaveFolder, "*.tif").Single();
@@ -259,6 +262,49 @@ namespace SolneNo.Tests
                 Application.DoEvents();
                 Color pseudo = ids.Shared<Bitmap>("displayBitmap").GetPixel(700, 500);
                 Assert.True(pseudo.R != pseudo.B && before.R == before.B);
+            }
+        }
+
+        [Fact]
+        public void PseudocolourDrawsAStillFrameInTheColoursOfTheNextFrame()
+        {
+            // The display range 0..64 takes the picture to the top of the ramp: red.
+            var ramp = new PseudocolorMethod("ramp", true) { lut = Enumerable.Range(0, 256).Select(i => new[] { i, 0, 255 - i }).ToArray() };
+            foreach (ColorMode mode in new[] { ColorMode.Mono12, ColorMode.BGR8Packed })
+            {
+                using (var ids = new Ids(SensorColorMode.Monochrome))
+                {
+                    ids.Invoke("SetCameraColorMode", mode, mode == ColorMode.Mono12 ? 12 : 8);
+                    ids.Camera.PixelFormat.Set(mode);
+                    ids.Camera.Memory.Allocate();
+                    ids.Snapshot();
+                    ids.Invoke("DisplaySettings_IntensityRangeChanged", ids.Field<DisplaySettings>("displaySettings"), 0.0, 64.0);
+                    ids.Invoke("ChangePseudoColoring", ramp);
+                    Application.DoEvents();
+                    Assert.Equal(Color.Red.ToArgb(), ids.Shared<Bitmap>("displayBitmap").GetPixel(700, 500).ToArgb());
+                    ids.Snapshot();
+                    Assert.Equal(Color.Red.ToArgb(), ids.Shared<Bitmap>("displayBitmap").GetPixel(700, 500).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void QuickSaveSetupIsKeptWhenTheWindowCloses()
+        {
+            string folder, prefix = "kept" + Guid.NewGuid().ToString("N");
+            using (var ids = new Ids(SensorColorMode.Monochrome))
+            {
+                folder = Directory.CreateDirectory(ids.SaveFolder).FullName;
+                ids.Click("tsbQuickSaveSetup");
+                SaveConfigurationDialog setup = ids.Field<SaveConfigurationDialog>("saveConfigurationWindow");
+                setup.Get<TextBox>("tbFolderPath").Text = folder;
+                setup.Get<TextBox>("tbImagePrefix").Text = prefix;
+                setup.Get<Button>("btnFinalizeSaveConfiguration").PerformClick();
+            }
+            using (var ids = new Ids(SensorColorMode.Monochrome))
+            {
+                SaveConfigurationDialog setup = ids.Field<SaveConfigurationDialog>("saveConfigurationWindow");
+                Assert.Equal((folder, prefix), (setup.FOLDERPATH, setup.FILENAME));
             }
         }
 
