@@ -353,8 +353,8 @@ namespace SolneNo.Tests
             {
                 uc480.Camera.GetCameraList(out CameraInformation[] cameras);
                 camera = cameras.First(c => c.SensorColorMode == sensor);
-                // Each test starts from the camera's defaults.
-                File.Delete(Path.Combine(dataFolder, "data", "uc480-simulated", camera.SerialNumber + ".ini"));
+                // Each test starts from the camera's defaults, wherever another test class put the data folder.
+                File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "uc480-simulated", camera.SerialNumber + ".ini"));
                 Window = Program.OpenIdsWindow(camera.CameraID, camera.Model, camera.SerialNumber, Reporter);
                 Window.Show();
                 Application.DoEvents();
