@@ -99,12 +99,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
             //if they switch to a lower bitdepth.  We don't want them to be pointing
             //to an invalid portion of the histogram
             double bitdepthCap = System.Math.Pow(2, currentBitdepth) - 1;
-            // The maximum is lowered to the new top code, but the minimum is not changed here. For
+            // The maximum is lowered to the new top code, and the minimum is kept at or below it. For
             // example, going from 12 to 8 bits caps a maximum of 4095 at 255. Listeners hear about
             // the change only when a cap actually happens.
             if (this.displayMaximumIntensity > bitdepthCap)
             {
                this.displayMaximumIntensity = bitdepthCap;
+               this.displayMinimumIntensity = System.Math.Min(this.displayMinimumIntensity, bitdepthCap);
                this.AutoScaleIntensityCompleteEvent?.Invoke(this.displayMinimumIntensity, this.displayMaximumIntensity);
             }
 
