@@ -27,14 +27,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// <param name="rectangleToCoerce"></param>
         private void CoerceRectangleToValidCameraAOIIncrements(ref Rectangle rectangleToCoerce)
         {
-            // Failures from the camera below are only reported, not thrown, so the routine carries
-            // on with whatever the out parameters hold.
+            // Failures from the camera below are only reported, not thrown. If the size range cannot
+            // be read the rectangle is left as it is; otherwise the routine carries on with whatever
+            // the out parameters hold.
             uc480.Defines.Status status;
 
             status = LockableSharedData.camera.Size.AOI.GetSizeRange(out Int32 widthMinimum, out Int32 heightMinimum, out Int32 widthMaximum, out Int32 heightMaximum, out Int32 positionXIncrement, out Int32 positionYIncrement);
             if (status != uc480.Defines.Status.Success)
             {
                 MessageReporter.ReportMessage("Error getting area of interest size range from the camera: " + ThorCamCore.IDSReturnCodes.GetPublicMessage(status), ThorCamCore.IDSReturnCodes.GetPrivateMessage(status), MessageTypeHint.Warning);
+                return;
             }
 
             status = LockableSharedData.camera.Size.AOI.Get(out Rectangle currentAOI);
