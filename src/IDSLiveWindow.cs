@@ -367,9 +367,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
 
             // Build the displayBitmap.
+            BitmapData bmpData = null;
             try
             {
-                BitmapData bmpData = null;
                 byte* bmpDataPtr = null;
                 // The bitmap is locked only when no recording is running, or when the view is not
                 // disabled during recording. Otherwise the conversion routines get a null
@@ -446,10 +446,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     || (saveConfigurationWindow.ISVIEWDISABLED == false))
                 {
                     lockableSharedData.displayBitmap.UnlockBits(bmpData);
+                    bmpData = null;
                 }
             }
             catch (Exception generalException)
             {
+                if (null != bmpData)
+                    lockableSharedData.displayBitmap.UnlockBits(bmpData);
+
                 MessageReporter.ReportMessage("Unable to convert image to a bitmap.", generalException.Message,
                     MessageTypeHint.whatHappenedToAndNextSteps);
             }
