@@ -156,6 +156,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 var g = e.Graphics;
 
                 g.FillRectangle(Brushes.White, pbDisplay.ClientRectangle);
+                rectWidth = (DataFormat == LineProfileWindow.DataStructure.BGR_48Bit || DataFormat == LineProfileWindow.DataStructure.RGB_48Bit) ? 200 : 120;
+                gridCols = pbDisplay.Width / rectWidth;
                 // Offset of the centre cell. With 5 columns mt is 2, so the cells cover X-2 to
                 // X+2. With 4 columns mt is 1, and the extra cell falls right of the centre.
                 int mt = (gridCols - 1) / 2; // modified to odd the number of displayed pixel
@@ -169,9 +171,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                         if (DataFormat == LineProfileWindow.DataStructure.BGR_48Bit || DataFormat == LineProfileWindow.DataStructure.RGB_48Bit)
                         {
-                            // 48-bit values need wider cells. This changes rectWidth for every
-                            // later cell and paint, but gridCols is recomputed from it only on the
-                            // next resize.
+                            // 48-bit values need wider cells. rectWidth and gridCols are set from
+                            // the format at the start of each paint.
                             rectWidth = 200;
                         }
                         var r = new Rectangle(i * rectWidth, j * rectHeight, rectWidth, rectHeight);
@@ -270,6 +271,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             // Cancelling the close keeps the form and its data for the next show. Setting IsActive
             // to false stops painting.
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             Hide();
             IsActive = false;
