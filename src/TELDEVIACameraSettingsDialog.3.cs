@@ -785,6 +785,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 						}
 						catch (Exception ex)
 						{
+							this.isIgnoreForAutoWhiteBalance = false;
 							MessageReporter.ReportMessage(ex.Message, ex.ToString(), MessageTypeHint.Debug);
 						}
 					}));
@@ -809,6 +810,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 					}
 					catch (Exception ex2)
 					{
+						this.isIgnoreForAutoWhiteBalance = false;
 						MessageReporter.ReportMessage(ex2.Message, ex2.ToString(), MessageTypeHint.Debug);
 					}
 				}
