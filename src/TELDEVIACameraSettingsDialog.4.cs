@@ -557,6 +557,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
             catch (Exception ex)
             {
+                if (postFormConstructionTimerOrNull is not null)
+                {
+                    postFormConstructionTimerOrNull.Tick -= postFormConstructionTimer_Tick;
+                    postFormConstructionTimerOrNull.Stop();
+                    postFormConstructionTimerOrNull.Dispose();
+                    postFormConstructionTimerOrNull = null;
+                }
+
                 MessageReporter.ReportMessage(ex.Message, ex.ToString(), MessageTypeHint.CRITICAL);
             }
             finally
