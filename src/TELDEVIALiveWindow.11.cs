@@ -459,7 +459,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
                     MessageReporter.ReportMessage(exc5.Message, exc5.ToString());
                 }
             }
-            if (m_peekWindow?.Visible == true && liveWindowLockableSharedData.ImageInfo_orNull.RawImageData != null)
+            if (m_peekWindow?.Visible == true && liveWindowLockableSharedData.ImageInfo_orNull?.RawImageData != null)
             {
                 try
                 {
