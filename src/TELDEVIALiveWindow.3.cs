@@ -517,9 +517,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                     if (this.TELDEVIACameraSettingsDialog.IsColorBalanceContinuous)
                     {
-                        // Pre-increment with an equality test, so with an interval of 10 the tenth
+                        // Pre-increment with an at-least test, so with an interval of 10 the tenth
                         // frame after a reset triggers the recalculation.
-                        if (++autoWhiteBalanceFrameCounter == this.TELDEVIACameraSettingsDialog.AutoWhiteBalanceFrameInterval)
+                        if (++autoWhiteBalanceFrameCounter >= this.TELDEVIACameraSettingsDialog.AutoWhiteBalanceFrameInterval)
                         {
                             // Sets both the shared request and the dialog flag, so the next frame
                             // takes the measurement path in
