@@ -703,6 +703,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                             liveWindowLockableSharedData.CachedImageWritingCameraParameters
                                             );
                                     }
+                                    reusableBitmapsAnnotated.ReleaseBitmap(annotatedBitmap);
 
                                 }
                                 // The timed series runs one frame past m_timedSeriesFrameCount.
