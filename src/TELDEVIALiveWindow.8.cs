@@ -444,6 +444,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                     else
                     {
+                        ((ITLCameraInternal)sender).ReleaseImageData(newFrame.ImageData);
                         return;
                     }
                 }
