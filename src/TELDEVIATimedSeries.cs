@@ -115,6 +115,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             // Assign needed member variables
             MessageReporter = messageReporter;
+            m_tiffImageWriter = TiffWriterFactory.CreateTiffFileWriter();
             LockableSharedData = lockableSharedData;
             BackColor = windowColor;
         }
