@@ -324,7 +324,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             // Closing only hides the dialog, so the same instance and its state are reused when it
             // is shown again.
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
         }
 

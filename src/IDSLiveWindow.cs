@@ -969,7 +969,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             tsbSettings.Enabled = true;
             idsSettingsDialog.Hide();
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
         }
     }
 }

@@ -492,7 +492,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             // The close is cancelled and the form is hidden, so the same instance is reused. Host
             // controls are re-enabled and the recording status is cleared first.
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
         }
 

@@ -392,7 +392,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             PluginEvents.Plugin_RepaintDisplay((IPluginHost_v1)this.Owner);
             // The close is cancelled and the form hidden instead, so the same instance can be
             // shown again. IsClosed makes SetData ignore data meanwhile.
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
         }
 

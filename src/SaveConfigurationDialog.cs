@@ -536,13 +536,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
         }
 
         /// <summary>
-        /// Closing is always cancelled and the form is only hidden, so one instance is reused.
+        /// A close by the user is cancelled and the form is only hidden, so one instance is reused.
         /// Whatever the properties hold at that moment is written to the settings file.
         /// </summary>
         private void QuickSaveConfigurator_FormClosing(object sender, FormClosingEventArgs e)
         {
-            //tell it to never close.
-            e.Cancel = true;
+            //tell it to close only with its owner or the session.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
 
             //store for next time.

@@ -366,7 +366,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 // Closing is cancelled and the form is hidden instead, so the same dialog instance
                 // and its state are reused.
-                e.Cancel = true;
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
                 this.Hide();
             }
             catch (Exception ex)

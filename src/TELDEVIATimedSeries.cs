@@ -741,7 +741,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
             // Closing is cancelled and the form is hidden, so the same instance is reused. The
             // host is re-enabled above because hiding is the only exit.
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
         }
 

@@ -1268,7 +1268,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
             // Closing only hides the form, so the same instance keeps its data, zoom and colors
             // for the next time it is shown.
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
             }
 
