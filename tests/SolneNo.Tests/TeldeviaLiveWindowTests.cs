@@ -99,8 +99,12 @@ namespace SolneNo.Tests
                 Wait(200);
 
                 Assert.True(Shared(window).TLCamera.IsArmed);
-                Assert.NotNull(Shared(window).DisplayBitmapOrNull);
-                Assert.Equal(new Size(240, 160), Shared(window).DisplayBitmapOrNull.Size);
+                // Each frame replaces the display bitmap under the shared-data lock.
+                lock (Shared(window))
+                {
+                    Assert.NotNull(Shared(window).DisplayBitmapOrNull);
+                    Assert.Equal(new Size(240, 160), Shared(window).DisplayBitmapOrNull.Size);
+                }
                 Assert.Matches(@"^FPS = [\d.]+  Frame = \d+", Text(window, "tsslFrameGroup"));
                 Assert.Matches(@"^Intensity = [1-9]\d*$", Text(window, "tsslIntensityValue1"));
                 Assert.True(Get<ToolStripItem>(window, "tsslFrameGroup").Visible);
