@@ -150,6 +150,15 @@ namespace SolneNo.Tests
                     Color c = picture.GetPixel(i * 2, i);
                     return Math.Abs(c.R - c.G) > 20 || Math.Abs(c.G - c.B) > 20;
             });
+
+                // The peek's cells are wider for 16-bit colour values, and only as many columns
+                // as fit in its box are drawn.
+                Click(window, "tsbPixelPeek");
+                PixelPeekDialog peek = Get<PixelPeekDialog>(window, "m_peekWindow");
+                PictureBox cells = Get<PictureBox>(peek, "pbDisplay");
+                cells.DrawToBitmap(new Bitmap(cells.Width, cells.Height), cells.ClientRectangle);
+                Assert.Equal(200, Get<int>(peek, "rectWidth"));
+                Assert.InRange(Get<int>(peek, "gridCols") * 200, 1, cells.Width);
             });
         }
 
