@@ -402,60 +402,65 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
          // Colour cameras in BGR8Packed mode always skip the false-colour LUT. Only mono cameras
          // take the pseudocolour path.
-         switch (colorModeForCurrentImage)
+         try
          {
-            case uc480.Defines.ColorMode.BGR8Packed:
-               {
-                  if (this.colorCamera)
+            switch (colorModeForCurrentImage)
+            {
+               case uc480.Defines.ColorMode.BGR8Packed:
                   {
-                     InitColorBitmapFromPackedImageData();
-                  }
-                  else
-                  {
-                     if (false == this.pseudocolorMethod.isUsingPseudocolor)
+                     if (this.colorCamera)
                      {
                         InitColorBitmapFromPackedImageData();
                      }
                      else
                      {
-                        InitColorBitmapFromPackedImageDataUsingLUT();
+                        if (false == this.pseudocolorMethod.isUsingPseudocolor)
+                        {
+                           InitColorBitmapFromPackedImageData();
+                        }
+                        else
+                        {
+                           InitColorBitmapFromPackedImageDataUsingLUT();
+                        }
                      }
                   }
-               }
-               break;
-            case uc480.Defines.ColorMode.Mono12:
-               {
-                  // Monochrome, 12-bit Image Buffer / supported value is 2^12 - 1 max intensity
-                  if (false == this.pseudocolorMethod.isUsingPseudocolor)
+                  break;
+               case uc480.Defines.ColorMode.Mono12:
                   {
-                     InitColorBitmapFromMono12ImageData();
+                     // Monochrome, 12-bit Image Buffer / supported value is 2^12 - 1 max intensity
+                     if (false == this.pseudocolorMethod.isUsingPseudocolor)
+                     {
+                        InitColorBitmapFromMono12ImageData();
+                     }
+                     else
+                     {
+                        InitColorBitmapFromMono12ImageDataUsingLUT();
+                     }
                   }
-                  else
+                  break;
+               case uc480.Defines.ColorMode.Mono8:
                   {
-                     InitColorBitmapFromMono12ImageDataUsingLUT();
+                     if (false == this.pseudocolorMethod.isUsingPseudocolor)
+                     {
+                        InitColorBitmapFromMono8ImageData();
+                     }
+                     else
+                     {
+                        InitColorBitmapFromMono8ImageDataUsingLUT();
+                     }
                   }
-               }
-               break;
-            case uc480.Defines.ColorMode.Mono8:
-               {
-                  if (false == this.pseudocolorMethod.isUsingPseudocolor)
-                  {
-                     InitColorBitmapFromMono8ImageData();
-                  }
-                  else
-                  {
-                     InitColorBitmapFromMono8ImageDataUsingLUT();
-                  }
-               }
-               break;
-            // Other colour modes leave the bitmap locked and then unlocked without writing to it,
-            // so it keeps its previous contents.
-            default:
-               break;
+                  break;
+               // Other colour modes leave the bitmap locked and then unlocked without writing to it,
+               // so it keeps its previous contents.
+               default:
+                  break;
+            }
          }
-
-         // Unlock the bits.
-         lockableSharedData.displayBitmap.UnlockBits(bmpData);
+         finally
+         {
+            // Unlock the bits, also when a conversion throws.
+            lockableSharedData.displayBitmap.UnlockBits(bmpData);
+         }
       }
 
       /// <summary>
