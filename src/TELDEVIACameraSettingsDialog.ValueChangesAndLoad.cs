@@ -813,14 +813,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 ROIAndBin currentROIAndBin = this.TLCamera.ROIAndBin;
 
                 // Get camera settings
-                this.TLCamera.GetROIRange(out uint roiHardwareBinningXMinimum, out uint roiHardwareBinningWidthRange, out uint roiHardwareBinningHeightRange, out uint roiHardwareBinningYMinimum, out uint softwareBinningXMinimum, out uint softwareBinningWidthRange, out uint softwareBinningYMinimum, out uint softwareBinningHeightRange);
+                this.TLCamera.GetROIRange(out uint upperLeftXMin, out uint upperLeftXMax, out uint upperLeftYMin, out uint upperLeftYMax, out uint lowerRightXMin, out uint lowerRightXMax, out uint lowerRightYMin, out uint lowerRightYMax);
 
                 // Every bound is checked before the (int) casts below, which would otherwise wrap
                 // to negative values.
-                if (roiHardwareBinningXMinimum > int.MaxValue || roiHardwareBinningWidthRange > int.MaxValue ||
-                    roiHardwareBinningHeightRange > int.MaxValue || roiHardwareBinningYMinimum > int.MaxValue ||
-                    softwareBinningXMinimum > int.MaxValue || softwareBinningWidthRange > int.MaxValue ||
-                    softwareBinningYMinimum > int.MaxValue || softwareBinningHeightRange > int.MaxValue)
+                if (upperLeftXMin > int.MaxValue || upperLeftXMax > int.MaxValue ||
+                    upperLeftYMin > int.MaxValue || upperLeftYMax > int.MaxValue ||
+                    lowerRightXMin > int.MaxValue || lowerRightXMax > int.MaxValue ||
+                    lowerRightYMin > int.MaxValue || lowerRightYMax > int.MaxValue)
                 {
                     throw new InvalidOperationException("Minimum / Maximum value > int.MaxValue.");
                 }
@@ -829,8 +829,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 // At the top level, the camera hardware imposes restrictions on minimum, maximum, and increment values:
                 // Minimum ROI size, maximum ROI size, total ROI size (maximum), binning steps 2x 4x, etc.
-                Range<int> cameraWidthRange = new Range<int>((int)(softwareBinningWidthRange - roiHardwareBinningWidthRange) + 1, (int)(softwareBinningWidthRange - roiHardwareBinningXMinimum) + 1);
-                Range<int> cameraHeightRange = new Range<int>((int)(softwareBinningHeightRange - roiHardwareBinningYMinimum) + 1, (int)(softwareBinningHeightRange - roiHardwareBinningHeightRange) + 1);
+                Range<int> cameraWidthRange = new Range<int>((int)(lowerRightXMax - upperLeftXMax) + 1, (int)(lowerRightXMax - upperLeftXMin) + 1);
+                Range<int> cameraHeightRange = new Range<int>((int)(lowerRightYMax - upperLeftYMax) + 1, (int)(lowerRightYMax - upperLeftYMin) + 1);
                 nudROI_Width.Minimum = cameraWidthRange.Minimum;
                 nudROI_Width.Maximum = cameraWidthRange.Maximum;
                 lblROI_MaxWidth.Text = $"(Min: {nudROI_Width.Minimum} Max: {nudROI_Width.Maximum})";

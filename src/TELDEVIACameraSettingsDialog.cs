@@ -746,13 +746,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             ROIAndBin actualROIAndBin = TLCamera.ROIAndBin;
 
-            uint minX, minY, maxX, maxY;
-            uint minWidth, maxWidth, minHeight, maxHeight;
-            this.TLCamera.GetROIRange(out minX, out minY, out maxX, out maxY, out minWidth, out maxWidth, out minHeight, out maxHeight);
+            uint upperLeftXMin, upperLeftXMax, upperLeftYMin, upperLeftYMax;
+            uint lowerRightXMin, lowerRightXMax, lowerRightYMin, lowerRightYMax;
+            this.TLCamera.GetROIRange(out upperLeftXMin, out upperLeftXMax, out upperLeftYMin, out upperLeftYMax, out lowerRightXMin, out lowerRightXMax, out lowerRightYMin, out lowerRightYMax);
             // The ROI limits come back as uint but NumericUpDown and Range<int> work in int.
             // Anything above int.MaxValue would wrap to a negative number when cast, so it is
             // rejected here instead.
-            if (maxWidth > int.MaxValue || minY > int.MaxValue || maxHeight > int.MaxValue || maxY > int.MaxValue || minX > int.MaxValue || maxX > int.MaxValue)
+            if (lowerRightXMax > int.MaxValue || upperLeftXMax > int.MaxValue || lowerRightYMax > int.MaxValue || upperLeftYMax > int.MaxValue || upperLeftXMin > int.MaxValue || upperLeftYMin > int.MaxValue)
             {
                 throw new InvalidOperationException("Minimum / Maximum value > int.MaxValue.");
             }
@@ -760,8 +760,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // GetROIRange, and the controls are then reloaded from what the camera actually
             // accepted, so the UI reflects the camera's adjusted ROI rather than the requested
             // one.
-            widthRange = new Range<int>((int)(maxWidth - minY + 1), (int)(maxWidth - minX + 1));
-            heightRange = new Range<int>((int)(maxHeight - maxY + 1), (int)(maxHeight - maxX + 1));
+            widthRange = new Range<int>((int)(lowerRightXMax - upperLeftXMax + 1), (int)(lowerRightXMax - upperLeftXMin + 1));
+            heightRange = new Range<int>((int)(lowerRightYMax - upperLeftYMax + 1), (int)(lowerRightYMax - upperLeftYMin + 1));
 
             nudROI_Width.Minimum = widthRange.Minimum;
             nudROI_Width.Maximum = widthRange.Maximum;
