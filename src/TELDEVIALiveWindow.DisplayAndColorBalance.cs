@@ -566,20 +566,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             for (int y = 0; y < height; ++y)
             {
-                int flippedUpsideDownY = y;
-
-                int scanOffset = flippedUpsideDownY * imageData.Stride;
+                int scanOffset = y * imageData.Stride;
 
 
                 for (int x = 0; x < width; ++x)
                 {
-                    int flippedLeftToRightX = x;
+                    int pixelOffset = scanOffset + x * 3; // mono and bgr.
 
-                    int Offset2 = scanOffset + flippedLeftToRightX * 3; // mono and bgr.
-
-                    data[currentDataOffset++] = scan0[Offset2 + 0];
-                    data[currentDataOffset++] = scan0[Offset2 + 1];
-                    data[currentDataOffset++] = scan0[Offset2 + 2];
+                    data[currentDataOffset++] = scan0[pixelOffset + 0];
+                    data[currentDataOffset++] = scan0[pixelOffset + 1];
+                    data[currentDataOffset++] = scan0[pixelOffset + 2];
                     data[currentDataOffset++] = 255;                // A
                 }
             }
