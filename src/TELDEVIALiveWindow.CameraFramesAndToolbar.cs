@@ -651,11 +651,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     // Clear_Annotate_Display resets the annotation mode, so the mode is saved and
                     // restored, and its tool button is checked again.
-                    AnnotationMode annoteMode = AnnotateMode;
+                    AnnotationMode savedAnnotateMode = AnnotateMode;
                     // Only the most recent annotation is removed, one per click.
                     this.annotationObjects.RemoveAt(this.annotationObjects.Count - 1);
                     Clear_Annotate_Display();
-                    AnnotateMode = annoteMode;
+                    AnnotateMode = savedAnnotateMode;
 
                     if (AnnotateMode == AnnotationMode.ROI_CIRCLE)
                     {

@@ -279,22 +279,20 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 linearRGB_processor_noWhiteBalance.InsertColorTransformMatrix(inputHeadroom_percent: 0, cameraColorCorrectionMatrix);
                 liveWindowLockableSharedData.linearRGBColorProcessorNoWhiteBalance = linearRGB_processor_noWhiteBalance;
 
-                ColorProcessor.ColorProcessor linearRGB_processor = (ColorProcessor.ColorProcessor)(liveWindowLockableSharedData.colorProcessorSDK.CreateColorProcessor());
-                liveWindowLockableSharedData.linearRGBColorProcessor = linearRGB_processor;
+                liveWindowLockableSharedData.linearRGBColorProcessor = (ColorProcessor.ColorProcessor)(liveWindowLockableSharedData.colorProcessorSDK.CreateColorProcessor());
 
                 ColorProcessor.ColorProcessor default_processor = (ColorProcessor.ColorProcessor)(liveWindowLockableSharedData.colorProcessorSDK.CreateColorProcessor());
-                PolarizationProcessor.PolarizationProcessor polarizationProcessor = (PolarizationProcessor.PolarizationProcessor)(liveWindowLockableSharedData.polarizationProcessorSDK.CreatePolarizationProcessor());
-                liveWindowLockableSharedData.polarizationProcessor = polarizationProcessor;
+                liveWindowLockableSharedData.polarizationProcessor = (PolarizationProcessor.PolarizationProcessor)(liveWindowLockableSharedData.polarizationProcessorSDK.CreatePolarizationProcessor());
 
-                int sdkImageDataImageDataBitDepth = liveWindowLockableSharedData.BitDepth;
+                int bitDepth = liveWindowLockableSharedData.BitDepth;
                 // One LUT serves all three channels. sRGB uses gamma 2.4 and linear RGB uses a
                 // straight mapping, both sized for the current BitDepth.
-                List<ushort> standardRGB_LUT = RGB_LUTs.GetStandardRGB_LUT(sdkImageDataImageDataBitDepth, 2.4, 0);
+                List<ushort> standardRGB_LUT = RGB_LUTs.GetStandardRGB_LUT(bitDepth, 2.4, 0);
                 default_processor.SetRedOutputTransformLookupTable(standardRGB_LUT);
                 default_processor.SetGreenOutputTransformLookupTable(standardRGB_LUT);
                 default_processor.SetBlueOutputTransformLookupTable(standardRGB_LUT);
 
-                List<ushort> linearRGB_LUT = RGB_LUTs.GetLinearRGB_LUT(sdkImageDataImageDataBitDepth, 0);
+                List<ushort> linearRGB_LUT = RGB_LUTs.GetLinearRGB_LUT(bitDepth, 0);
                 liveWindowLockableSharedData.linearRGBColorProcessor.SetRedOutputTransformLookupTable(linearRGB_LUT);
                 liveWindowLockableSharedData.linearRGBColorProcessor.SetGreenOutputTransformLookupTable(linearRGB_LUT);
                 liveWindowLockableSharedData.linearRGBColorProcessor.SetBlueOutputTransformLookupTable(linearRGB_LUT);
@@ -436,11 +434,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     // that arrives in the same frame waits for a later frame.
                     if (liveWindowLockableSharedData.colorBalanceChangeInitiated)
                     {
-                        string s = liveWindowLockableSharedData.colorBalanceAlgorithm!;
+                        string colorBalanceAlgorithm = liveWindowLockableSharedData.colorBalanceAlgorithm!;
 
                         // Ordinal, case-sensitive match on the algorithm name. An unrecognised
                         // name computes nothing but still clears the request below.
-                        if (string.CompareOrdinal(s, "Grey World") == 0)
+                        if (string.CompareOrdinal(colorBalanceAlgorithm, "Grey World") == 0)
                         {
                             double scaleR = 0.0;
                             double scaleG = 0.0;
@@ -478,7 +476,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 m_chromaticAdaptationMatrix[8] = (scaleB > TELDEVIACameraSettingsDialog.BlueScalerMax) ? TELDEVIACameraSettingsDialog.BlueScalerMax : scaleB;
                             }
                         }
-                        else if (string.CompareOrdinal(s, "Histology") == 0)
+                        else if (string.CompareOrdinal(colorBalanceAlgorithm, "Histology") == 0)
                         {
                             double scaleR = 0.0;
                             double scaleG = 0.0;
@@ -555,10 +553,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 demosaickedData_reusableBuffer_orNull = new ushort[frame.ImageData.Width_pixels * frame.ImageData.Height_pixels * 3];
             }
 
-            int imageBitDepth = frame.ImageData.BitDepth;
             // Maximum sample value for the frame's bit depth. For example, 12 bits gives (1 << 12)
             // - 1 = 4095, and 16 bits gives 65535, which still fits in a ushort.
-            ushort DataMaxValue = (ushort)((1 << imageBitDepth) - 1);
+            ushort DataMaxValue = (ushort)((1 << frame.ImageData.BitDepth) - 1);
             ColorProcessor.ColorProcessor? local_colorProcessorNoWhiteBalance, local_colorProcessor, local_defaultColorProcessor;
 
             // The demosaic and the processor snapshot happen under the lock. The transforms

@@ -206,7 +206,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             Font polarAngleLabelFont = new Font("arial", 10);
 
             SizeF sizeOfLongestPolarAngleLabelText = g.MeasureString("-45", polarAngleLabelFont);
-            SolidBrush Transparentpen = new SolidBrush(Color.Yellow);
+            SolidBrush labelBackgroundBrush = new SolidBrush(Color.Yellow);
 
             PointF point_Top_Right = new PointF();
             PointF point_Top_Left = new PointF();
@@ -318,7 +318,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // Top Right Text
             if (point_Top_Right.Y + 40 < height / 2 + y)
             {
-                g.FillRectangle(Transparentpen, point_Top_Right.X, point_Top_Right.Y,
+                g.FillRectangle(labelBackgroundBrush, point_Top_Right.X, point_Top_Right.Y,
                                 sizeOfLongestPolarAngleLabelText.Width, sizeOfLongestPolarAngleLabelText.Height);
                 g.DrawString(angles_0_45_90_135__right, new Font("arial", 10, System.Drawing.FontStyle.Regular),
                              new SolidBrush(polarizationLabelColor), point_Top_Right.X, point_Top_Right.Y);
@@ -327,7 +327,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // Top Left Text
             if (point_Top_Left.X + 40 < width / 2 + x && point_Top_Left.Y + 40 < height / 2 + y)
             {
-                g.FillRectangle(Transparentpen, point_Top_Left.X, point_Top_Left.Y,
+                g.FillRectangle(labelBackgroundBrush, point_Top_Left.X, point_Top_Left.Y,
                                 sizeOfLongestPolarAngleLabelText.Width, sizeOfLongestPolarAngleLabelText.Height);
                 g.DrawString(angles_0_45_90_135__top, new Font("arial", 10, System.Drawing.FontStyle.Regular),
                              new SolidBrush(polarizationLabelColor), point_Top_Left.X, point_Top_Left.Y);
@@ -336,14 +336,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // Bottom Left Text
             if (point_Bottom_Left.X + 40 < width / 2 + x)
             {
-                g.FillRectangle(Transparentpen, point_Bottom_Left.X, point_Bottom_Left.Y,
+                g.FillRectangle(labelBackgroundBrush, point_Bottom_Left.X, point_Bottom_Left.Y,
                                 sizeOfLongestPolarAngleLabelText.Width, sizeOfLongestPolarAngleLabelText.Height);
                 g.DrawString(angles_0_45_90_135__left, new Font("arial", 10, System.Drawing.FontStyle.Regular),
                              new SolidBrush(polarizationLabelColor), point_Bottom_Left.X, point_Bottom_Left.Y);
             }
 
             // Bottom Right Text Always Drawn
-            g.FillRectangle(Transparentpen, point_Bottom_Right.X, point_Bottom_Right.Y,
+            g.FillRectangle(labelBackgroundBrush, point_Bottom_Right.X, point_Bottom_Right.Y,
                             sizeOfLongestPolarAngleLabelText.Width, sizeOfLongestPolarAngleLabelText.Height);
             g.DrawString(angles_0_45_90_135__bottom, new Font("arial", 10, System.Drawing.FontStyle.Regular),
                          new SolidBrush(polarizationLabelColor), point_Bottom_Right.X, point_Bottom_Right.Y);
@@ -751,16 +751,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     // The pixel count is kept as a double so the running ratio is fractional. For
                     // example, with 1,000,000 pixels the cutoff is the first bin where the
                     // cumulative count reaches 980,000.
-                    double maximumPixelValue = height * width;
-                    double runningPixelPercentage = 0.0;
+                    double totalPixelCount = height * width;
+                    double runningPixelCount = 0.0;
                     int brightestGreyValue = 0;
                     for (int i = 0; i < imageHistogram.Length; i++)
                     {
                         // identify the bright greyscale cut off region
-                        runningPixelPercentage += imageHistogram[i];
+                        runningPixelCount += imageHistogram[i];
 
                         // Allows For Skipping values in histogram pdf.
-                        if ((runningPixelPercentage / maximumPixelValue) >= threshold)
+                        if ((runningPixelCount / totalPixelCount) >= threshold)
                         {
                             brightestGreyValue = i;
                             break; // successfully identified median/saturation level!

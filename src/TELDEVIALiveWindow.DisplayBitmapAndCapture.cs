@@ -324,14 +324,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     RotationHelper rotation = new RotationHelper();
 
-                    rawImageData = rotation.PerformRotation(90, imageData, (int)lastReceivedImageWidth_pixels, (int)lastReceivedImageHeight_pixels, numberOfChannels);
+                    rawImageData = rotation.PerformRotation(90, imageData, lastReceivedImageWidth_pixels, lastReceivedImageHeight_pixels, numberOfChannels);
 
                     if (this.isRequestingFullScaleIndicators)
                     {
                         liveWindowLockableSharedData.intensitySaturatedPolarizationData = rotation.PerformRotation(90,
                             liveWindowLockableSharedData.intensitySaturatedPolarizationData,
-                            (int)lastReceivedImageWidth_pixels,
-                            (int)lastReceivedImageHeight_pixels,
+                            lastReceivedImageWidth_pixels,
+                            lastReceivedImageHeight_pixels,
                             numberOfChannels);
                     }
                 }
@@ -357,9 +357,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // caching, display) sees the rotated size. Example: a 1920 x 1080 frame becomes
                 // 1080 wide and 1920 high. Both fields must hold the unrotated frame size when
                 // this helper is entered, since they are passed as the source dimensions.
-                int o = lastReceivedImageWidth_pixels;
+                int unrotatedWidth = lastReceivedImageWidth_pixels;
                 lastReceivedImageWidth_pixels = lastReceivedImageHeight_pixels;
-                lastReceivedImageHeight_pixels = o;
+                lastReceivedImageHeight_pixels = unrotatedWidth;
             }
 
             void RotateImageDataNegative90Degrees()
@@ -372,16 +372,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     RotationHelper rotation = new RotationHelper();
                     rawImageData = rotation.PerformRotation(-90,
                         imageData,
-                        (int)lastReceivedImageWidth_pixels,
-                        (int)lastReceivedImageHeight_pixels,
+                        lastReceivedImageWidth_pixels,
+                        lastReceivedImageHeight_pixels,
                         numberOfChannels);
 
                     if (this.isRequestingFullScaleIndicators)
                     {
                         liveWindowLockableSharedData.intensitySaturatedPolarizationData = rotation.PerformRotation(-90,
                             liveWindowLockableSharedData.intensitySaturatedPolarizationData,
-                            (int)lastReceivedImageWidth_pixels,
-                            (int)lastReceivedImageHeight_pixels,
+                            lastReceivedImageWidth_pixels,
+                            lastReceivedImageHeight_pixels,
                             numberOfChannels);
                     }
                 }
@@ -406,9 +406,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 // Same swap as the clockwise case: after this the stored width and height describe
                 // the rotated frame.
-                int o = lastReceivedImageWidth_pixels;
+                int unrotatedWidth = lastReceivedImageWidth_pixels;
                 lastReceivedImageWidth_pixels = lastReceivedImageHeight_pixels;
-                lastReceivedImageHeight_pixels = o;
+                lastReceivedImageHeight_pixels = unrotatedWidth;
             }
 
             void RotateImageDataZeroDegreesFlipVertically()
@@ -741,7 +741,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     AcquisitionStateChangedEvent?.Invoke(true, true);
 
                     // Current ROI area in pixels.
-                    var counts = this.liveWindowLockableSharedData.TLCamera.ROIAndBin.ROIHeight_pixels * this.liveWindowLockableSharedData.TLCamera.ROIAndBin.ROIWidth_pixels;
+                    var currentRoiArea_pixels = this.liveWindowLockableSharedData.TLCamera.ROIAndBin.ROIHeight_pixels * this.liveWindowLockableSharedData.TLCamera.ROIAndBin.ROIWidth_pixels;
 
                     uint upperLeftXMin, upperLeftXMax, upperLeftYMin, upperLeftYMax, lowerRightXMin, lowerRightXMax, lowerRightYMin, lowerRightYMax;
                     this.liveWindowLockableSharedData.TLCamera.GetROIRange(out upperLeftXMin, out upperLeftXMax, out upperLeftYMin, out upperLeftYMax, out lowerRightXMin, out lowerRightXMax, out lowerRightYMin,
@@ -765,11 +765,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     // Ratio of the largest possible ROI area to the current ROI area, times four,
                     // gives the queue depth. Example: a widest range of 1920 x 1080 with a 960 x
                     // 540 ROI gives a ratio of 4, so 16 frames are queued; the full ROI queues 4.
-                    long textFrames = ((xRange.Maximum * yRange.Maximum) / counts);
-                    var newValue = 4 * textFrames;
+                    long maxToCurrentRoiAreaRatio = ((xRange.Maximum * yRange.Maximum) / currentRoiArea_pixels);
+                    var framesToQueue = 4 * maxToCurrentRoiAreaRatio;
 
                     // Recording allows a deeper queue than the single frame used for live view.
-                    this.liveWindowLockableSharedData.TLCamera.MaximumNumberOfFramesToQueue = (int)newValue;
+                    this.liveWindowLockableSharedData.TLCamera.MaximumNumberOfFramesToQueue = (int)framesToQueue;
 
                     // Reset dropped frame count to zero
                     liveWindowLockableSharedData.DroppedFrames = 0;
@@ -790,16 +790,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             saveFileDialog.Filter = m_recordingSaveFilter;
                             saveFileDialog.InitialDirectory = m_saveConfigurationWindow.LASTSAVEFOLDERPATH;
                             // The using block disposes the dialog once the choice is handled.
-                            using (SaveFileDialog saveFileDialog2 = saveFileDialog)
+                            using (saveFileDialog)
                             {
                                 // FilterIndex is 1-based. Indexes 1 and 2 record 8-bit and 3 and
                                 // above 16-bit; indexes 3 and 5 use LZW compression.
-                                if (saveFileDialog2.ShowDialog(this) == DialogResult.OK)
+                                if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
                                 {
                                     // If we failed to start recording, reset the UI as we're not recording...
-                                    if (!StartRecording(saveFileDialog2.FileName,
-                                        (saveFileDialog2.FilterIndex < 3) ? (short)8 : (short)16,
-                                        ((saveFileDialog2.FilterIndex == 3) || (saveFileDialog2.FilterIndex == 5)) ? IMAGE_COMPRESSION_ALG.COMPRESS_ALG_LZW : IMAGE_COMPRESSION_ALG.COMPRESS_ALG_NONE,
+                                    if (!StartRecording(saveFileDialog.FileName,
+                                        (saveFileDialog.FilterIndex < 3) ? (short)8 : (short)16,
+                                        ((saveFileDialog.FilterIndex == 3) || (saveFileDialog.FilterIndex == 5)) ? IMAGE_COMPRESSION_ALG.COMPRESS_ALG_LZW : IMAGE_COMPRESSION_ALG.COMPRESS_ALG_NONE,
                                         true))
                                     {
                                         MessageReporter.ReportMessage("ToggleRecording error in StartRecording.", null, MessageTypeHint.UnsupportedOperation);
@@ -829,20 +829,20 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             // character. For example, a setting ending in "*.tif)" gives ".tif".
                             // Text with no '.' is used whole. An empty last piece makes Substring
                             // throw, which the catch reports.
-                            var temp = this.m_saveConfigurationWindow.RECORDINGFILEEXTENSION.Split(".".ToCharArray());
-                            var val = "." + temp[temp.Length - 1].Substring(0, temp[temp.Length - 1].Length - 1);
+                            var extensionParts = this.m_saveConfigurationWindow.RECORDINGFILEEXTENSION.Split(".".ToCharArray());
+                            var fileExtension = "." + extensionParts[extensionParts.Length - 1].Substring(0, extensionParts[extensionParts.Length - 1].Length - 1);
 
                             // The file name is the quick-save name, an underscore, the current
                             // time in quickSaveDateTimeFormat and the extension. It is passed to
                             // ToValidFilename with '-' as the character argument.
-                            var fullprefextension = Utilities.ToValidFilename(this.m_saveConfigurationWindow.FILENAME + "_" + DateTime.Now.ToString(quickSaveDateTimeFormat) + val,
+                            var fileName = Utilities.ToValidFilename(this.m_saveConfigurationWindow.FILENAME + "_" + DateTime.Now.ToString(quickSaveDateTimeFormat) + fileExtension,
                                 '-');
-                            var val2 = Path.Combine(this.m_saveConfigurationWindow.FOLDERPATH, fullprefextension);
+                            var recordingFilePath = Path.Combine(this.m_saveConfigurationWindow.FOLDERPATH, fileName);
 
                             // Quick save uses the configured bit depth. The dialog path derives
                             // bit depth from the filter index, and the plugin path always uses
                             // 16-bit.
-                            if (!StartRecording(val2, this.m_saveConfigurationWindow.RequestedBitDepth_forRecordingAndTimedSeries, compressionAlgorithm, false))
+                            if (!StartRecording(recordingFilePath, this.m_saveConfigurationWindow.RequestedBitDepth_forRecordingAndTimedSeries, compressionAlgorithm, false))
                             {
                                 MessageReporter.ReportMessage("ToggleRecording error in StartRecording.", null, MessageTypeHint.UnsupportedOperation);
                                 AbortRecording();

@@ -172,9 +172,9 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
             // For example, frames 100 to 110 with the dropped count going from 1 to 3 give 2 / (10
             // + 2) = 16.67%. The "0.##" format trims trailing zeros.
             ulong totalFrames = newSuccessfulFrames[headIndex] - newSuccessfulFrames[tailIndex];
-            ulong heads = newDroppedFrames[headIndex] - newDroppedFrames[tailIndex];
-            ulong validHeads = totalFrames + heads;
-            string dropFramesPercentage = (validHeads == 0) ? "Dropped Frames : 0.0%" : ("Dropped Frames: " + ((double)heads / (double)validHeads * 100.0).ToString("0.##") + "%");
+            ulong droppedFramesInWindow = newDroppedFrames[headIndex] - newDroppedFrames[tailIndex];
+            ulong framesInWindow = totalFrames + droppedFramesInWindow;
+            string dropFramesPercentage = (framesInWindow == 0) ? "Dropped Frames : 0.0%" : ("Dropped Frames: " + ((double)droppedFramesInWindow / (double)framesInWindow * 100.0).ToString("0.##") + "%");
             lock (liveWindowLockableSharedData)
             {
                 liveWindowLockableSharedData.droppedFramesPercentage = dropFramesPercentage;
@@ -203,8 +203,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
         // The dropped-frames suffix is only appended when the count is nonzero.
         if (m_frameGroupData.m_droppedFrameCount != 0)
         {
-            ToolStripStatusLabel toolStripStatusLabelFrameGroup = tsslFrameGroup;
-            toolStripStatusLabelFrameGroup.Text = toolStripStatusLabelFrameGroup.Text + "  Dropped Frames = " + m_frameGroupData.m_droppedFrameCount;
+            tsslFrameGroup.Text += "  Dropped Frames = " + m_frameGroupData.m_droppedFrameCount;
         }
     }
 
@@ -521,11 +520,11 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
                             // The raw value is mapped onto the data-scaling range. For example, at
                             // 8 bits with a maximum of 255 the ratio is 1, and the value is raw +
                             // min.
-                            double dbl = (double)(uint)dataPointIntensity * scalingRatio + (double)polarMinScaleValue;
+                            double scaledIntensity = (double)(uint)dataPointIntensity * scalingRatio + (double)polarMinScaleValue;
                             string label = (isPolarized && currentImagePolarizationTransformType != PolarizationTransformType.NONE) ? dataUnitLabel : "Intensity";
                             // Whole numbers print without decimals; everything else prints with
                             // two places.
-                            tsslIntensityValue1.Text = label + " = " + (Thorlabs.TELDEVIA.Core.Utilities.IsAlmostZero(dbl % 1.0) ? dbl.ToString("0") : dbl.ToString("0.00")) + dataUnitSymbol;
+                            tsslIntensityValue1.Text = label + " = " + (Thorlabs.TELDEVIA.Core.Utilities.IsAlmostZero(scaledIntensity % 1.0) ? scaledIntensity.ToString("0") : scaledIntensity.ToString("0.00")) + dataUnitSymbol;
                             tsslIntensityValue2.Visible = false;
                             tsslIntensityValue3.Visible = false;
                         }
@@ -590,8 +589,7 @@ public sealed partial class TELDEVIALiveWindow : Form, IPluginHost_v1, ILiveWind
         }
         var format = imageInfo.IsColor ? ImageDataFormat.Color : ImageDataFormat.Monochrome;
         System.Drawing.Rectangle roi = (isUseRoi ? imageInfo.AnalysisRoi : imageInfo.FullFrameRoi);
-        Thorlabs.TELDEVIA.Core.Utilities.GenerateHistogram(imageInfo.RawImageData.UShort1D, (uint)imageInfo.RawImageData.Width, (uint)imageInfo.RawImageData.Channels, (uint)imageInfo.RawImageData.BitsDepth, format, roi, out var histogramContainer);
-        histogram = histogramContainer;
+        Thorlabs.TELDEVIA.Core.Utilities.GenerateHistogram(imageInfo.RawImageData.UShort1D, (uint)imageInfo.RawImageData.Width, (uint)imageInfo.RawImageData.Channels, (uint)imageInfo.RawImageData.BitsDepth, format, roi, out histogram);
     }
 
     /// <summary>

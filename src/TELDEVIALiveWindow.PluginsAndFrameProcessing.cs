@@ -172,8 +172,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                 // Snapshot work is posted to the UI thread because plugin events can arrive on
                 // other threads. Errors are reported through the UI-thread path.
-                Action method = RequestSnapshotStartOrStop_runsOnMainThread;
-                BeginInvoke(method);
+                BeginInvoke(new Action(RequestSnapshotStartOrStop_runsOnMainThread));
             }
             catch (Exception errorToReport)
             {
@@ -471,7 +470,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             Verify.IsNotNull(imageDataUShort1D, nameof(imageDataUShort1D));
 
-            bool dack_waitCursorIsRunning = false;
+            bool isAcquisitionStoppedByThisFrame = false;
             try
             {
                 // The finally block resets this flag on every exit path, including the early
@@ -546,8 +545,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         //2a) produce full size 24bpp bitmap or 8bpp mono bitmap for display or annotation overlay
                         try
                         {
-                            bool monoAndDisabled = m_saveConfigurationWindow.ISVIEWDISABLED && tsbCreateMovie.Checked;
-                            ProcessRotationAndBuildDisplayBitmap_mustBeLocked(imageDataUShort1D, monoAndDisabled);
+                            ProcessRotationAndBuildDisplayBitmap_mustBeLocked(imageDataUShort1D, m_saveConfigurationWindow.ISVIEWDISABLED && tsbCreateMovie.Checked);
                         }
                         catch (Exception e) //bitmap creation or save error
                         {
@@ -623,7 +621,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             Verify.IsNotNull(pathRoot, nameof(pathRoot));
                             var drive = new DriveInfo(pathRoot);
                             // Running short on disk ends the recording. The stream and writer are
-                            // cleared and the camera is disarmed. Setting dack_waitCursorIsRunning
+                            // cleared and the camera is disarmed. Setting isAcquisitionStoppedByThisFrame
                             // makes the finally block raise AcquisitionStateChangedEvent(false,
                             // false) after the return.
                             if (IsDriveOutOfSpaceOrMissingOrError_popupWarningIfNecessary(drive))
@@ -639,7 +637,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                     liveWindowLockableSharedData.aviWriterOrNull = null;
                                     aviWriter.Close();
                                 }
-                                dack_waitCursorIsRunning = true;
+                                isAcquisitionStoppedByThisFrame = true;
                                 liveWindowLockableSharedData.TLCamera.Disarm();
                                 return;
                             }
@@ -657,7 +655,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                     liveWindowLockableSharedData.aviWriterOrNull = null;
                                     aviWriter.Close();
                                 }
-                                dack_waitCursorIsRunning = true;
+                                isAcquisitionStoppedByThisFrame = true;
                                 liveWindowLockableSharedData.TLCamera.Disarm();
 
                                 MessageBox.Show("Video saving has been stopped because your AVI recording cannot exceed 4096MB in size.  After closing this window, please stop the recording.", "AVI File Size Limit", MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -683,7 +681,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 {
                                     isSavingMultipageTiff_volatile = false;
 
-                                    dack_waitCursorIsRunning = true;
+                                    isAcquisitionStoppedByThisFrame = true;
                                     liveWindowLockableSharedData.TLCamera.Disarm();
                                     return;
                                 }
@@ -723,7 +721,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 {
                                     isSavingMultipageTiff_volatile = false;
 
-                                    dack_waitCursorIsRunning = true;
+                                    isAcquisitionStoppedByThisFrame = true;
                                     liveWindowLockableSharedData.TLCamera.Disarm();
                                     return;
                                 }
@@ -809,7 +807,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 liveWindowLockableSharedData.isProcessingImage_volatile = false;
                 // Only the disarm paths (disk short or AVI too large) raise the
                 // acquisition-stopped notification.
-                if (dack_waitCursorIsRunning)
+                if (isAcquisitionStoppedByThisFrame)
                 {
                     AcquisitionStateChangedEvent?.Invoke(false, false);
                 }

@@ -220,7 +220,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             pbDisplay.Invalidate();
                         }
                     }
-                    else if (Control.ModifierKeys == Keys.Shift && Convert_Mouse_To_Image_Coord(e.Location, out Point m_imagePoint))
+                    else if (Control.ModifierKeys == Keys.Shift && Convert_Mouse_To_Image_Coord(e.Location, out Point shiftClickImagePoint))
                     {
                         // Pushing the LEFT SHIFT key and LEFT MOUSE BUTTON together gives a line profiles at point of click
                         if (clickCounterDialog.IsActive == true)
@@ -228,7 +228,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             // A click is counted only while the counter dialog is active, but the
                             // line profile drag starts either way.
                             clickCounterDialog.AddClick();
-                            clickPoints.Add(m_imagePoint);
+                            clickPoints.Add(shiftClickImagePoint);
                             pbDisplay.Invalidate();
                         }
                     
@@ -236,12 +236,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                     else if (AnnotateMode == AnnotationMode.NONE && isClickWhiteBalanceInitiated == true) 
                     {
-                        if (Convert_Mouse_To_Image_Coord(e.Location, out var mouseSelctedPosition))
+                        if (Convert_Mouse_To_Image_Coord(e.Location, out var mouseSelectedPosition))
                         {
                             // The point is stored in image coordinates. The flag on the settings
                             // dialog asks for white balance to be recomputed from it.
-                            clickBalancePoint.X = mouseSelctedPosition.X;
-                            clickBalancePoint.Y = mouseSelctedPosition.Y;
+                            clickBalancePoint.X = mouseSelectedPosition.X;
+                            clickBalancePoint.Y = mouseSelectedPosition.Y;
                             isClickBalancePointSet = true;
                             TELDEVIACameraSettingsDialog.IsCustomWhiteBalanceNeeded = true;
                         }
@@ -615,8 +615,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     {
                         // Annotations are clipped to the image rect so they do not spill onto the
                         // background. The scale converts view units to screen units.
-                        Region rgn = new Region(fullRect);
-                        e.Graphics.Clip = rgn;
+                        e.Graphics.Clip = new Region(fullRect);
                         Point screenOrg = new Point((int)fullRect.X, (int)fullRect.Y);
                         SizeF scl = new SizeF(1.0f / viewRect.Width, 1.0f / viewRect.Height);
                         DrawAnnotationsScaled(e.Graphics, screenOrg, scl);
@@ -734,7 +733,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         lock (liveWindowLockableSharedData)
                         {
                             // Dividing by 1000 turns bytes per second into the KB/s shown.
-                            double averageWriteSpeed_bytesPerSecond = diagnosticsWriteSpeedAveragingQueue_BytesPerSecond.GetAverage() / 1000;
+                            double averageWriteSpeed_kilobytesPerSecond = diagnosticsWriteSpeedAveragingQueue_BytesPerSecond.GetAverage() / 1000;
                             timestampString = liveWindowLockableSharedData.timeStampRelative_ns_OrNull == null
                                 ? "unsupported"
                                 : $"{liveWindowLockableSharedData.timeStampRelative_ns_OrNull} ns";
@@ -745,7 +744,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 $"\ntimestamp=\t{timestampString}" +
                                 $"\nnumber of buffered images= {liveWindowLockableSharedData.TLCamera.NumberOfQueuedFrames}" +
                                 $"\ndropped frames=\t{liveWindowLockableSharedData.DroppedFrames}" +
-                                $"\nwrite speed=\t{averageWriteSpeed_bytesPerSecond:N} KB/s" +
+                                $"\nwrite speed=\t{averageWriteSpeed_kilobytesPerSecond:N} KB/s" +
                                 $"\nis histogram allocated=\t{liveWindowLockableSharedData.ImageInfo_orNull?.Histogram_orNull != null}" +
                                 $"\nis ROI histogram allocated=\t{liveWindowLockableSharedData.ImageInfo_orNull?.RoiHistogram_orNull != null}",
                                 SystemFonts.DefaultFont,

@@ -53,11 +53,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         EncoderValue compVal = compressionAlg == IMAGE_COMPRESSION_ALG.LZW ? EncoderValue.CompressionLZW : EncoderValue.CompressionNone;
 
                         ImageCodecInfo myImageCodecInfo = GetEncoderInfo("image/tiff");
-                        Encoder myEncoder = Encoder.Compression;
 
                         // Create an EncoderParameters object.
                         // An EncoderParameters object has an array of EncoderParameter objects. In this case, there is only one EncoderParameter object in the array.
-                        EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, (long)compVal);
+                        EncoderParameter myEncoderParameter = new EncoderParameter(Encoder.Compression, (long)compVal);
                         EncoderParameters myEncoderParameters = new EncoderParameters(1);
                         myEncoderParameters.Param[0] = myEncoderParameter;
                         annotatedBitmap.Save(filePath, myImageCodecInfo, myEncoderParameters);
@@ -106,7 +105,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // plus the extension as separate arguments.
                 string finalSavePath = allowOverwrite ? savePath : GenerateFinalSavePath(Path.Combine(pathWithoutExtension, Path.GetFileNameWithoutExtension(savePath)), fileExtension);
 
-                bool isSaveSuccessful = false;
+                bool isSaveFailed = false;
 
                 // Only an unannotated, uncompressed TIFF deeper than 8 bits goes through the raw
                 // TIFF writer. Every other combination saves the rendered annotated bitmap
@@ -141,10 +140,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         {
                             writeSingleImageErrorMsg = "WriteSingleImage error: Could not save snapshot as single-page tiff file '" + finalSavePath + "': " + x.Message;
                             writeSingleImageExceptionToString = string.Format("TELDEVIALiveWindow.tsbSaveImage_Click - Check the log notifications from our tiff writing library.\n{0}", x);
-                            // In this method a true value marks a failed write. It suppresses the
-                            // "Last Image Saved" announcement at the end, and the failure is
-                            // reported below, outside the locks.
-                            isSaveSuccessful = true;
+                            // A failed write suppresses the "Last Image Saved" announcement at the
+                            // end, and the failure is reported below, outside the locks.
+                            isSaveFailed = true;
                         }
                     }
 
@@ -183,10 +181,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             // True here means the extension matched none of the formats. It
                             // triggers the unsupported-format warning below and skips the save
                             // announcement.
-                            isSaveSuccessful = true;
+                            isSaveFailed = true;
                         }
                     }
-                    if (isSaveSuccessful)
+                    if (isSaveFailed)
                     {
                         MessageReporter.ReportMessage("Attempted to save image in unsupported format.", "Ensure the plugin or quick save configurator is aware of the image save formats that are supported.", MessageTypeHint.WARNING);
                     }
@@ -194,7 +192,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // The last folder is updated even when the save failed or the format was
                 // unsupported.
                 m_saveConfigurationWindow.LASTSAVEFOLDERPATH = Path.GetDirectoryName(finalSavePath);
-                if (!isSaveSuccessful) AnnounceSaveInformation("Last Image Saved: ", finalSavePath, isTiff);
+                if (!isSaveFailed) AnnounceSaveInformation("Last Image Saved: ", finalSavePath, isTiff);
             }
             try
             {
@@ -260,8 +258,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         // Keeps the text after the last '.' and drops its final character. For a
                         // last segment of "png)" this gives ".png". An empty last segment makes
                         // Substring throw, which the generic catch below reports.
-                        string fileExtenstion = "." + stringArray[stringArray.Length - 1].Substring(0, stringArray[stringArray.Length - 1].Length - 1);//need to trim trailing character
-                        string finalFilename = Utilities.ToValidFilename(m_saveConfigurationWindow.FILENAME + "_" + DateTime.Now.ToString(quickSaveDateTimeFormat) + fileExtenstion, '-');
+                        string fileExtension = "." + stringArray[stringArray.Length - 1].Substring(0, stringArray[stringArray.Length - 1].Length - 1);//need to trim trailing character
+                        string finalFilename = Utilities.ToValidFilename(m_saveConfigurationWindow.FILENAME + "_" + DateTime.Now.ToString(quickSaveDateTimeFormat) + fileExtension, '-');
                         string filePath = Path.Combine(m_saveConfigurationWindow.FOLDERPATH, finalFilename);
 
                         if (IsFileWriteAccessAvailable(filePath))

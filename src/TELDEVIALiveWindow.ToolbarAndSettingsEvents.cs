@@ -470,7 +470,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         // The display settings dialog's visibility, tag and position are captured
                         // before the bit depth event is raised. They are restored afterwards,
                         // whatever the event's handlers do to that dialog.
-                        var lastDisplaySettingsVisibile = this.displaySettings.Visible;
+                        var lastDisplaySettingsVisible = this.displaySettings.Visible;
                         var lastDisplaySettingsTag = this.displaySettings.Tag;
                         var lastLeft = this.displaySettings.Bounds.Left;
                         var lastTop = this.displaySettings.Bounds.Top;
@@ -481,7 +481,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         this.displaySettings.Tag = lastDisplaySettingsTag;
                         this.displaySettings.StartPosition = FormStartPosition.Manual; // plugin dialogs sometimes set this to FormStartPosition.CenterOwner which causes them to get moved around.
                         this.displaySettings.Location = new Point( lastLeft, lastTop );
-                        if ( lastDisplaySettingsVisibile )
+                        if ( lastDisplaySettingsVisible )
                         {
                             this.PositionForm( this.displaySettings );
                             this.displaySettings.Show();
@@ -589,7 +589,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         // The display settings dialog's visibility, tag and position are captured
                         // before the bit depth event is raised. They are restored afterwards,
                         // whatever the event's handlers do to that dialog.
-                        var lastDisplaySettingsVisibile = this.displaySettings.Visible;
+                        var lastDisplaySettingsVisible = this.displaySettings.Visible;
                         var lastDisplaySettingsTag = this.displaySettings.Tag;
                         var lastLeft = this.displaySettings.Bounds.Left;
                         var lastTop = this.displaySettings.Bounds.Top;
@@ -598,7 +598,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         this.displaySettings.Tag = lastDisplaySettingsTag;
                         this.displaySettings.StartPosition = FormStartPosition.Manual; // plugin dialogs sometimes set this to FormStartPosition.CenterOwner which causes them to get moved around.
                         this.displaySettings.Location = new Point( lastLeft, lastTop );
-                        if ( lastDisplaySettingsVisibile )
+                        if ( lastDisplaySettingsVisible )
                         {
                             this.PositionForm( this.displaySettings );
                             this.displaySettings.Show();

@@ -283,7 +283,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     // Zero requests an unlimited number of frames per trigger.
                     liveWindowLockableSharedData.TLCamera.FramesPerTrigger_zeroForUnlimited = 0;
 
-                    liveWindowLockableSharedData.BitDepth = (int)bitDepth;
+                    liveWindowLockableSharedData.BitDepth = bitDepth;
                     
                     InitializeDisplayDialog();
                     // This is the largest value a pixel of bitDepth bits can hold; for example, 12
