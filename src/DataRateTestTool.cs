@@ -92,7 +92,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             this.MessageReporter = messageReporter;
             this.InitializeComponent();
-            this.IntializeSupport(liveWindow, camera);
+            this.InitializeSupport(liveWindow, camera);
         }
         #endregion
 
@@ -408,10 +408,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // Order matters: samples are cleared, then camera settings applied, before video
                 // and the timer start. That way the first tick measures the stream at test
                 // settings.
-                Action delayedCameraSetup = this.SetCameraTestParameters;
-
                 setupTestDataStorage();
-                delayedCameraSetup();
+                this.SetCameraTestParameters();
                 launchCommunicationTest();
             }
             catch (Exception e)
@@ -420,7 +418,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
         }
 
-        private void IntializeSupport(TELDEVIALiveWindow liveWindow, ITLCamera camera)
+        private void InitializeSupport(TELDEVIALiveWindow liveWindow, ITLCamera camera)
         {
             this.Camera = camera;
             this.LIVEWINDOWPARENT = liveWindow;

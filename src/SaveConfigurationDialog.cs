@@ -364,10 +364,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // become combo items. For example, "TIFF 16 bit|*.tif|PNG 8 bit|*.png" yields two
                 // items, and "PNG 8 bit" is index 1, not 2. If no label equals the stored type,
                 // item 0 is selected.
-                string[] spritPridposition = this.m_recordingSaveFilter.Split("|".ToCharArray());
-                for (int i = 0; i < spritPridposition.Length; i += 2)
+                string[] recordingFilterParts = this.m_recordingSaveFilter.Split("|".ToCharArray());
+                for (int i = 0; i < recordingFilterParts.Length; i += 2)
                 {
-                    string saveFormat = spritPridposition[i];
+                    string saveFormat = recordingFilterParts[i];
                     if (saveFormat.Equals(saveParameters.TimedSeriesAndRecordType))
                     {
                         selectedIndex = index;
@@ -380,7 +380,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // throw out of construction. The handler also overwrites SAVEANNOTATIONS from the
                 // label.
                 this.cbRecordingFormat.SelectedIndex = selectedIndex;
-                //TitleMantis 2172: Combobox background becomes gray color after renaming directory name.
+                // Keeps the combo box white; it otherwise turns gray after the directory is renamed.
                 this.cbRecordingFormat.BackColor = System.Drawing.Color.White;
                 this.cbRecordingFormat.FlatStyle = FlatStyle.Flat;
             }
@@ -388,10 +388,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 int index = 0;
                 int selectedIndex = 0;
-                var spritPridpositionPtr = this.m_snapshotSaveFilter.Split("|".ToCharArray());
-                for (int i = 0; i < spritPridpositionPtr.Length; i += 2)
+                var snapshotFilterParts = this.m_snapshotSaveFilter.Split("|".ToCharArray());
+                for (int i = 0; i < snapshotFilterParts.Length; i += 2)
                 {
-                    var saveFormat = spritPridpositionPtr[i];
+                    var saveFormat = snapshotFilterParts[i];
                     if (saveFormat.Equals(saveParameters.ImageSaveType))
                     {
                         selectedIndex = index;
@@ -402,7 +402,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // This runs after the recording combo, so at load the snapshot label has the final
                 // say on SAVEANNOTATIONS, replacing the hidden checkbox value set above.
                 this.cbSaveFormat.SelectedIndex = selectedIndex;
-                //TitleTicket 2172: Combobox background becomes gray color after renaming directory name.
+                // Keeps the combo box white; it otherwise turns gray after the directory is renamed.
                 this.cbSaveFormat.BackColor = System.Drawing.Color.White;
                 this.cbSaveFormat.FlatStyle = FlatStyle.Flat;
             }

@@ -63,7 +63,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
         }
 
-        private void btnLoadCameraSettings_Click(object senders, EventArgs e)
+        private void btnLoadCameraSettings_Click(object sender, EventArgs e)
         {
             try
             {
@@ -428,7 +428,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
         }
 
-        private void btnSaveCameraSettings_Click(object senders, EventArgs e)
+        private void btnSaveCameraSettings_Click(object sender, EventArgs e)
         {
             try
             {
@@ -863,20 +863,20 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             // camera unit.
                             bool doesGUIControlUseCameraGainIndexInsteadOfDecibels = (this.TLCamera is TLCamera2) && null == nudGainDiscreteDecibelsOrNull;
 
-                            uint nudCameraGainUnits = doesGUIControlUseCameraGainIndexInsteadOfDecibels
+                            uint requestedGain_cameraUnits = doesGUIControlUseCameraGainIndexInsteadOfDecibels
                                 ? this.TLCamera.ConvertDecibelsToGain((double)requestedGain_displayUnits)
                                 : (uint)requestedGain_displayUnits;
 
                             // Clamped to the cached index maximum before it reaches the camera.
-                            nudCameraGainUnits = Math.Min(nudCameraGainUnits, cachedGainIndexRange.Maximum);
+                            requestedGain_cameraUnits = Math.Min(requestedGain_cameraUnits, cachedGainIndexRange.Maximum);
 
                             // workaround to match GUI for CS126p14um
-                            if (1024 == cachedGainIndexRange.Maximum && 1024 == nudCameraGainUnits)
+                            if (1024 == cachedGainIndexRange.Maximum && 1024 == requestedGain_cameraUnits)
                             {
-                                nudCameraGainUnits = 1023;
+                                requestedGain_cameraUnits = 1023;
                             }
 
-                            this.TLCamera.Gain = nudCameraGainUnits;
+                            this.TLCamera.Gain = requestedGain_cameraUnits;
                             // The gain is read back so the GUI shows what the camera accepted,
                             // converted back to decibels when the box works in decibels.
                             uint gainQueryInGainIndex = this.TLCamera.Gain;

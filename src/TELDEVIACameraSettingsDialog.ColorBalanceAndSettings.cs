@@ -393,8 +393,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 			{
 				throw new InvalidOperationException("This form does not expect the following to ever be true:\n\n1. USB-interface\n2. TAP Balance is supported\n3. NIR Boost is supported\n4. Cooling On/Off is Supported");
 			}
-			bool isLEDSupported = this.TLCamera.IsLEDSupported;
-			if (isLEDSupported)
+			if (this.TLCamera.IsLEDSupported)
 			{
 				this.cbLEDLights.Text = "LED Indicators";
 				this.cbLEDLights.Visible = true;
@@ -521,8 +520,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 				}
 				else
 				{
-					bool isTLCamera1 = this.TLCamera is TLCamera1;
-					if (isTLCamera1)
+					if (this.TLCamera is TLCamera1)
 					{
 						this.nudGainIndexOnCCDOrDecibelsOnCSExceptCS135OrNull.Increment = decimal.One;
 						this.nudGainIndexOnCCDOrDecibelsOnCSExceptCS135OrNull.DecimalPlaces = 0;
@@ -599,8 +597,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 			try
 			{
 				this.isAcquiringImages = isAcquiringImagesParam;
-				bool invokeRequired = this.InvokeRequired;
-				if (invokeRequired)
+				if (this.InvokeRequired)
 				{
 					this.BeginInvoke(new Action(delegate()
 					{
@@ -658,8 +655,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 					this.cbNIRBoost.Visible = false;
 					this.nudBinX.Value = decimal.One;
 					this.nudBinY.Value = decimal.One;
-					bool isArmed = this.TLCamera.IsArmed;
-					if (isArmed)
+					if (this.TLCamera.IsArmed)
 					{
 						this.TLCamera.Disarm();
 						this.ApplyROI();
@@ -760,8 +756,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 				{
 					blueGain = (double)this.nudBlueGain.Maximum;
 				}
-				bool invokeRequired = this.InvokeRequired;
-				if (invokeRequired)
+				if (this.InvokeRequired)
 				{
 					this.BeginInvoke(new Action(delegate()
 					{
@@ -808,16 +803,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
 							this.RequestCustomColorBalance((this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() == imageTypeTextStandardRGB) ? ColorSpace.sRGB : ColorSpace.LinearRGB);
 						}
 					}
-					catch (Exception ex2)
+					catch (Exception ex)
 					{
 						this.isIgnoreForAutoWhiteBalance = false;
-						MessageReporter.ReportMessage(ex2.Message, ex2.ToString(), MessageTypeHint.Debug);
+						MessageReporter.ReportMessage(ex.Message, ex.ToString(), MessageTypeHint.Debug);
 					}
 				}
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				MessageReporter.ReportMessage(ex3.Message, ex3.ToString(), MessageTypeHint.Debug);
+				MessageReporter.ReportMessage(ex.Message, ex.ToString(), MessageTypeHint.Debug);
 			}
 		}
 

@@ -858,15 +858,15 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             // This is the frame period in microseconds derived from the requested rate, not a
             // rate. For example, 50 fps gives 1 / 50 * 1e6 = 20000 us.
-            decimal requestedFps_us = 1 / this.nudFrameRateControl_fps.Value * 1000000;
+            decimal requestedFramePeriod_us = 1 / this.nudFrameRateControl_fps.Value * 1000000;
             decimal requestedExposure_us = this.nudExposure_ms.Value * 1000;
 
             // Exposure and frame period are treated as equal when they differ by less than 30 us.
             // This keeps an exposure such as 20.03 ms from being flagged against 49.9 fps.
-            bool isFrameTimeAlmostExposure = Math.Abs(requestedFps_us - requestedExposure_us) < 30m; // setting adjusted exposure time within closeness of 30us =  1/2 16.6kHz (60fps) - good for 60FPS
+            bool isFrameTimeAlmostExposure = Math.Abs(requestedFramePeriod_us - requestedExposure_us) < 30m; // setting adjusted exposure time within closeness of 30us =  1/2 16.6kHz (60fps) - good for 60FPS
             // The exposure limits the frame rate only while frame-rate control is checked and the
             // exposure is meaningfully longer than the frame period.
-            bool isExposureSettingOutOfRangeForFrameRateControl = this.cbFrameRateControlEnable.Checked && !isFrameTimeAlmostExposure && requestedExposure_us > requestedFps_us; // exposure:us can be 20.03492 for 49.9Hz - really want to check if they're 'close enough not to matter'
+            bool isExposureSettingOutOfRangeForFrameRateControl = this.cbFrameRateControlEnable.Checked && !isFrameTimeAlmostExposure && requestedExposure_us > requestedFramePeriod_us; // exposure:us can be 20.03492 for 49.9Hz - really want to check if they're 'close enough not to matter'
             bool isHardwareTriggerBulb = this.cachedIsHardwareTriggerSupported && this.rbHardwareTriggerBulb.Checked;
             bool isHardwareTriggerStandard = this.cachedIsHardwareTriggerSupported && this.rbHardwareTriggerStandard.Checked;
             decimal framesPerTrigger = this.nudFramesPerTriggerEx.Value;
@@ -893,10 +893,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             if (isExposureSettingOutOfRangeForFrameRateControl)
             {
-                this.lblFrameRateControlInactive.Text = $"Set exposure ≤{requestedFps_us / 1000:0.000}ms to unlock FPS";
+                this.lblFrameRateControlInactive.Text = $"Set exposure ≤{requestedFramePeriod_us / 1000:0.000}ms to unlock FPS";
 
                 this.lblFrameRateControlInactive.Visible = true;
-                defaultToolTip += String.Format("\n\nThe exposure time {0}ms is limiting the requested frame-rate.\nReduce the exposure time below {1:0.000}ms to reach the desired frame-rate.", requestedExposure_us / 1000, requestedFps_us / 1000);
+                defaultToolTip += String.Format("\n\nThe exposure time {0}ms is limiting the requested frame-rate.\nReduce the exposure time below {1:0.000}ms to reach the desired frame-rate.", requestedExposure_us / 1000, requestedFramePeriod_us / 1000);
             }
             else
             {
@@ -979,14 +979,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 }
             }
 
-            bool binningForbidden_dueToColorProcessing = true;
+            bool binningAllowed_byImageType = true;
             if (this.cachedCameraSensorType == CameraSensorType.BayerRawColor)
             {
                 // Raw Color Mode required when binning
                 if (this.cbColorImageType.Items[this.cbColorImageType.SelectedIndex].ToString() != imageTypeTextUnprocessed)
                 {
                     this.lblBinningUnavailable.Text = "(Set Color Image Type to 'Unprocessed' to enable binning.)";
-                    binningForbidden_dueToColorProcessing = false;
+                    binningAllowed_byImageType = false;
                 }
             }
             else if (this.cachedCameraSensorType == CameraSensorType.Polarization)
@@ -995,16 +995,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 if (this.comboBoxPolarizationImageType.Items[this.comboBoxPolarizationImageType.SelectedIndex].ToString() != imageTypeTextUnprocessed)
                 {
                     this.lblBinningUnavailable.Text = "(Set Polarization Image Type to 'Unprocessed' to enable binning.)";
-                    binningForbidden_dueToColorProcessing = false;
+                    binningAllowed_byImageType = false;
                 }
             }
 
             bool controlsAreEditableExceptBinning = !this.isAcquiringImages && !binningForbidden_dueToEep;
             // Binning needs acquisition to be stopped, no EEP, and no colour or polarization
-            // processing. The processing flag is true when processing is off.
+            // processing.
             bool binningIsEditable =
                 !this.isAcquiringImages &
-                binningForbidden_dueToColorProcessing &
+                binningAllowed_byImageType &
                 !binningForbidden_dueToEep;
 
             this.nudROI_Y.Enabled = controlsAreEditableExceptBinning;

@@ -143,23 +143,23 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             try
             {
-                // The spinner is in milliseconds, and multiplying by 1000 gives microseconds
-                // despite the variable's name. For example, 2.5 ms becomes 2500. Every comparison
-                // and clamp below works in microseconds.
-                uint requestedExposureMilliseconds = (uint)Math.Round(nudExposure_ms.Value * 1000);
+                // The spinner is in milliseconds, and multiplying by 1000 gives microseconds.
+                // For example, 2.5 ms becomes 2500. Every comparison and clamp below works in
+                // microseconds.
+                uint requestedExposure_us = (uint)Math.Round(nudExposure_ms.Value * 1000);
 
-                uint timeToTimeout_ms = TLCamera.ExposureTime_us;
+                uint currentExposure_us = TLCamera.ExposureTime_us;
 
                 // A request equal to the camera's current exposure leaves the pending request
                 // untouched.
-                if (requestedExposureMilliseconds == timeToTimeout_ms)
+                if (requestedExposure_us == currentExposure_us)
                 {
                     return;
                 }
 
                 // This tests the camera's current exposure in microseconds, not the request.
                 // 500000 us (500 ms) keeps a margin below the 524 ms timeout described below.
-                if (timeToTimeout_ms > 500000u && TLCamera.IsArmed &&
+                if (currentExposure_us > 500000u && TLCamera.IsArmed &&
                     TLCamera.OperationMode == OperationMode.SoftwareTriggered && TLCamera.FramesPerTrigger_zeroForUnlimited == 0)
                 {
                     // In 32 bit TELDEVIA CLI after 524 ms it will timeout if Disarm() hasn't been called so we 
@@ -178,17 +178,17 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // value goes through unchanged.
                 if (TLCamera is TLCamera2)
                 {
-                    if (requestedExposureMilliseconds > maxExposureTime_us)
+                    if (requestedExposure_us > maxExposureTime_us)
                     {
-                        requestedExposureMilliseconds = maxExposureTime_us;
+                        requestedExposure_us = maxExposureTime_us;
                     }
-                    else if (requestedExposureMilliseconds < minExposureTime_us)
+                    else if (requestedExposure_us < minExposureTime_us)
                     {
-                        requestedExposureMilliseconds = minExposureTime_us;
+                        requestedExposure_us = minExposureTime_us;
                     }
                 }
 
-                requestedExposure_us_nullable = new uint?(requestedExposureMilliseconds);
+                requestedExposure_us_nullable = new uint?(requestedExposure_us);
             }
             catch (Exception ex)
             {
@@ -238,11 +238,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 if (cbEEPEnable.Checked)
                 {
                     // Nanoseconds divided by 1e6 give milliseconds, the unit of the width spinner.
-                    decimal sensorRolloverTime_ms = (decimal)(TLCamera.SensorReadoutTime_ns / 1000000.0);
+                    decimal sensorReadoutTime_ms = (decimal)(TLCamera.SensorReadoutTime_ns / 1000000.0);
                     // The exposure is the pulse width plus the sensor readout time, in
                     // microseconds. For example, a 10 ms width with a 20000000 ns readout gives
                     // (10 + 20) * 1000 = 30000 us.
-                    requestedExposure_us_nullable = new uint?((uint)((nudEEPWidth.Value + sensorRolloverTime_ms) * 1000));
+                    requestedExposure_us_nullable = new uint?((uint)((nudEEPWidth.Value + sensorReadoutTime_ms) * 1000));
                     CheckPendingUpdates();
                 }
             }

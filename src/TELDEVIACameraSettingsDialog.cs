@@ -60,7 +60,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 {
                     // Need to convert these to decibels
                     var allGainsDB = new double[cachedGainIndexRange.Maximum + 1];
-                    var s = string.Empty;
+                    var supportedGainsText = string.Empty;
                     // The loop bound is inclusive, so the array holds Maximum + 1 entries, one for
                     // each gain index from 0 to Maximum.
                     for (var i = 0; i <= cachedGainIndexRange.Maximum; ++i)
@@ -68,11 +68,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         allGainsDB[i] = TLCamera.ConvertGainToDecibels((uint)i);
                         // This builds the tooltip list of supported gains, such as "0, 6, 12, or
                         // 18". The last entry is prefixed with "or" and has no trailing comma.
-                        s += i == cachedGainIndexRange.Maximum ? string.Format("or {0}", allGainsDB[i]) : string.Format("{0}, ", allGainsDB[i]);
+                        supportedGainsText += i == cachedGainIndexRange.Maximum ? string.Format("or {0}", allGainsDB[i]) : string.Format("{0}, ", allGainsDB[i]);
                     }
                     nudGainDiscreteDecibelsOrNull = new NumericUpDownGainDecibels(allGainsDB) { DecimalPlaces = 0, Increment = 1, ReadOnly = true };
 
-                    string tooltip = "Gain refers to the scaling of pixel values up or down for a given amount of light.\nThis scaling is applied prior to digitization.\nThis camera supports " + s + " decibels";
+                    string tooltip = "Gain refers to the scaling of pixel values up or down for a given amount of light.\nThis scaling is applied prior to digitization.\nThis camera supports " + supportedGainsText + " decibels";
 
                     ttGain.SetToolTip(nudGainDiscreteDecibelsOrNull, tooltip);
                     ttGain.SetToolTip(lblDecibelUnit, tooltip);
@@ -845,9 +845,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 }
                 
             }
-            catch (Exception msg)
+            catch (Exception ex)
             {
-                MessageReporter.ReportMessage("Error updating aspect ratio:\n\n" + msg.Message, null, MessageTypeHint.Critical);
+                MessageReporter.ReportMessage("Error updating aspect ratio:\n\n" + ex.Message, null, MessageTypeHint.Critical);
             }
 
         }
