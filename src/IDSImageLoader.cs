@@ -387,23 +387,22 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     new Rectangle(0, 0, bmp.Width, bmp.Height),
                     ImageLockMode.ReadOnly, bmp.PixelFormat
                 );
-            int stride = bmp.PixelFormat.ToString().Contains("24") || bmp.PixelFormat.ToString().Contains("48") ? 3 : 4;
+            int bytesPerPixel = bmp.PixelFormat.ToString().Contains("24") || bmp.PixelFormat.ToString().Contains("48") ? 3 : 4;
             byte* ptr = (byte*)(data.Scan0).ToPointer();
-            int offset = data.Stride;
             // Example: a 640x480 image gives 921600 entries, and pixel (x, y) starts at (y * 640 +
             // x) * 3.
             rawData = new ushort[m_imageWidth * m_imageHeight * 3];
-            int ptrC = 0;
+            int sampleIndex = 0;
             for (int y = 0; y < m_imageHeight; y++) {
                 // GDI+ may pad rows, so data.Stride can exceed width times bytes per pixel. Each
                 // row therefore starts at y * Stride rather than y * width * bytes.
-                int byteOffset = y * offset;
+                int byteOffset = y * data.Stride;
                 for (int x = 0; x < m_imageWidth; x++) {
                     // GDI+ keeps pixels in memory as B, G, R (then A for 32-bit formats), so red
                     // is byte 2 and blue is byte 0.
-                    rawData[ptrC++] = *(ptr + byteOffset + stride * x + 2);//r
-                    rawData[ptrC++] = *(ptr + byteOffset + stride * x + 1);//g
-                    rawData[ptrC++] = *(ptr + byteOffset + stride * x);//b
+                    rawData[sampleIndex++] = *(ptr + byteOffset + bytesPerPixel * x + 2);//r
+                    rawData[sampleIndex++] = *(ptr + byteOffset + bytesPerPixel * x + 1);//g
+                    rawData[sampleIndex++] = *(ptr + byteOffset + bytesPerPixel * x);//b
                 }
             }
             // Releases the lock taken above; the bitmap cannot be drawn while it is locked.
@@ -421,9 +420,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // Example: Width 750 and client width 734 give 8, which puts the dialog's right edge 5
             // px inside the right edge of the client area. Its top sits 5 px below tsMain.
             Point startPoint = new Point();
-            Rectangle maxWindow = RectangleToScreen(ClientRectangle);
-            int topOffset = maxWindow.Top - Top;
-            int leftOffset = (Width - maxWindow.Width) / 2;
+            Rectangle clientOnScreen = RectangleToScreen(ClientRectangle);
+            int topOffset = clientOnScreen.Top - Top;
+            int leftOffset = (Width - clientOnScreen.Width) / 2;
             startPoint.X = Right - leftOffset - formDialog.Width - 5;
             startPoint.Y = (Top + topOffset) + tsMain.Location.Y + tsMain.Height + 5;
             return startPoint;
@@ -1504,16 +1503,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 float cX = ((float)e.X / pbDisplay.Width) * viewRect.Width + viewRect.X;
                 float cY = ((float)e.Y / pbDisplay.Height) * viewRect.Height + viewRect.Y;
                 // Compute the current view center.
-                float X = viewRect.X + (viewRect.Width / 2);
-                float Y = viewRect.Y + (viewRect.Height / 2);
+                float centerX = viewRect.X + (viewRect.Width / 2);
+                float centerY = viewRect.Y + (viewRect.Height / 2);
                 // The new centre is the old centre pulled toward, or pushed away from, the cursor
                 // point by the same scale, so the image point under the cursor stays fixed.
                 // Example: with viewRect 0,0,2,2 and the cursor at the control centre, cX = cY =
                 // 1, the centre stays at 1 and the width becomes 1.8.
-                float dX = scale * (X - cX) + cX;
-                float dY = scale * (Y - cY) + cY;
+                float newCenterX = scale * (centerX - cX) + cX;
+                float newCenterY = scale * (centerY - cY) + cY;
                 viewRect = new RectangleF(
-                    dX - (w / 2), dY - (h / 2),
+                    newCenterX - (w / 2), newCenterY - (h / 2),
                     w, h
                 );
                 Update_Rects();

@@ -689,7 +689,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         float horzRatio = (float)LockableSharedData.displayBitmap.Width / (float)pbDisplay.Width;
                         float vertRatio = (float)LockableSharedData.displayBitmap.Height / (float)pbDisplay.Height;
 
-                        float newMax = (float)Math.Max(horzRatio, vertRatio);
+                        float newMax = Math.Max(horzRatio, vertRatio);
                         viewRect = new RectangleF(0f, 0f, newMax, newMax);
 
                         Update_Rects();
@@ -808,7 +808,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     vertRatio = (float)LockableSharedData.displayBitmap.Height / (float)pbDisplay.Height;
                 }
 
-                float newMax = (float)Math.Max(horzRatio, vertRatio);
+                float newMax = Math.Max(horzRatio, vertRatio);
                 viewRect = new RectangleF(0f, 0f, newMax, newMax);
 
                 Update_Rects();

@@ -54,14 +54,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
 			try {
 				// The Tag of each plugin menu item is expected to hold the plugin instance. Any
 				// other value throws InvalidCastException, which is caught and reported below.
-				IThorCamPlugin_v1 tag = (IThorCamPlugin_v1) e.ClickedItem.Tag;
-				tag.Initialize(this, wndColor, null);
+				IThorCamPlugin_v1 plugin = (IThorCamPlugin_v1) e.ClickedItem.Tag;
+				plugin.Initialize(this, wndColor, null);
 
-				if ( !(tag.HasGUI) ) {
+				if ( !(plugin.HasGUI) ) {
 					return;
 				}
 
-				TogglePluginGUI(ref tag);
+				TogglePluginGUI(ref plugin);
 			}
 			catch ( Exception ex ) {
 				MessageReporter.ReportMessage(ex.Message, ex.ToString(), CoreInterfaces.MessageTypeHint.General);

@@ -282,19 +282,19 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 // Rebuilds rawDataCopy from the fresh rawData with the first and
                                 // third value of every pixel exchanged. The bitmap below is
                                 // generated from the swapped order, while rawData keeps the
-                                // restored order. widthTimesWidth is the row stride in elements.
+                                // restored order. rowStride is the row stride in elements.
                                 // Example: width 640 with 3 channels gives a stride of 1920, and
                                 // pixel (x=2, y=1) starts at 1920 + 6 = 1926.
-                                int widthTimesWidth = imageWidth_volatile * channels;
+                                int rowStride = imageWidth_volatile * channels;
 
                                 // convert
                                 for (int y = 0; y < imageHeight_volatile; ++y)
                                 {
-                                    int width = widthTimesWidth * y;
+                                    int rowOffset = rowStride * y;
 
                                     for (int x = 0; x < imageWidth_volatile; ++x)
                                     {
-                                        int offset = width + (x * channels);
+                                        int offset = rowOffset + (x * channels);
 
                                         rawDataCopy[offset] = LockableSharedData.rawData[offset + 2];
                                         rawDataCopy[offset + 1] = LockableSharedData.rawData[offset + 1];

@@ -179,14 +179,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             else if (colorMode != uc480.Defines.ColorMode.Mono12)
                             {
                                 var pos = GetIntensityIndex();
-                                var pointX = imagePoint.X;
-                                var pointY = imagePoint.Y;
                                 // The three consecutive values at the index are shown as R, G and
                                 // B in that order.
                                 var pixelValR = LockableSharedData.rawData[pos];
                                 var pixelValG = LockableSharedData.rawData[++pos];
                                 var pixelValB = LockableSharedData.rawData[++pos];
-                                UpdateToolStripXY_RGBLabels(pointX, pointY, pixelValR, pixelValG, pixelValB);
+                                UpdateToolStripXY_RGBLabels(imagePoint.X, imagePoint.Y, pixelValR, pixelValG, pixelValB);
                             }
                             else
                             {

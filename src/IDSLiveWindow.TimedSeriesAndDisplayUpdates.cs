@@ -164,11 +164,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
       /// </summary>
       private void UpdateCursor()
       {
-         System.Windows.Forms.PictureBox pb2 = this.pbDisplay;
          // Precedence: crop or ROI-drag shows a cross; then no annotation mode shows the pan
          // cursor; then text mode shows an I-beam; otherwise the annotate cursor is used. A null
          // custom cursor falls back to No.
-         pb2.Cursor = this.tsbCropToROI.Checked || this.IsDraggingROI
+         this.pbDisplay.Cursor = this.tsbCropToROI.Checked || this.IsDraggingROI
             ? System.Windows.Forms.Cursors.Cross :
             this.AnnotateMode == AnnotationMode.NONE
             ? this.panCursor ?? System.Windows.Forms.Cursors.No :

@@ -195,7 +195,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         ResetNumberOfFramesReceived();
         lock (LockableSharedData)
         {
-          Status status = LockableSharedData.camera.Acquisition.HasStarted(out var flag);
+          Status status = LockableSharedData.camera.Acquisition.HasStarted(out var isAcquiring);
           if (status != Status.Success)
           {
             throw new GeneralException(
@@ -205,7 +205,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
           // A snapshot is refused while acquisition is running. Freeze is only issued from a
           // stopped state.
-          if (flag)
+          if (isAcquiring)
           {
             return;
           }

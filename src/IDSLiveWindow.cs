@@ -550,11 +550,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 int BmpOffset = row * bmpData.Stride;
                 for (int column = 0; column < width; column++)
                 {
-                    int testPixelOffset = BmpOffset + column * 3;
+                    int pixelOffset = BmpOffset + column * 3;
 
-                    buffer[bufPtr++] = *(BmpPtr + testPixelOffset); //blue
-                    buffer[bufPtr++] = *(BmpPtr + testPixelOffset + 1); //green
-                    buffer[bufPtr++] = *(BmpPtr + testPixelOffset + 2); //red
+                    buffer[bufPtr++] = *(BmpPtr + pixelOffset); //blue
+                    buffer[bufPtr++] = *(BmpPtr + pixelOffset + 1); //green
+                    buffer[bufPtr++] = *(BmpPtr + pixelOffset + 2); //red
                     buffer[bufPtr++] = 255;
                 }
             }
@@ -593,11 +593,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // The title bar height is the gap between the screen top of the client area and the
             // window top. The side border is taken as half of the width difference.
             int titleHeight = r.Top - this.Top;
-            int scrollPanelWidth = ((this.Width) - (r.Width)) / 2;
+            int borderWidth = ((this.Width) - (r.Width)) / 2;
 
             // Places the popup against the right edge of the client area, 5 pixels in, just below
             // the main toolbar.
-            startPos.X = (this.Right) - scrollPanelWidth - formDialog.Width - 5;
+            startPos.X = (this.Right) - borderWidth - formDialog.Width - 5;
             startPos.Y = (this.Top) + titleHeight + (tsMain.Location.Y) + tsMain.Height + 5;
             return startPos;
         }

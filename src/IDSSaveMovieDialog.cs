@@ -58,11 +58,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
             {
                 if (Path.GetPathRoot(recordingSavePath) is string driveLetter)
                 {
-                    DriveInfo cDrive = new DriveInfo(driveLetter);
+                    DriveInfo recordingDrive = new DriveInfo(driveLetter);
                     // This is a fraction, not a percentage, e.g. 40 GB free of 1000 GB gives 0.04
                     // and stops. The check runs before writing, so the triggering frame is not
                     // saved.
-                    float diskFreePercent = cDrive.AvailableFreeSpace / (float)cDrive.TotalSize;
+                    float diskFreePercent = recordingDrive.AvailableFreeSpace / (float)recordingDrive.TotalSize;
                     if (diskFreePercent < .05)
                     {
                         StopRecording();
@@ -141,8 +141,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 bool recordingContinues;
                 if (Path.GetPathRoot(recordingSavePath) is string driveLetter)
                 {
-                    DriveInfo cDrive = new DriveInfo(driveLetter);
-                    float diskFreePercent = cDrive.AvailableFreeSpace / (float)cDrive.TotalSize;
+                    DriveInfo recordingDrive = new DriveInfo(driveLetter);
+                    float diskFreePercent = recordingDrive.AvailableFreeSpace / (float)recordingDrive.TotalSize;
                     if (diskFreePercent < .05)
                     {
                         StopRecording();
@@ -285,7 +285,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 if (m_tiffImageWriter.AddWrite(iwc, MessageReporter))
                 {
                     frameCount++;
-                    int pixelMultiplierForStride = (int)((colorMode == uc480.Defines.ColorMode.Mono12) ? 2 : 1);
+                    int pixelMultiplierForStride = (colorMode == uc480.Defines.ColorMode.Mono12) ? 2 : 1;
                     // The TIFF size is an estimate of uncompressed pixel data only. Example: 1280
                     // x 1024 Mono12 at 2 bytes per pixel for 100 frames gives 262,144,000 bytes =
                     // 250.0 MB.
@@ -663,17 +663,17 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 colorMode = uc480.Defines.ColorMode.RGB8Packed;
             }
 
-            bool gotSensorCode = true;
+            bool gotSensorInfo = true;
             uc480.Defines.Status uc480Ret;
             uc480Ret = m_Camera.Information.GetSensorInfo(out uc480.Types.SensorInfo SensorInfo);
             if (uc480Ret != uc480.Defines.Status.Success)
             {
                 MessageReporter.ReportMessage("Error getting sensor information: " + IDSReturnCodes.GetPublicMessage(uc480Ret), IDSReturnCodes.GetPrivateMessage(uc480Ret), MessageTypeHint.UserInformation);
-                gotSensorCode = false;
+                gotSensorInfo = false;
             }
 
             // If sensor info fails, the camera is treated as mono.
-            colorCamera = gotSensorCode && (uc480.Defines.SensorColorMode.Monochrome != SensorInfo.SensorColorMode);
+            colorCamera = gotSensorInfo && (uc480.Defines.SensorColorMode.Monochrome != SensorInfo.SensorColorMode);
 
             nudMaxFrames.Value = maxFrameCount;
             nudMaxMegabytes.Value = maxMegabytes;
@@ -703,12 +703,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             lock (obj)
             {
-                uc480.Defines.Status dll;
+                uc480.Defines.Status status;
 
-                dll = m_Camera.Information.ResetCaptureStatus();
-                if (dll != uc480.Defines.Status.Success)
+                status = m_Camera.Information.ResetCaptureStatus();
+                if (status != uc480.Defines.Status.Success)
                 {
-                    throw new GeneralException("Error resetting capture status: " + IDSReturnCodes.GetPublicMessage(dll), IDSReturnCodes.GetPrivateMessage(dll));
+                    throw new GeneralException("Error resetting capture status: " + IDSReturnCodes.GetPublicMessage(status), IDSReturnCodes.GetPrivateMessage(status));
                 }
             }
 

@@ -260,7 +260,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         // 16-bit pixels per row. Rows are read at this stride but written packed
                         // at Width. For example, a pitch of 2600 steps 1300 pixels per row.
                         int pitchInPixels = pitch / 2;
-                        Int32 byteIndex = 0;
+                        Int32 pixelIndex = 0;
 
                         if (m_tiffRecordingRelevantBits == 10)
                         {
@@ -270,7 +270,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 for (Int32 w = 0; w < (int)imageWriteConfig.Width; ++w)
                                 {
                                     //10-bit in 16-bit format, so shift to get to 8-bits
-                                    imageWriteConfig.RawSingleChannelData1D[byteIndex++] = (UInt16)(((UInt16*)(pSrc + resultantRow))[w] >> 2);
+                                    imageWriteConfig.RawSingleChannelData1D[pixelIndex++] = (UInt16)((pSrc + resultantRow)[w] >> 2);
                                 }
                             }
                         }
@@ -281,7 +281,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 int resultantRow = h * pitchInPixels;
                                 for (Int32 w = 0; w < (int)imageWriteConfig.Width; ++w)
                                 {
-                                    imageWriteConfig.RawSingleChannelData1D[byteIndex++] = (((UInt16*)(pSrc + resultantRow))[w]);
+                                    imageWriteConfig.RawSingleChannelData1D[pixelIndex++] = ((pSrc + resultantRow)[w]);
                                 }
                             }
                         }
@@ -298,7 +298,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         int pitchInPixels = pitch / 2;
                         // The table spans 0 to 2^bits - 1. For 12 relevant bits that is 0 to 4095.
                         byte[] rgbIntensityLUT = BitmapUtilities.GenerateIntensityLUT(0, (UInt32)(Math.Pow(2, m_tiffRecordingRelevantBits) - 1), (UInt32)m_tiffRecordingRelevantBits);
-                        Int32 byteIndex = 0;
+                        Int32 pixelIndex = 0;
 
                         if (m_tiffRecordingRelevantBits == 10)
                         {
@@ -308,7 +308,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 for (Int32 w = 0; w < (int)imageWriteConfig.Width; ++w)
                                 {
                                     //10-bit in 16-bit format, so shift to get to 8-bits
-                                    imageWriteConfig.RawSingleChannelData1D[byteIndex++] = rgbIntensityLUT[((UInt16*)(pSrc + resultantRow))[w] >> 2];
+                                    imageWriteConfig.RawSingleChannelData1D[pixelIndex++] = rgbIntensityLUT[(pSrc + resultantRow)[w] >> 2];
                                 }
                             }
                         }
@@ -319,7 +319,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 int resultantRow = h * pitchInPixels;
                                 for (Int32 w = 0; w < (int)imageWriteConfig.Width; ++w)
                                 {
-                                    imageWriteConfig.RawSingleChannelData1D[byteIndex++] = rgbIntensityLUT[((UInt16*)(pSrc + resultantRow))[w]];
+                                    imageWriteConfig.RawSingleChannelData1D[pixelIndex++] = rgbIntensityLUT[(pSrc + resultantRow)[w]];
                                 }
                             }
                         }
