@@ -586,14 +586,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         {
                             // Offset of red within a triple: 0 for RGB_24Bit and 2 for BGR_48Bit.
                             // Blue uses the opposite offset, and green is always at 1.
-                            int index = m_style == DataStructure.RGB_24Bit ? 0 : 2;
-                            int indexEnd = m_style == DataStructure.RGB_24Bit ? 2 : 0;
+                            int redOffset = m_style == DataStructure.RGB_24Bit ? 0 : 2;
+                            int blueOffset = m_style == DataStructure.RGB_24Bit ? 2 : 0;
 
                             if(cbDrawBlueColorChannel.Checked)
                             {
                                 // i / 3 converts the value offset back to a pixel number for the X
                                 // position.
-                                g.DrawLine(Pens.Blue, i / 3f * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + indexEnd]) * m_intensityScaler, (i / 3f + 1) * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + indexEnd + 3]) * m_intensityScaler);
+                                g.DrawLine(Pens.Blue, i / 3f * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + blueOffset]) * m_intensityScaler, (i / 3f + 1) * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + blueOffset + 3]) * m_intensityScaler);
                             }
 
                             if(cbDrawGreenColorChannel.Checked)
@@ -603,7 +603,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                             if(cbDrawRedColorChannel.Checked)
                             {
-                                g.DrawLine(Pens.Red, i / 3f * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + index]) * m_intensityScaler, (i / 3f + 1) * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + index + 3]) * m_intensityScaler);
+                                g.DrawLine(Pens.Red, i / 3f * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + redOffset]) * m_intensityScaler, (i / 3f + 1) * m_pixelScaler, (m_maxIntensityValue - m_pixelData[i + redOffset + 3]) * m_intensityScaler);
                             }
                         }
                         break;
@@ -633,10 +633,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     attemptedLeftPosition = attemptedLeftPosition > pbProfileGraph.Location.X ? attemptedLeftPosition : pbProfileGraph.Location.X;
 
                     int rightBoundary = pbProfileGraph.Location.X + pbProfileGraph.Width;
-                    int toCenterFontSize = halfFontHorizontalPixels * 2;
+                    int caretWidth = halfFontHorizontalPixels * 2;
 
                     // Clamped so the caret's right edge never passes the graph's right edge.
-                    lblPixelCaret.Left = attemptedLeftPosition + toCenterFontSize < rightBoundary ? attemptedLeftPosition : rightBoundary - toCenterFontSize;
+                    lblPixelCaret.Left = attemptedLeftPosition + caretWidth < rightBoundary ? attemptedLeftPosition : rightBoundary - caretWidth;
                 }
 
                 //Update Intensity caret position
@@ -694,13 +694,13 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                         case DataStructure.RGB_24Bit:
                         case DataStructure.BGR_48Bit:
-                            int index = m_style == DataStructure.RGB_24Bit ? 0 : 2;
-                            int indexEnd = m_style == DataStructure.RGB_24Bit ? 2 : 0;
+                            int redOffset = m_style == DataStructure.RGB_24Bit ? 0 : 2;
+                            int blueOffset = m_style == DataStructure.RGB_24Bit ? 2 : 0;
 
                             // Start of this pixel's triple in the flat array: the pixel index
                             // times 3.
-                            int pixelRow = dataIndex * m_channelCount;
-                            lblPixelCaret.Text = "Pixel#: " + dataIndex.ToString() + "     R: " + m_pixelData[pixelRow + index].ToString() + " G: " + (m_pixelData[pixelRow + 1]).ToString() + " B: " + m_pixelData[pixelRow + indexEnd].ToString();
+                            int pixelStart = dataIndex * m_channelCount;
+                            lblPixelCaret.Text = "Pixel#: " + dataIndex.ToString() + "     R: " + m_pixelData[pixelStart + redOffset].ToString() + " G: " + (m_pixelData[pixelStart + 1]).ToString() + " B: " + m_pixelData[pixelStart + blueOffset].ToString();
                             setPixelCaretPosition();
                             drawMarkerlines(Pens.Black);
                             break;
@@ -786,17 +786,17 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
 
             // Number of plotted pixels. Three-channel styles divide the value count by 3.
-            float colorDivisor = m_pixelData.Length;
+            float pixelCount = m_pixelData.Length;
 
             //Correct for color division by designer
             if(m_style == DataStructure.RGB_24Bit || m_style == DataStructure.RGB_GRAY_24Bit || m_style == DataStructure.BGR_48Bit)
             {
-                colorDivisor /= 3f;
+                pixelCount /= 3f;
             }
 
             // Uses the pixel count, not the last index. For example, 1000 pixels on width 630
             // gives 0.63, so the last point lands at about 629.4.
-            m_pixelScaler = pbProfileGraph.Width / colorDivisor;
+            m_pixelScaler = pbProfileGraph.Width / pixelCount;
             // Always scales to the full intensity range from 0.
             m_intensityScaler = (float)pbProfileGraph.Height / m_maxIntensityValue;
         }

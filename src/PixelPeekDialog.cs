@@ -158,16 +158,16 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 g.FillRectangle(Brushes.White, pbDisplay.ClientRectangle);
                 rectWidth = (DataFormat == LineProfileWindow.DataStructure.BGR_48Bit || DataFormat == LineProfileWindow.DataStructure.RGB_48Bit) ? 200 : 120;
                 gridCols = pbDisplay.Width / rectWidth;
-                // Offset of the centre cell. With 5 columns mt is 2, so the cells cover X-2 to
-                // X+2. With 4 columns mt is 1, and the extra cell falls right of the centre.
-                int mt = (gridCols - 1) / 2; // modified to odd the number of displayed pixel
-                int nt = (gridRows - 1) / 2;
+                // Offset of the centre cell. With 5 columns centerCol is 2, so the cells cover X-2 to
+                // X+2. With 4 columns centerCol is 1, and the extra cell falls right of the centre.
+                int centerCol = (gridCols - 1) / 2; // modified to odd the number of displayed pixel
+                int centerRow = (gridRows - 1) / 2;
 
                 for (var j = 0; j < gridRows; j++)
                     for (var i = 0; i < gridCols; i++)
                     {
-                        var x = i - mt + mouseLocation.X;
-                        var y = j - nt + mouseLocation.Y;
+                        var x = i - centerCol + mouseLocation.X;
+                        var y = j - centerRow + mouseLocation.Y;
 
                         if (DataFormat == LineProfileWindow.DataStructure.BGR_48Bit || DataFormat == LineProfileWindow.DataStructure.RGB_48Bit)
                         {
@@ -176,7 +176,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                             rectWidth = 200;
                         }
                         var r = new Rectangle(i * rectWidth, j * rectHeight, rectWidth, rectHeight);
-                        if (j == nt && i == mt)
+                        if (j == centerRow && i == centerCol)
                             g.FillRectangle(Brushes.LightGray, r);
                         g.DrawRectangle(Pens.Black, r);
 
@@ -197,12 +197,12 @@ namespace Thorlabs.TELDEVIA.SolneNo
                                 }
                                 else if (DataFormat == LineProfileWindow.DataStructure.BGR_24Bit || DataFormat == LineProfileWindow.DataStructure.BGR_48Bit)
                                 {
-                                    var B = data[y * imgWidth * 3 + x * 3 + 2];
+                                    var R = data[y * imgWidth * 3 + x * 3 + 2];
                                     var G = data[y * imgWidth * 3 + x * 3 + 1];
-                                    var R = data[y * imgWidth * 3 + x * 3];
-                                    g.DrawString(B.ToString(), font, Brushes.Red, new RectangleF(r.X, r.Y, rectWidth / 3, rectHeight), sf);
+                                    var B = data[y * imgWidth * 3 + x * 3];
+                                    g.DrawString(R.ToString(), font, Brushes.Red, new RectangleF(r.X, r.Y, rectWidth / 3, rectHeight), sf);
                                     g.DrawString(G.ToString(), font, Brushes.Green, new RectangleF(r.X + rectWidth / 3, r.Y, rectWidth / 3, rectHeight), sf);
-                                    g.DrawString(R.ToString(), font, Brushes.Blue, new RectangleF(r.X + 2 * rectWidth / 3, r.Y, rectWidth / 3, rectHeight), sf);
+                                    g.DrawString(B.ToString(), font, Brushes.Blue, new RectangleF(r.X + 2 * rectWidth / 3, r.Y, rectWidth / 3, rectHeight), sf);
                                 }
                                 else if (DataFormat == LineProfileWindow.DataStructure.GRAY_8bit)
                                 {

@@ -379,11 +379,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// </summary>
         private void GetBinnedHistogram()
             {
-            float offSetValue = gridLeftBorder;
             // This must match the graph area width minus its two border pixels. For example, a
             // 604-pixel picture box gives 604 - 10 - 80 - 2 = 512 output bins.
             // ReportBinInformation repeats this arithmetic.
-            float binTotal = pbHistogramGraph.Width - gridRightBorder - offSetValue - 2;
+            float binTotal = pbHistogramGraph.Width - gridRightBorder - gridLeftBorder - 2;
 
             // These clamps keep the zoom range inside the histogram's real bins; for example, a
             // maximum of 4095 against a 1024-bin histogram becomes 1023.
@@ -871,7 +870,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         // This is used only on the logarithmic path.
                         float histogramBinCountRange = (float)Math.Log10(m_histogramMaximumBinCountInVisibleRange);
 
-                        float histogramBinCountTickSpacing = (float)(m_histogramMaximumBinCountInVisibleRange / (float)(gridTickMarkCount));
+                        float histogramBinCountTickSpacing = m_histogramMaximumBinCountInVisibleRange / (float)gridTickMarkCount;
 
                         // The top count label is the visible maximum and the bottom one is 0; only
                         // the labels between them depend on the scaling.
@@ -974,7 +973,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     // For monochrome data the color selection box is disabled or hidden, so
                     // channel 0's checkbox cannot be changed there. Channel 0 is forced on for
                     // this draw, and the user's setting is restored afterwards.
-                    bool stayInRedChennelZeroTestBecauseMonochromeCameraIsNegative = isDrawColorChannels[0];
+                    bool savedIsDrawColorChannel0 = isDrawColorChannels[0];
 
                     isDrawColorChannels[0] = (m_imageDataFormat == ImageDataFormat.MonochromeRaw) || (isDrawColorChannels[0]);
 
@@ -1024,7 +1023,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         }
 
                     //restoring prior value so as to support expectation in monochrome cameras
-                    isDrawColorChannels[0] = stayInRedChennelZeroTestBecauseMonochromeCameraIsNegative;
+                    isDrawColorChannels[0] = savedIsDrawColorChannel0;
                     }
 
                 /// <summary>
@@ -1068,7 +1067,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
                     PointF graphLineSegmentEnd = new PointF();
 
-                    bool stayInRedChennelZeroTestBecauseMonochromeCameraIsNegative = isDrawColorChannels[0];
+                    bool savedIsDrawColorChannel0 = isDrawColorChannels[0];
 
                     isDrawColorChannels[0] = (m_imageDataFormat == ImageDataFormat.MonochromeRaw) || (isDrawColorChannels[0]);
 
@@ -1110,7 +1109,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         }
 
                     //restoring prior value so as to support expectation in monochrome cameras
-                    isDrawColorChannels[0] = stayInRedChennelZeroTestBecauseMonochromeCameraIsNegative;
+                    isDrawColorChannels[0] = savedIsDrawColorChannel0;
                     }
 
                 // for illustrating where the mouse is on the histogram
@@ -1380,8 +1379,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             //Math operations are duplicated from the GetBinnedHistogram method, these operations MUST be kept
             //in sync or the values displayed for the bin information will not be correct.
             int calculatedBin = rawBinNumber;
-            float offSetValue = gridLeftBorder;
-            float binTotal = this.pbHistogramGraph.Width - gridRightBorder - offSetValue - 2;
+            float binTotal = this.pbHistogramGraph.Width - gridRightBorder - gridLeftBorder - 2;
             float binsPerPixel = (m_histogramBinRangeMaximum - m_histogramBinRangeMinimum + 1) / binTotal;
 
             // Raw bins are turned into output bins with the same ratio used for binning. Example:

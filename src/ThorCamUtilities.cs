@@ -38,36 +38,36 @@ namespace Thorlabs.TELDEVIA.SolneNo
         /// </summary>
         public static ImageWritingCameraParameters GetCurrentImageWritingCameraParameters(ITLCamera tlCamera, int currentBitDepthInLockableSharedData)
         {
-            var imageStuff = new ImageWritingCameraParameters();
+            var cameraParameters = new ImageWritingCameraParameters();
 
             var roiAndBin = tlCamera.ROIAndBin;
-            imageStuff.ROIOriginX = (int)roiAndBin.ROIOriginX_pixels;
-            imageStuff.ROIOriginY = (int)roiAndBin.ROIOriginY_pixels;
-            imageStuff.ROIPixelsX = (int)roiAndBin.ROIWidth_pixels;
-            imageStuff.ROIPixelsY = (int)roiAndBin.ROIHeight_pixels;
-            imageStuff.BinX = (int)roiAndBin.BinX;
-            imageStuff.BinY = (int)roiAndBin.BinY;
-            imageStuff.ExposureTime_us = (int)tlCamera.ExposureTime_us;
+            cameraParameters.ROIOriginX = (int)roiAndBin.ROIOriginX_pixels;
+            cameraParameters.ROIOriginY = (int)roiAndBin.ROIOriginY_pixels;
+            cameraParameters.ROIPixelsX = (int)roiAndBin.ROIWidth_pixels;
+            cameraParameters.ROIPixelsY = (int)roiAndBin.ROIHeight_pixels;
+            cameraParameters.BinX = (int)roiAndBin.BinX;
+            cameraParameters.BinY = (int)roiAndBin.BinY;
+            cameraParameters.ExposureTime_us = (int)tlCamera.ExposureTime_us;
             
             // Taps and pixel clock are only filled in when the camera supports them; otherwise
             // they keep their default values.
             if (tlCamera.GetIsTapsSupported(default(Taps)))
             {
-                imageStuff.TapsIndex = (int)tlCamera.Taps;
+                cameraParameters.TapsIndex = (int)tlCamera.Taps;
             }
 
             if (tlCamera.GetIsDataRateSupported(default(DataRate)))
             {
                 // The default DataRate is recorded as 20 MHz, and any other rate as 40 MHz.
-                imageStuff.PixelClock_Hz = tlCamera.DataRate == default(DataRate) ? 20000000 : 40000000;
+                cameraParameters.PixelClock_Hz = tlCamera.DataRate == default(DataRate) ? 20000000 : 40000000;
                 
             }
 
-            imageStuff.BitDepth = currentBitDepthInLockableSharedData;
+            cameraParameters.BitDepth = currentBitDepthInLockableSharedData;
 
-            imageStuff.CameraSensorType = tlCamera.CameraSensorType;
+            cameraParameters.CameraSensorType = tlCamera.CameraSensorType;
 
-            return imageStuff;
+            return cameraParameters;
         }
 
         /// <summary>
@@ -79,11 +79,11 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             fixed (byte* lutPtr = &intensityLUT[0])
             fixed (ushort* rawPtr = &source[0])
-            fixed (ushort* bitmapPtr = &destination[0])
+            fixed (ushort* destinationPtr = &destination[0])
             {
                 for (int i = 0, length = source.Length; i < length; i++)
                 {
-                    bitmapPtr[i] = lutPtr[rawPtr[i]];
+                    destinationPtr[i] = lutPtr[rawPtr[i]];
                 }
             }
         }
