@@ -156,6 +156,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 var g = e.Graphics;
 
                 g.FillRectangle(Brushes.White, pbDisplay.ClientRectangle);
+                // 48-bit values need wider cells, and only as many columns as fit are drawn.
                 rectWidth = (DataFormat == LineProfileWindow.DataStructure.BGR_48Bit || DataFormat == LineProfileWindow.DataStructure.RGB_48Bit) ? 200 : 120;
                 gridCols = pbDisplay.Width / rectWidth;
                 // Offset of the centre cell. With 5 columns centerCol is 2, so the cells cover X-2 to
@@ -169,12 +170,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
                         var x = i - centerCol + mouseLocation.X;
                         var y = j - centerRow + mouseLocation.Y;
 
-                        if (DataFormat == LineProfileWindow.DataStructure.BGR_48Bit || DataFormat == LineProfileWindow.DataStructure.RGB_48Bit)
-                        {
-                            // 48-bit values need wider cells. rectWidth and gridCols are set from
-                            // the format at the start of each paint.
-                            rectWidth = 200;
-                        }
                         var r = new Rectangle(i * rectWidth, j * rectHeight, rectWidth, rectHeight);
                         if (j == centerRow && i == centerCol)
                             g.FillRectangle(Brushes.LightGray, r);
