@@ -1946,7 +1946,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
             // Write the pixels and update the plots
             if (isColor)
             {
-                if (validPosition)
+                if (validPosition && imageCoordinatePosition.Y < m_imageHeight)
                 {
                     if ((m_horizLineWindow?.Visible ?? false) && showHorizLine)
                     {
@@ -1963,7 +1963,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     }
                 }
 
-                if (validPosition)
+                if (validPosition && imageCoordinatePosition.X < m_imageWidth)
                 {
                     if ((m_vertLineWindow?.Visible ?? false) && showVertLine)
                     {

@@ -223,6 +223,25 @@ namespace SolneNo.Tests
                 Assert.Equal("0", Get<Label>(counter, "lbCount").Text);
                 Assert.Empty(Get<List<Point>>(viewer, "clickPts"));
             }
+
+            // Zoomed in, the bottom right screen pixel of a colour picture rounds to row H and
+            // column W, which hold no data: the profiles stay as they are.
+            using (var viewer = Open<TELDEVIATiffLoader>("rgb8.tif", reporter))
+            {
+                Button(viewer, "tsbLineHoriz").PerformClick();
+                Button(viewer, "tsbLineVert").PerformClick();
+                var display = Get<PictureBox>(viewer, "pbDisplay");
+                Button(viewer, "tspFit1to1").PerformClick();
+                for (int notch = 0; notch < 7; notch++)
+                {
+                    Mouse(display, "OnMouseWheel", 0, 0, MouseButtons.None, 120);
+                }
+                var full = Get<RectangleF>(viewer, "fullRect");
+                Mouse(display, "OnMouseDown", (int)Math.Ceiling(full.Right) - 1, (int)Math.Ceiling(full.Bottom) - 1);
+                Mouse(display, "OnMouseUp", (int)Math.Ceiling(full.Right) - 1, (int)Math.Ceiling(full.Bottom) - 1);
+                Assert.Empty(reporter.Messages);
+                Assert.Equal(W * 3, Get<ushort[]>(Get<LineProfileWindow>(viewer, "m_horizLineWindow"), "m_pixelData").Length);
+            }
         }
 
         [Fact]
