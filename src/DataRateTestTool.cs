@@ -97,7 +97,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         #endregion
 
         #region properties
-        public Int32 CACHEDEXPOSUREMILLISECS { get; private set; }
+        public Double CACHEDEXPOSUREMILLISECS { get; private set; }
         public UInt32 CACHEDREADSPEEDINDEX { get; private set; }
         public Taps CACHEDTAPS { get; private set; }
 
@@ -124,9 +124,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     return;
                 }
 
-                // The cache holds whole milliseconds, so sub-millisecond exposure is lost.
-                // Example: 1500 µs is cached as 1 ms and restored as 1000 µs.
-                this.Camera.ExposureTime_us = (UInt32) (this.CACHEDEXPOSUREMILLISECS * 1000);
+                // The cache holds fractional milliseconds, so 1500 µs is cached as 1.5 ms and
+                // restored as 1500 µs.
+                this.Camera.ExposureTime_us = (UInt32) Math.Round(this.CACHEDEXPOSUREMILLISECS * 1000);
                 this.Camera.Taps = this.CACHEDTAPS;
                 this.Camera.DataRate = (DataRate) this.CACHEDREADSPEEDINDEX;
                 
@@ -134,7 +134,8 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
             catch (Exception e)
             {
-                this.PreventTesting();
+                // Hiding alone: PreventTesting would restore again and fail the same way.
+                this.Hide();
                 this.MessageReporter.ReportMessage("Error restoring camera parameters.", e.Message, MessageTypeHint.Error);
             }
         }
@@ -376,8 +377,9 @@ namespace Thorlabs.TELDEVIA.SolneNo
             }
             else
             {
-                this.ReadCameraParameters();
+                // The test is ended first, so a running test's settings are not cached.
                 this.TerminateCommunicationTest();
+                this.ReadCameraParameters();
 
                 if (this.m_testToggle)
                 {
@@ -514,9 +516,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             try
             {
-                // The cast applies to ExposureTime_us before the division, and integer division
-                // truncates toward zero.
-                this.CACHEDEXPOSUREMILLISECS = (Int32) this.Camera.ExposureTime_us / 1000;
+                this.CACHEDEXPOSUREMILLISECS = this.Camera.ExposureTime_us / 1000.0;
                 this.CACHEDTAPS = this.Camera.Taps;
                 // This index is later cast straight to Taps. It only works while Taps values match
                 // the camera's tap indices.

@@ -96,14 +96,19 @@ namespace SolneNo.Tests
             Run("ccd", window =>
             {
                 TELDEVIACameraSettingsDialog settings = OpenSettings(window);
+                ITLCamera camera = Shared(window).TLCamera;
+                Get<NumericUpDown>(settings, "nudExposure_ms").Value = 10.5m;
+                Wait(2000, () => camera.ExposureTime_us == 10500);
+                var before = (10500u, camera.Taps, camera.DataRate);
                 int opened = 0;
                 for (int time = 1; time <= 2; time++)
                 {
-                    // Close sends the tool the message of its close box.
-                    Kit.WhenFormOpens(f => f is DataRateTestTool, tool => { opened++; tool.Close(); });
+                    // Close sends the tool the message of its close box, here while a test runs.
+                    Kit.WhenFormOpens(f => f is DataRateTestTool, tool => { opened++; Get<Button>(tool, "btnCommunicationTestToggle").PerformClick(); Kit.Pump(1000); tool.Close(); });
                     Get<Button>(settings, "btnDataRateTest").PerformClick();
                     Assert.Equal(time, opened);
                     Assert.True(settings.Enabled && window.Enabled);
+                    Assert.Equal(before, (camera.ExposureTime_us, camera.Taps, camera.DataRate));
                 }
             });
         }
