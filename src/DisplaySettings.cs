@@ -21,7 +21,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
         private decimal actualMinIntensityValue;
         private uint bitDepth;
         private bool isSupportingPseudocolor;
-        private string[] lutNames;
+        private string[] lutNames = new string[0];
         private int maxDataScalingValue;
         private int minDataScalingValue;
 
@@ -39,6 +39,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             this.bitDepth = (uint) bitDepth;
             InitializeComponent();
+            MessageReporter = messageReporter;
             LoadPseudocolorLUTNames();
             this.pseudocolorMethod = pseudocolorMethod;
             isColor = !isSupportingPseudocolor;
@@ -68,7 +69,6 @@ namespace Thorlabs.TELDEVIA.SolneNo
 
             Verify.IsNotNull(parentForm, nameof(parentForm));
             Verify.IsNotNull(messageReporter, nameof(messageReporter));
-            MessageReporter = messageReporter;
             InitializeSupport(parentForm, isSupportingPseudocolor, isContinuousAutoscaleSupported, isUseRoiSupported);
         }
 
@@ -165,10 +165,10 @@ namespace Thorlabs.TELDEVIA.SolneNo
         {
             bitDepth = newBitDepth;
             // 2^n - 1 is the largest raw value, so bit depth 12 gives 4095. The range resets to
-            // the full 0..max only when this differs from the current box maximum. scale is not
+            // the full 0..max only when this differs from the current raw maximum. scale is not
             // recomputed here; only SetData changes it.
             var newMaxValue = (decimal) (Math.Pow(2, newBitDepth) - 1);
-            if (newMaxValue != nudMaximumIntensity.Maximum)
+            if (newMaxValue != actualMaxIntensityMaximum)
             {
                 actualMaxIntensityValue = actualMaxIntensityMaximum = newMaxValue;
                 nudMaximumIntensity.Maximum = actualMaxIntensityValue + minDataScalingValue;
@@ -421,7 +421,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // keep their extension.
                 lutNames = Directory.GetFiles(executableDir + "/LUTs", "*.lut").Select(Path.GetFileName).ToArray();
             }
-            catch (ExceptionBase exception)
+            catch (Exception exception)
             {
                 MessageReporter.ReportMessage(exception.Message, exception.ToString(),
                     MessageTypeHint.ExceptionError);

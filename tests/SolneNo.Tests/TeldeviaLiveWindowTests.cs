@@ -189,6 +189,12 @@ namespace SolneNo.Tests
 
                 Click(window, "tsbDisplaySettings");
                 Wait(300);
+                // Intensity and DoLP share the 0..100 % scale, so the display range set by the user stays.
+                NumericUpDown maximum = Get<NumericUpDown>(Get<DisplaySettings>(window, "displaySettings"), "nudMaximumIntensity");
+                maximum.Value = 50;
+                imageType.SelectedIndex = 1;
+                Wait(500);
+                Assert.Equal(50, maximum.Value);
                 Get<CheckBox>(Get<DisplaySettings>(window, "displaySettings"), "checkBoxFullScaleIndicators").Checked = true;
                 Wait(300);
                 Assert.True(Get<bool>(window, "isRequestingFullScaleIndicators"));

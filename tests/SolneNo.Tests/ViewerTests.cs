@@ -123,6 +123,22 @@ namespace SolneNo.Tests
                 Assert.Equal(sorted[W * H / 100 - 1], Get<double>(viewer, "displayMinimumIntensity"));
                 Assert.Equal(sorted[W * H / 100 - 1], (int)Get<NumericUpDown>(settings, "nudMinimumIntensity").Value);
             }
+
+            // Without the LUTs folder a viewer still opens, offers only "None" and reports the folder.
+            string luts = Path.Combine(Path.GetDirectoryName(typeof(DisplaySettings).Assembly.Location), "LUTs");
+            Directory.Move(luts, luts + ".away");
+            try
+            {
+                using (var viewer = Open<TELDEVIATiffLoader>("mono16.tif", reporter))
+                {
+                    Assert.Equal(new[] { "None" }, Get<ComboBox>(Get<DisplaySettings>(viewer, "m_displaySettings"), "cbPseudocolor").Items.Cast<string>());
+                    Assert.Contains(reporter.Messages, m => m.Item2 == MessageTypeHint.ExceptionError);
+                }
+            }
+            finally
+            {
+                Directory.Move(luts + ".away", luts);
+            }
         }
 
         [Fact]
