@@ -97,7 +97,7 @@ namespace Thorlabs.TELDEVIA.SolneNo
                 // isDrawingHistogramGraph in its finally block, and that reopens this path for the
                 // next frame. The scale values and unit strings above are stored even when the
                 // frame is dropped.
-                if (isDrawingHistogramGraph || imageData == null)
+                if (isDrawingHistogramGraph || imageData == null || histogramDataParam == null)
                     {
                     return;
                     }
