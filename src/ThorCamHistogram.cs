@@ -131,17 +131,14 @@ namespace Thorlabs.TELDEVIA.SolneNo
                     histogramData = histogramDataParam;
                     var pixelLightLevels = (int)Math.Pow(2, m_imageBitDepth);
 
-                    if (histogramData != null)
-                        {
-                        // The metrics cover every level the bit depth allows, e.g. 0 to 1023 for
-                        // 10 bits, not just the zoomed range.
-                        Utilities.CalculateHistogramMetrics_32s(0, pixelLightLevels - 1, histogramData, out double[] mean, out double[] standardDeviation, out int[] maximumLightIntensity, out int[] minimumLightIntensity,
-                            out int histogramMax);
-                        m_histogramMean = mean;
-                        m_histogramStandardDeviation = standardDeviation;
-                        m_maximumLightIntensity = maximumLightIntensity;
-                        m_minimumLightIntensity = minimumLightIntensity;
-                        }
+                    // The metrics cover every level the bit depth allows, e.g. 0 to 1023 for 10
+                    // bits, not just the zoomed range.
+                    Utilities.CalculateHistogramMetrics_32s(0, pixelLightLevels - 1, histogramData, out double[] mean, out double[] standardDeviation, out int[] maximumLightIntensity, out int[] minimumLightIntensity,
+                        out int histogramMax);
+                    m_histogramMean = mean;
+                    m_histogramStandardDeviation = standardDeviation;
+                    m_maximumLightIntensity = maximumLightIntensity;
+                    m_minimumLightIntensity = minimumLightIntensity;
 
                     // Binning depends on the current zoom range and the picture box width. The
                     // maximum must be recomputed after it because the vertical scale divides by
